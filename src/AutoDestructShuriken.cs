@@ -1,0 +1,33 @@
+using UnityEngine;
+using System.Collections;
+
+[RequireComponent(typeof(ParticleSystem))]
+public class AutoDestructShuriken : MonoBehaviour
+{
+	public bool OnlyDeactivate;
+
+	void OnEnable()
+	{
+		StartCoroutine("CheckIfAlive");
+	}
+
+	IEnumerator CheckIfAlive()
+	{
+		while (true)
+		{
+			yield return new WaitForSeconds(0.5f);
+			if (!GetComponent<ParticleSystem>().IsAlive(true))
+			{
+				if (OnlyDeactivate)
+				{
+					this.gameObject.SetActive(false);
+				}
+				else
+				{
+					Destroy(this.gameObject);
+				}
+				break;
+			}
+		}
+	}
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Base for all items; itemcode defaults to 0.
+/// </summary>
+public class Item {
+	//Item code//////////////////////////////////////////
+	public int itemcode = 0;
+	/////////////////////////////////////////////////////
+
+}

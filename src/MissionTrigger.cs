@@ -1,0 +1,14 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty component; it has no behaviour yet.
+/// </summary>
+public class MissionTrigger : MonoBehaviour {
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}

@@ -1,0 +1,44 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+[RequireComponent(typeof(PhotonView))]
+public class MultiPlaySystemMessage : Photon.MonoBehaviour {
+
+	public Transform root;
+	public GameObject prefabServer;
+	public GameObject prefabKill;
+
+	public int length = 3;
+
+	private List<GameObject> messages = new List<GameObject>();
+
+	void UpdateMessageList() {
+		root.GetComponent<UIGrid>().enabled = true;
+	}
+
+	public void SysMessageServer(string senderName, byte state) {
+		GameObject go = Instantiate(prefabServer) as GameObject;
+		go.transform.parent = root;
+		go.transform.localPosition = Vector3.zero;
+		go.transform.localScale = Vector3.one;
+
+		go.GetComponent<SystemMessageServer>().Initialize(senderName, state);
+
+		messages.Add(go);
+
+		UpdateMessageList();
+	}
+
+	public void SysMessageKill(PhotonPlayer from, PhotonPlayer to, string weapon) {
+		GameObject go = Instantiate(prefabKill) as GameObject;
+		go.transform.parent = root;
+		go.transform.localPosition = Vector3.zero;
+		go.transform.localScale = Vector3.one;
+
+		go.GetComponent<SystemMessageKill>().Initialize(from, to, weapon);
+
+		messages.Add(go);
+
+		UpdateMessageList();
+	}
+}

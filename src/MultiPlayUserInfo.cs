@@ -1,0 +1,35 @@
+using UnityEngine;
+
+public class MultiPlayUserInfo : Photon.MonoBehaviour {
+
+	public GameObject prefab;
+	public Transform target;
+
+	HUDPlayerName mPlayerName = null;
+
+	public void Initialize () {
+		if(HUDRootPlayerName.go == null) {
+			return;
+		}
+		if(mPlayerName != null) {
+			return;
+		}
+		if(photonView.isMine == true) {
+			return;
+		}
+
+		PunTeams.Team team1 = photonView.owner.GetTeam();
+		PunTeams.Team team2 = PhotonNetwork.player.GetTeam();
+		if(team1 != team2) {
+			return;
+		}
+
+		GameObject mPlayerNamePrefab = NGUITools.AddChild(HUDRootPlayerName.go, prefab);
+		mPlayerName = mPlayerNamePrefab.GetComponentInChildren<HUDPlayerName>();
+		mPlayerNamePrefab.AddComponent<UIFollowTarget>().target = target;
+
+		byte rank = (byte)photonView.owner.customProperties["rank"];
+		string name = photonView.owner.name;
+		mPlayerName.InitializeData(rank, name);
+	}
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class RewardUI : MonoBehaviour 
+{
+	public UISprite spriteRewardType;
+	public UILabel labelAmount;
+
+	public void Initialize(byte rewardType, int amount)
+	{
+		if (1 == rewardType)
+		{
+			this.spriteRewardType.spriteName = "buyType_1";
+		}
+		else
+		{
+			this.spriteRewardType.spriteName = "buyType_2";
+		}
+		this.labelAmount.text = amount.ToString();
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class SpawnPointBlueTeam : MonoBehaviour
+{
+    public Transform[] trans;
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class SpawnPointDefenseObject : MonoBehaviour 
+{
+    public Transform trans;
+
+	void Awake()
+	{
+        trans = transform;
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class SpawnPointEnemy : MonoBehaviour 
+{
+    public Transform trans;
+
+	void Awake()
+	{
+        trans = transform;
+	}
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class UIButtonFPSFire : MonoBehaviour 
+{
+	/// <summary>
+	/// Mirrors the touch: true while held, false on release.
+	/// </summary>
+	public void OnPress(bool pressed)
+	{
+		Singleton<GameManager>.Instance.controller.FPSTouch.WindowFireBtnPressed = pressed;
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class UILanguage : UILabel 
+{
+	private void OnValueChange()
+	{
+	}
+}
