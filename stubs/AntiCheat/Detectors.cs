@@ -1,0 +1,72 @@
+// Stands in for CodeStage Anti-Cheat Toolkit's detectors (ObscuredCheatingDetector, SpeedHackDetector).
+using System;
+
+namespace CodeStage.AntiCheat.Detectors
+{
+	/// <summary>
+	/// Detects memory tampering with the Obscured types: never on its own. StartDetection remembers the
+	/// callback; <see cref="Trigger"/> (a test/host hook) reports a detection: the callback runs once and
+	/// detection stops, as the real detector does after reporting.
+	/// </summary>
+	public class ObscuredCheatingDetector
+	{
+		static Action onDetection;
+
+		public static bool IsRunning { get; private set; }
+
+		public static void StartDetection(Action callback)
+		{
+			onDetection = callback;
+			IsRunning = true;
+		}
+
+		public static void StopDetection()
+		{
+			onDetection = null;
+			IsRunning = false;
+		}
+
+		/// <summary>Test/host hook: simulates a detection. False (nothing called) when detection is not running.</summary>
+		public static bool Trigger()
+		{
+			if (!IsRunning) return false;
+			Action callback = onDetection;
+			StopDetection();
+			if (callback != null) callback();
+			return true;
+		}
+	}
+
+	/// <summary>
+	/// Detects speed hacks: never on its own. StartDetection remembers the callback; <see cref="Trigger"/>
+	/// (a test/host hook) reports a detection: the callback runs once and detection stops.
+	/// </summary>
+	public class SpeedHackDetector
+	{
+		static Action onDetection;
+
+		public static bool IsRunning { get; private set; }
+
+		public static void StartDetection(Action callback)
+		{
+			onDetection = callback;
+			IsRunning = true;
+		}
+
+		public static void StopDetection()
+		{
+			onDetection = null;
+			IsRunning = false;
+		}
+
+		/// <summary>Test/host hook: simulates a detection. False (nothing called) when detection is not running.</summary>
+		public static bool Trigger()
+		{
+			if (!IsRunning) return false;
+			Action callback = onDetection;
+			StopDetection();
+			if (callback != null) callback();
+			return true;
+		}
+	}
+}

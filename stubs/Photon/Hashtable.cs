@@ -1,0 +1,45 @@
+// Stands in for ExitGames.Client.Photon.Hashtable (Photon's property table).
+using System.Collections.Generic;
+using System.Text;
+
+namespace ExitGames.Client.Photon
+{
+	/// <summary>A Dictionary whose indexer returns null for a missing key instead of throwing.</summary>
+	public class Hashtable : Dictionary<object, object>
+	{
+		public Hashtable() { }
+
+		public Hashtable(int capacity) : base(capacity) { }
+
+		public new object this[object key]
+		{
+			get
+			{
+				object value;
+				return TryGetValue(key, out value) ? value : null;
+			}
+			set { base[key] = value; }
+		}
+
+		public object Clone()
+		{
+			var copy = new Hashtable(Count);
+			foreach (KeyValuePair<object, object> pair in this) copy.Add(pair.Key, pair.Value);
+			return copy;
+		}
+
+		public override string ToString()
+		{
+			var sb = new StringBuilder("{");
+			bool first = true;
+			foreach (KeyValuePair<object, object> pair in this)
+			{
+				if (!first) sb.Append(", ");
+				first = false;
+				sb.Append('(').Append(pair.Key == null ? "null" : pair.Key.GetType().Name).Append(')').Append(pair.Key)
+					.Append("=(").Append(pair.Value == null ? "null" : pair.Value.GetType().Name).Append(')').Append(pair.Value);
+			}
+			return sb.Append('}').ToString();
+		}
+	}
+}

@@ -1,0 +1,139 @@
+// Stands in for the Photon server (master and game server) that PUN talks to: an in-process room list, no network.
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using ExitGames.Client.Photon;
+
+/// <summary>
+/// The rooms of the (in-process) Photon server. PhotonNetwork calls it for the online operations and
+/// passes its answers on as callbacks. With one process there is one client (the local player); RPCs for
+/// other players have nowhere to go yet (the hooks below are where a remote player would be served).
+/// </summary>
+public static class PhotonLocalServer
+{
+	// Photon's error codes sent with the failure callbacks.
+	public const short GameIdAlreadyExists = 32766;
+	public const short GameFull = 32765;
+	public const short GameClosed = 32764;
+	public const short NoRandomMatchFound = 32760;
+	public const short GameDoesNotExist = 32758;
+
+	static readonly List<Room> rooms = new List<Room>();
+
+	/// <summary>The rooms on the server, oldest first.</summary>
+	public static ReadOnlyCollection<Room> Rooms
+	{
+		get { return rooms.AsReadOnly(); }
+	}
+
+	/// <summary>Makes a room with the player in it as master; a null or empty name gets a generated one. Null with an error code when the name is taken.</summary>
+	internal static Room CreateRoom(string roomName, RoomOptions options, PhotonPlayer creator, out short code, out string message)
+	{
+		if (string.IsNullOrEmpty(roomName)) roomName = Guid.NewGuid().ToString();
+		if (Find(roomName) != null)
+		{
+			code = GameIdAlreadyExists;
+			message = "A game with the specified id already exist.";
+			return null;
+		}
+		var room = new Room(roomName, options ?? new RoomOptions());
+		room.AddPlayer(creator);
+		rooms.Add(room);
+		code = 0;
+		message = null;
+		return room;
+	}
+
+	/// <summary>Adds the player to the named room; null with an error code when it is missing, closed or full.</summary>
+	internal static Room JoinRoom(string roomName, PhotonPlayer player, out short code, out string message)
+	{
+		Room room = Find(roomName);
+		if (room == null)
+		{
+			code = GameDoesNotExist;
+			message = "Game does not exist";
+			return null;
+		}
+		if (!room.open)
+		{
+			code = GameClosed;
+			message = "Game closed";
+			return null;
+		}
+		if (room.IsFull)
+		{
+			code = GameFull;
+			message = "Game full";
+			return null;
+		}
+		room.AddPlayer(player);
+		code = 0;
+		message = null;
+		return room;
+	}
+
+	/// <summary>
+	/// Adds the player to the oldest open, visible, not full room whose lobby-listed properties equal every
+	/// expected one (and whose maxPlayers matches, unless 0 is expected); null when there is none.
+	/// </summary>
+	internal static Room JoinRandomRoom(Hashtable expected, byte expectedMaxPlayers, PhotonPlayer player)
+	{
+		foreach (Room room in rooms)
+		{
+			if (!room.open || !room.visible || room.IsFull) continue;
+			if (expectedMaxPlayers > 0 && room.maxPlayers != expectedMaxPlayers) continue;
+			Hashtable listed = room.ToLobbyInfo().customProperties;
+			bool matches = true;
+			foreach (KeyValuePair<object, object> pair in expected)
+			{
+				if (!listed.ContainsKey(pair.Key) || !Equals(listed[pair.Key], pair.Value))
+				{
+					matches = false;
+					break;
+				}
+			}
+			if (!matches) continue;
+			room.AddPlayer(player);
+			return room;
+		}
+		return null;
+	}
+
+	/// <summary>Takes the player out of the room; an empty room is closed down.</summary>
+	internal static void Leave(Room room, PhotonPlayer player)
+	{
+		room.RemovePlayer(player);
+		if (room.playerCount == 0)
+		{
+			rooms.Remove(room);
+			room.removedFromList = true;
+		}
+	}
+
+	/// <summary>The visible rooms as the lobby lists them.</summary>
+	internal static RoomInfo[] ListRooms()
+	{
+		return rooms.Where(r => r.visible).Select(r => r.ToLobbyInfo()).ToArray();
+	}
+
+	/// <summary>Delivers an RPC to the other players of the room. No other client lives in this process yet.</summary>
+	internal static void SendRpcToOthers(Room room, PhotonView view, string methodName, object[] parameters, PhotonPlayer sender)
+	{
+	}
+
+	/// <summary>Delivers an RPC to one remote player of the room. No other client lives in this process yet.</summary>
+	internal static void SendRpcTo(Room room, PhotonPlayer target, PhotonView view, string methodName, object[] parameters, PhotonPlayer sender)
+	{
+	}
+
+	static Room Find(string roomName)
+	{
+		return rooms.FirstOrDefault(r => r.name == roomName);
+	}
+
+	internal static void Reset()
+	{
+		rooms.Clear();
+	}
+}
