@@ -9,7 +9,17 @@ public static partial class Scenes
 	{
 		Engine.RegisterScene("Boot", Boot);
 		Engine.RegisterScene("LoadScene", LoadScene);
+		RegisterMenu();
+		RegisterStage();
+		RegisterOnline();
+		RegisterTutorial();
 	}
+
+	// Each area registers its scenes and prefabs in its own file.
+	static partial void RegisterMenu();
+	static partial void RegisterStage();
+	static partial void RegisterOnline();
+	static partial void RegisterTutorial();
 
 	// ---------------------------------------------------------------- helpers
 	public static GameObject Obj(string name, Transform parent = null)

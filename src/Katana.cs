@@ -130,20 +130,20 @@ public class Katana : Weapon
             // Each client applies its own blood setting.
             if (DataManager.Instance.gameOption.showBlood == true)
             {
-                GameObject sparkle = sparkleBlood.name.Instance();
+                GameObject sparkle = RSC.Instance(sparkleBlood.name);
                 sparkle.transform.position = hitPoint;
                 sparkle.transform.rotation = tr;
             }
         }
         else if (tag == "Untagged")
         {
-            GameObject sparkle = sparkleSmash.name.Instance();
+            GameObject sparkle = RSC.Instance(sparkleSmash.name);
             sparkle.transform.position = hitPoint;
             sparkle.transform.rotation = tr;
         }
         else if (tag == "Shield")
         {
-            GameObject sparkle = sparkleShield.name.Instance();
+            GameObject sparkle = RSC.Instance(sparkleShield.name);
             sparkle.transform.position = hitPoint;
             sparkle.transform.rotation = tr;
         }

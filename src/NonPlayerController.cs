@@ -108,7 +108,7 @@ public class NonPlayerController : MonoBehaviour
             {
                 this.enabled = false;
                 Singleton<GameManager>.Instance.missionSuccess = true;
-                Singleton<GameManager>.Instance.state = GameManager.State.Over;
+                Singleton<GameManager>.Instance.state = State.Over;
             }
         }
     }
@@ -130,7 +130,7 @@ public class NonPlayerController : MonoBehaviour
             health = 0f;
             agent.Stop();
             Singleton<GameManager>.Instance.missionSuccess = false;
-            Singleton<GameManager>.Instance.state = GameManager.State.Over;
+            Singleton<GameManager>.Instance.state = State.Over;
         }
 
         float healthPercent = health / maxHealth;

@@ -2,6 +2,8 @@ using UnityEngine;
 
 public class RewardUI : MonoBehaviour 
 {
+	public enum RewardType { Gold = 1, Gem = 2 }
+
 	public UISprite spriteRewardType;
 	public UILabel labelAmount;
 

@@ -128,8 +128,9 @@ namespace UnityEngine
 		public bool Play(string animation)
 		{
 			AnimationState s = this[animation];
-			if (s == null) return false;
-			playing = s; s.time = 0; s.enabled = true;
+			if (s == null || !gameObject.activeInHierarchy) return false;
+			if (playing != s) s.time = 0;       // a clip already playing is not rewound
+			playing = s; s.enabled = true;
 			return true;
 		}
 		public void CrossFade(string animation) { Play(animation); }
