@@ -105,8 +105,9 @@ public static class Host
 
 	static void Show()
 	{
-		foreach (UILabel l in UnityEngine.Object.FindObjectsOfType<UILabel>()) Print(PathOf(l.transform) + ": " + l.text);
-		foreach (UISprite s in UnityEngine.Object.FindObjectsOfType<UISprite>()) Print(PathOf(s.transform) + ": [" + s.spriteName + "]");
+		foreach (UILabel l in UnityEngine.Object.FindObjectsOfType<UILabel>().Where(l => l.enabled)) Print(PathOf(l.transform) + ": " + l.text);
+		foreach (UISprite s in UnityEngine.Object.FindObjectsOfType<UISprite>().Where(s => s.enabled)) Print(PathOf(s.transform) + ": [" + s.spriteName + "]");
+		foreach (UISlider s in UnityEngine.Object.FindObjectsOfType<UISlider>()) Print(PathOf(s.transform) + ": <" + s.value.ToString("0.00", CultureInfo.InvariantCulture) + ">");
 	}
 
 	public static int Main(string[] args)
@@ -115,7 +116,22 @@ public static class Host
 		Engine.Run(0.05f);
 		string line;
 		while (!Engine.quit && (line = Console.ReadLine()) != null)
+		{
 			if (!Command(line)) Print("unknown command: " + line);
+			PrintPlugins();
+		}
 		return 0;
+	}
+
+	static int alerts, webViews, mails;
+
+	/// <summary>What the plug-ins were given since the last command: an alert, the web view, the mail composer.</summary>
+	static void PrintPlugins()
+	{
+		if (EtceteraAndroid.alertCount != alerts && EtceteraAndroid.alertOpen)
+			Print("alert: " + EtceteraAndroid.lastAlertTitle + " " + EtceteraAndroid.lastAlertMessage + " [" + string.Join("/", EtceteraAndroid.lastAlertButtons) + "]");
+		if (EtceteraAndroid.webViewCount != webViews) Print("web view: " + EtceteraAndroid.lastWebViewUrl);
+		if (EtceteraAndroid.emailCount != mails) Print("mail to " + EtceteraAndroid.lastEmailTo + ": " + EtceteraAndroid.lastEmailBody);
+		alerts = EtceteraAndroid.alertCount; webViews = EtceteraAndroid.webViewCount; mails = EtceteraAndroid.emailCount;
 	}
 }

@@ -36,6 +36,28 @@ public static partial class Scenes
 
 	public static AudioClip Clip(string name) { return new AudioClip { name = name, length = 120 }; }
 
+	/// <summary>A call of method on target; each arg is an object passed as it is, (object, "member") read
+	/// when it runs, or a plain value.</summary>
+	public static EventDelegate Ev(MonoBehaviour target, string method, params object[] args)
+	{
+		EventDelegate ev = new EventDelegate(target, method);
+		for (int i = 0; i < args.Length; i++)
+		{
+			if (args[i] is (UnityEngine.Object o, string member)) { ev.parameters[i].obj = o; ev.parameters[i].field = member; }
+			else if (args[i] is UnityEngine.Object) ev.parameters[i].obj = (UnityEngine.Object)args[i];
+			else ev.parameters[i].value = args[i];
+		}
+		return ev;
+	}
+
+	/// <summary>A button whose click calls method on target with args (as Ev), or nothing without a target.</summary>
+	public static UIButton Button(string name, Transform parent, MonoBehaviour target, string method, params object[] args)
+	{
+		UIButton b = Obj<UIButton>(name, parent);
+		if (target != null) b.onClick.Add(Ev(target, method, args));
+		return b;
+	}
+
 	// ---------------------------------------------------------------- Boot
 	public static void Boot()
 	{
