@@ -16,6 +16,8 @@ public static class Host
 	{
 		Engine.Reset();
 		PhotonNetwork.StandInReset();
+		EtceteraAndroidManager.StandInReset();
+		GoogleIABManager.StandInReset();
 		PlayerPrefs.Reload();
 		Engine.SceneLoaded += name => Print("scene: " + name);
 		Scenes.Register();

@@ -121,6 +121,14 @@ public class EtceteraAndroidManager
 		return true;
 	}
 
+	/// <summary>Host hook: a fresh start of the player: no listeners left from the last run, nothing recorded.</summary>
+	public static void StandInReset()
+	{
+		alertButtonClickedEvent = null;
+		alertCancelledEvent = null;
+		EtceteraAndroid.resetRecorded();
+	}
+
 	/// <summary>Host/test hook: dismisses the open alert; raises alertCancelledEvent. False when none is open.</summary>
 	public static bool cancelAlert()
 	{

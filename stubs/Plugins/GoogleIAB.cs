@@ -142,6 +142,16 @@ public class GoogleIABManager
 	public static event Action<GooglePurchase> consumePurchaseSucceededEvent;
 	public static event Action<string> consumePurchaseFailedEvent;
 
+	/// <summary>Host hook: a fresh start of the player: no listeners left from the last run, billing as before init.</summary>
+	public static void StandInReset()
+	{
+		billingSupportedEvent = null; billingNotSupportedEvent = null;
+		queryInventorySucceededEvent = null; queryInventoryFailedEvent = null;
+		purchaseSucceededEvent = null; purchaseFailedEvent = null;
+		consumePurchaseSucceededEvent = null; consumePurchaseFailedEvent = null;
+		GoogleIAB.testReset();
+	}
+
 	internal static void RaiseBillingSupported()
 	{
 		Action handler = billingSupportedEvent;

@@ -270,6 +270,8 @@ namespace UnityEngine
 		public Vector3 localPosition = Vector3.zero;
 		public Quaternion localRotation = Quaternion.identity;
 		public Vector3 localScale = Vector3.one;
+		/// <summary>Unity sets it when the transform changes and only scripts clear it: true until then.</summary>
+		public bool hasChanged { get; set; } = true;
 
 		public Transform parent { get { return parentT; } set { SetParent(value, true); } }
 		public void SetParent(Transform p) { SetParent(p, true); }
