@@ -7,9 +7,6 @@ public static partial class Scenes
 	static partial void RegisterMenu()
 	{
 		Engine.RegisterScene("GameMain", GameMain);
-		// The pistol a new save has mounted: the inventory puts its model on the player (the other models
-		// come with the shop).
-		Engine.RegisterPrefab("Weapon/Secondary/Qlock18", Obj("Qlock18"));
 	}
 
 	// The shop and inventory, and the in-app store, add their panels' contents under root ("UI Root").

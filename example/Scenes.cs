@@ -10,6 +10,7 @@ public static partial class Scenes
 		Engine.RegisterScene("Boot", Boot);
 		Engine.RegisterScene("LoadScene", LoadScene);
 		RegisterMenu();
+		RegisterShop();
 		RegisterStage();
 		RegisterOnline();
 		RegisterTutorial();
@@ -17,6 +18,7 @@ public static partial class Scenes
 
 	// Each area registers its scenes and prefabs in its own file.
 	static partial void RegisterMenu();
+	static partial void RegisterShop();
 	static partial void RegisterStage();
 	static partial void RegisterOnline();
 	static partial void RegisterTutorial();

@@ -6,7 +6,7 @@ using Xunit;
 public class MenuTests
 {
 	/// <summary>A saved game (changed by save first) started again and taken to the main menu.</summary>
-	static void Menu(Action<DataManager> save = null)
+	internal static void Menu(Action<DataManager> save = null)
 	{
 		Play.Fresh();
 		Play.Do("wait 0.1");
@@ -46,8 +46,9 @@ public class MenuTests
 		{
 			Play.Do("click Button_" + panel);
 			Assert.True(Active("Panel_" + panel));
-			Assert.Equal(panel != "Inventory", MM.mainCam.activeSelf);
+			Assert.Equal(panel != "Inventory" && panel != "Shop", MM.mainCam.activeSelf);
 			Assert.Equal(panel == "Inventory", MM.playerCam.activeSelf);
+			Assert.Equal(panel == "Shop", MM.shopCam.activeSelf);
 			Play.Do("click Panel_" + panel + "/Anchor - Top/Button_Back");
 			Assert.False(Active("Panel_" + panel));
 			Assert.True(MM.mainCam.activeSelf);
