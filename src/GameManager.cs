@@ -151,7 +151,7 @@ public class GameManager : Singleton<GameManager>
 		if (!PhotonNetwork.connected && !PhotonNetwork.offlineMode)
 		{
 			// 시작 씬으로 이동
-			Application.LoadLevel("Multiplay_Lobby");
+			Application.LoadLevel("MultiPlay_Lobby");
 
 			// 중단
 			return;
@@ -1343,7 +1343,7 @@ public class GameManager : Singleton<GameManager>
 				Time.timeScale = 1F;
 			}
 
-			panelMultiPlayMissionTeamMatch.panel.SetActive(true);
+			panelMultiPlayMissionTeamMatch.panel.SetActive(!PhotonNetwork.offlineMode);
 			panelUserControl.panel.SetActive(true);
 			panelUserCrossHair.panel.SetActive(true);
 			panelPause.panel.SetActive(false);
