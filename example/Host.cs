@@ -67,6 +67,19 @@ public static class Host
 				Engine.Step();
 				return true;
 			case "show": Show(); return true;
+			case "pick":
+				{
+					int s = arg.IndexOf(' ');
+					GameObject go = Find(s < 0 ? arg : arg.Substring(0, s));
+					if (go == null) return Missing(arg);
+					UIPopupList popup = go.GetComponent<UIPopupList>();
+					if (!popup.items.Contains(arg.Substring(s + 1))) Print("no item: " + arg);
+					else popup.value = arg.Substring(s + 1);
+					Engine.Step();
+					return true;
+				}
+			case "remote": return Scenes.Remote(arg);
+			case "disconnect": PhotonNetwork.StandInConnectionLost(); Engine.Step(); return true;
 		}
 		return false;
 	}

@@ -12,6 +12,7 @@ public static partial class Scenes
 		RegisterMenu();
 		RegisterShop();
 		RegisterStage();
+		RegisterMonsters();
 		RegisterOnline();
 		RegisterTutorial();
 	}
@@ -20,6 +21,7 @@ public static partial class Scenes
 	static partial void RegisterMenu();
 	static partial void RegisterShop();
 	static partial void RegisterStage();
+	static partial void RegisterMonsters();
 	static partial void RegisterOnline();
 	static partial void RegisterTutorial();
 
@@ -74,7 +76,7 @@ public static partial class Scenes
 		bgm.BGM_Tutorial = Clip("BGM_Tutorial");
 		bgm.BGM_InGame = new AudioClip[8];
 		for (int i = 0; i < 8; i++) bgm.BGM_InGame[i] = Clip("BGM_InGame_" + i);
-		bgm.BGM_Multi = new[] { Clip("BGM_Multi_0"), Clip("BGM_Multi_1") };
+		bgm.BGM_Multi = new[] { Clip("BGM_Multi_0"), Clip("BGM_Multi_1"), Clip("BGM_Multi_2"), Clip("BGM_Multi_3") };
 		manager.AddComponent<AntiCheatManager>();
 		manager.AddComponent<AndroidKeyManager>();
 

@@ -194,6 +194,9 @@ public static partial class Scenes
 	{
 		GameObject player = Obj("Player");
 		player.tag = "Player";
+		// its body, as a CharacterController: what trigger zones and Jamba's blast find by the Player tag
+		player.AddComponent<CapsuleCollider>().center = new Vector3(0, 1, 0);
+		player.AddComponent<Rigidbody>().isKinematic = true;
 		PhotonView view = player.AddComponent<PhotonView>();
 		FPSController fc = player.AddComponent<FPSController>();
 		fc.enabled = false;
@@ -258,7 +261,7 @@ public static partial class Scenes
 		health.playerDeath = Engine.RegisterPrefab("Effect/PlayerDeath", death);
 
 		foreach (Transform t in player.GetComponentsInChildren<Transform>(true))
-			if (t.gameObject != player) t.gameObject.layer = MineObject;
+			t.gameObject.layer = MineObject;
 		return player;
 	}
 

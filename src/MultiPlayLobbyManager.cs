@@ -130,7 +130,7 @@ public class MultiPlayLobbyManager : MonoBehaviour {
 
 	void OnLeftLobby() {
 		if (join) {
-			int nextScene = int.Parse(roomProperties["map"].ToString());
+			int nextScene = int.Parse(PhotonNetwork.room.customProperties["map"].ToString());
 			if (nextScene == 20001) {
 				Singleton<BGMManager>.Instance.CrossInOut(null, Singleton<BGMManager>.Instance.BGM_Multi[0]);
 				Singleton<DataManager>.Instance.nextScene = "WareHouse";
@@ -196,6 +196,7 @@ public class MultiPlayLobbyManager : MonoBehaviour {
 
 	void OnPhotonCreateRoomFailed(object[] codeAndMsg) {
 		Debug.Log("Code : " + codeAndMsg[0].ToString() + " / Message : " + codeAndMsg[1].ToString());
+		panelLoading.SetActive(false);
 	}
 
 	void OnPhotonJoinRoomFailed(object[] codeAndMsg) {

@@ -5,8 +5,8 @@ using Xunit;
 public class StageTests
 {
 	/// <summary>A saved game (AV48 mounted beside the new player's pistol and bayonet, 3 grenades and 3
-	/// painkillers; then changed by save) sent into the stage as the world panel does.</summary>
-	static GameManager Stage(Action<DataManager> save = null)
+	/// painkillers; then changed by save) sent into the stage as the world panel does; alone, no enemies spawn.</summary>
+	internal static GameManager Stage(Action<DataManager> save = null, bool alone = true)
 	{
 		Play.Fresh();
 		Play.Do("wait 0.1");
@@ -26,6 +26,7 @@ public class StageTests
 		dm.nextScene = DBTableManager.Instance.defineStage[dm.selectStage.stageIdx].sceneName;
 		Application.LoadLevel("LoadScene");
 		Play.Do("wait 3");
+		if (alone) GameManager.Instance.monsterSpawner.enabled = false;
 		return GameManager.Instance;
 	}
 

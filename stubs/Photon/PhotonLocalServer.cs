@@ -7,8 +7,10 @@ using ExitGames.Client.Photon;
 
 /// <summary>
 /// The rooms of the (in-process) Photon server. PhotonNetwork calls it for the online operations and
-/// passes its answers on as callbacks. With one process there is one client (the local player); RPCs for
-/// other players have nowhere to go yet (the hooks below are where a remote player would be served).
+/// passes its answers on as callbacks. With one process there is one client (the local player); the host
+/// may add remote players, other devices that it plays itself: JoinRemote/LeaveRemote here, and
+/// PhotonNetwork.RemoteInstantiate/RemoteDestroy/RemoteRPC for what they send. What reaches them goes to
+/// RemoteRpc.
 /// </summary>
 public static class PhotonLocalServer
 {
@@ -100,15 +102,55 @@ public static class PhotonLocalServer
 		return null;
 	}
 
-	/// <summary>Takes the player out of the room; an empty room is closed down.</summary>
-	internal static void Leave(Room room, PhotonPlayer player)
+	/// <summary>Takes the player out of the room; an empty room is closed down. Returns the new master when it changed.</summary>
+	internal static PhotonPlayer Leave(Room room, PhotonPlayer player)
 	{
-		room.RemovePlayer(player);
+		PhotonPlayer newMaster = room.RemovePlayer(player);
 		if (room.playerCount == 0)
 		{
 			rooms.Remove(room);
 			room.removedFromList = true;
 		}
+		return newMaster;
+	}
+
+	/// <summary>The host's hook for the remote players' devices: each RPC that reaches one (the player, the
+	/// view, the method, the arguments, and whether it was sent to that player alone).</summary>
+	public static Action<PhotonPlayer, PhotonView, string, object[], bool> RemoteRpc;
+
+	/// <summary>
+	/// A player of another device, with these player properties, joins the named room as JoinRoom does
+	/// (null and the error message when it is missing, closed or full); a local client in that room hears
+	/// OnPhotonPlayerConnected.
+	/// </summary>
+	public static PhotonPlayer JoinRemote(string playerName, string roomName, Hashtable properties, out string message)
+	{
+		var player = new PhotonPlayer(false, -1, playerName);
+		player.SetCustomProperties(properties);
+		short code;
+		Room room = JoinRoom(roomName, player, out code, out message);
+		if (room == null) return null;
+		PhotonNetwork.OtherJoined(room, player);
+		return player;
+	}
+
+	/// <summary>A remote player leaves its room; a local client in it hears OnPhotonPlayerDisconnected.</summary>
+	public static void LeaveRemote(PhotonPlayer player)
+	{
+		Room room = RoomOf(player);
+		if (room != null) PhotonNetwork.OtherLeft(room, player, Leave(room, player));
+	}
+
+	/// <summary>The room the player is in, or null.</summary>
+	public static Room RoomOf(PhotonPlayer player)
+	{
+		PhotonPlayer found;
+		return rooms.FirstOrDefault(r => r.players.TryGetValue(player.ID, out found) && found == player);
+	}
+
+	internal static void ToRemote(PhotonPlayer receiver, PhotonView view, string methodName, object[] parameters, bool alone)
+	{
+		if (RemoteRpc != null) RemoteRpc(receiver, view, methodName, parameters, alone);
 	}
 
 	/// <summary>The visible rooms as the lobby lists them.</summary>
@@ -117,14 +159,19 @@ public static class PhotonLocalServer
 		return rooms.Where(r => r.visible).Select(r => r.ToLobbyInfo()).ToArray();
 	}
 
-	/// <summary>Delivers an RPC to the other players of the room. No other client lives in this process yet.</summary>
+	/// <summary>Delivers an RPC of the local player to the other (remote) players of the room.</summary>
 	internal static void SendRpcToOthers(Room room, PhotonView view, string methodName, object[] parameters, PhotonPlayer sender)
 	{
+		foreach (PhotonPlayer player in room.PlayerArray)
+		{
+			if (player != sender) ToRemote(player, view, methodName, parameters, false);
+		}
 	}
 
-	/// <summary>Delivers an RPC to one remote player of the room. No other client lives in this process yet.</summary>
+	/// <summary>Delivers an RPC of the local player to one remote player of the room.</summary>
 	internal static void SendRpcTo(Room room, PhotonPlayer target, PhotonView view, string methodName, object[] parameters, PhotonPlayer sender)
 	{
+		ToRemote(target, view, methodName, parameters, true);
 	}
 
 	static Room Find(string roomName)
@@ -135,5 +182,6 @@ public static class PhotonLocalServer
 	internal static void Reset()
 	{
 		rooms.Clear();
+		RemoteRpc = null;
 	}
 }

@@ -134,6 +134,17 @@ public static class PhotonNetwork
 	/// <summary>Offline: leaves offline mode at once (OnDisconnectedFromPhoton). Online: leaves the room (OnLeftRoom) and disconnects (OnDisconnectedFromPhoton) on the next pump.</summary>
 	public static void Disconnect()
 	{
+		Disconnect(false);
+	}
+
+	/// <summary>Host: the connection to the server drops (online only): OnConnectionFail, then as Disconnect.</summary>
+	public static void StandInConnectionLost()
+	{
+		if (!isOfflineMode) Disconnect(true);
+	}
+
+	static void Disconnect(bool failed)
+	{
 		if (isOfflineMode)
 		{
 			offlineMode = false;
@@ -156,6 +167,7 @@ public static class PhotonNetwork
 			joiningRoom = false;
 			leavingRoom = false;
 			state = ConnectionState.Disconnected;
+			if (failed) SendMonoMessage("OnConnectionFail");
 			if (leftRoom) SendMonoMessage("OnLeftRoom");
 			SendMonoMessage("OnDisconnectedFromPhoton");
 		});
@@ -474,7 +486,12 @@ public static class PhotonNetwork
 			Debug.LogError("Failed to Instantiate prefab: " + prefabName + ". Client should be in a room. Current connectionState: " + connectionState);
 			return null;
 		}
+		return InstantiateFor(localPlayer, prefabName, position, rotation, data, null);
+	}
 
+	/// <summary>The copy made for owner, with the given viewIDs (new local ones when null).</summary>
+	static GameObject InstantiateFor(PhotonPlayer owner, string prefabName, Vector3 position, Quaternion rotation, object[] data, int[] viewIDs)
+	{
 		GameObject prefab = LoadPrefab(prefabName);
 		if (prefab == null)
 		{
@@ -489,8 +506,11 @@ public static class PhotonNetwork
 			return null;
 		}
 
-		int[] viewIDs = new int[prefabViews.Length];
-		for (int i = 0; i < viewIDs.Length; i++) viewIDs[i] = AllocateViewID(localPlayer.ID);
+		if (viewIDs == null)
+		{
+			viewIDs = new int[prefabViews.Length];
+			for (int i = 0; i < viewIDs.Length; i++) viewIDs[i] = AllocateViewID(owner.ID);
+		}
 		int instantiationId = viewIDs[0];
 
 		// As PUN does: the prefab's views carry the new IDs while it is copied, so the copy has them at Awake.
@@ -528,7 +548,7 @@ public static class PhotonNetwork
 		foreach (int id in viewIDs) manuallyAllocatedViewIds.Remove(id);
 
 		instantiatedObjects[instantiationId] = go;
-		go.SendMessage("OnPhotonInstantiate", new PhotonMessageInfo(localPlayer, time, copyViews.Length > 0 ? copyViews[0] : null), SendMessageOptions.DontRequireReceiver);
+		go.SendMessage("OnPhotonInstantiate", new PhotonMessageInfo(owner, time, copyViews.Length > 0 ? copyViews[0] : null), SendMessageOptions.DontRequireReceiver);
 		return go;
 	}
 
@@ -593,6 +613,11 @@ public static class PhotonNetwork
 			Debug.LogError("DestroyPlayerObjects() failed, cause players can only destroy their own GameObjects. A Master Client can destroy anyone's. This is master: " + isMasterClient);
 			return;
 		}
+		DestroyObjectsOf(targetPlayerId);
+	}
+
+	static void DestroyObjectsOf(int targetPlayerId)
+	{
 		foreach (KeyValuePair<int, GameObject> entry in instantiatedObjects.ToList())
 		{
 			GameObject go = entry.Value;
@@ -607,6 +632,103 @@ public static class PhotonNetwork
 				instantiatedObjects.Remove(entry.Key);
 				UnityEngine.Object.Destroy(go);
 			}
+		}
+	}
+
+	// =================================================================================================
+	// Remote players: the other devices in a room, played by the host (PhotonLocalServer.JoinRemote)
+	// =================================================================================================
+
+	/// <summary>Another device in the local player's room joined (OnPhotonPlayerConnected on the next pump).</summary>
+	internal static void OtherJoined(Room room, PhotonPlayer player)
+	{
+		Enqueue(() => { if (currentRoom == room) SendMonoMessage("OnPhotonPlayerConnected", player); });
+	}
+
+	/// <summary>Another device left the local player's room: on the next pump its objects go, then
+	/// OnMasterClientSwitched (when it was the master) and OnPhotonPlayerDisconnected.</summary>
+	internal static void OtherLeft(Room room, PhotonPlayer player, PhotonPlayer newMaster)
+	{
+		Enqueue(() =>
+		{
+			if (currentRoom != room) return;
+			if (autoCleanUpPlayerObjects) DestroyObjectsOf(player.ID);
+			if (newMaster != null) SendMonoMessage("OnMasterClientSwitched", newMaster);
+			SendMonoMessage("OnPhotonPlayerDisconnected", player);
+		});
+	}
+
+	/// <summary>
+	/// A remote player's PhotonNetwork.Instantiate: that device picks the viewIDs (returned: the first is the
+	/// object's) and the copy, owned by it, arrives here on the next pump while this client is in its room.
+	/// </summary>
+	public static int RemoteInstantiate(PhotonPlayer owner, string prefabName, Vector3 position, Quaternion rotation, object[] data)
+	{
+		GameObject prefab = LoadPrefab(prefabName);
+		int[] viewIDs = new int[prefab.GetComponentsInChildren<PhotonView>(true).Length];
+		for (int i = 0; i < viewIDs.Length; i++) viewIDs[i] = AllocateViewID(owner.ID);
+		Room room = PhotonLocalServer.RoomOf(owner);
+		Enqueue(() => { if (currentRoom == room) InstantiateFor(owner, prefabName, position, rotation, data, viewIDs); });
+		return viewIDs[0];
+	}
+
+	/// <summary>A remote player's PhotonNetwork.Destroy of its object: gone here on the next pump.</summary>
+	public static void RemoteDestroy(PhotonPlayer owner, int viewID)
+	{
+		Enqueue(() =>
+		{
+			PhotonView view = FindView(viewID);
+			if (view == null || view.ownerId != owner.ID) return;
+			instantiatedObjects.Remove(view.instantiationId);
+			UnityEngine.Object.Destroy(view.gameObject);
+		});
+	}
+
+	/// <summary>An RPC a remote player sends through the view: on the next pump it reaches every other player
+	/// of its room (MasterClient: the master only; AllViaServer: the sender too, which runs All at once itself).</summary>
+	public static void RemoteRPC(PhotonPlayer sender, int viewID, string methodName, PhotonTargets target, params object[] parameters)
+	{
+		Room room = PhotonLocalServer.RoomOf(sender);
+		if (room == null) return;
+		bool echo = target == PhotonTargets.AllViaServer || target == PhotonTargets.AllBufferedViaServer;
+		foreach (PhotonPlayer receiver in room.PlayerArray)
+		{
+			if ((receiver != sender || echo) && (target != PhotonTargets.MasterClient || receiver.ID == room.masterClientId)) Deliver(room, receiver, sender, viewID, methodName, parameters, false);
+		}
+	}
+
+	/// <summary>An RPC a remote player sends through the view to one player of its room.</summary>
+	public static void RemoteRPC(PhotonPlayer sender, int viewID, string methodName, PhotonPlayer targetPlayer, params object[] parameters)
+	{
+		Room room = PhotonLocalServer.RoomOf(sender);
+		if (room != null) Deliver(room, targetPlayer, sender, viewID, methodName, parameters, true);
+	}
+
+	static void Deliver(Room room, PhotonPlayer receiver, PhotonPlayer sender, int viewID, string methodName, object[] parameters, bool alone)
+	{
+		Enqueue(() =>
+		{
+			if (receiver != localPlayer) PhotonLocalServer.ToRemote(receiver, FindView(viewID), methodName, parameters, alone);
+			else if (currentRoom == room) ExecuteRpc(FindView(viewID), methodName, parameters, sender);
+		});
+	}
+
+	/// <summary>
+	/// The remote players' observed views: each owner's device sends its object's state every frame. A
+	/// remote player's object stands where its copy here is, so the state sent is the copy's own.
+	/// </summary>
+	public static void SerializeRemoteViews()
+	{
+		if (currentRoom == null || isOfflineMode) return;
+		foreach (PhotonView view in views.Values.ToList())
+		{
+			if (view == null || view.observed == null || view.ownerId == localPlayer.ID || !view.isOwnerActive || !view.gameObject.activeInHierarchy) continue;
+			MethodInfo method = view.observed.GetType().GetMethod("OnPhotonSerializeView", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			if (method == null) continue;
+			var info = new PhotonMessageInfo(view.owner, time, view);
+			var sent = new PhotonStream(true, null);
+			method.Invoke(view.observed, new object[] { sent, info });
+			method.Invoke(view.observed, new object[] { new PhotonStream(false, sent.ToArray()), info });
 		}
 	}
 
@@ -935,10 +1057,16 @@ public static class PhotonNetwork
 	}
 }
 
-/// <summary>PUN's per-frame pump: delivers the queued online callbacks. Lives on "PhotonMono" (DontDestroyOnLoad).</summary>
+/// <summary>PUN's per-frame pump: the remote players' views are synchronised before the frame's Updates, the
+/// queued online callbacks delivered after them. Lives on "PhotonMono" (DontDestroyOnLoad).</summary>
 public class PhotonHandler : UnityEngine.MonoBehaviour
 {
 	void Update()
+	{
+		PhotonNetwork.SerializeRemoteViews();
+	}
+
+	void LateUpdate()
 	{
 		PhotonNetwork.DispatchPending();
 	}
