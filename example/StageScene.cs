@@ -43,9 +43,10 @@ public static partial class Scenes
 
 	/// <summary>
 	/// The objects every match scene has (the tutorial adds its own): GameManager with its panels, the
-	/// FPS buttons and the HUD under "UI Root", the player's spawn point, the world camera and the ground.
+	/// FPS buttons and the HUD under "UI Root", the player's spawn point, the world camera and the ground;
+	/// with enemies, what MonsterScene adds for the stage.
 	/// </summary>
-	public static GameManager StageObjects()
+	public static GameManager StageObjects(bool enemies = true)
 	{
 		Transform root = Obj("UI Root").transform;
 		GameManager gm = Obj<GameManager>("_GameManager", root);
@@ -171,7 +172,7 @@ public static partial class Scenes
 		ground.size = new Vector3(200, 1, 200);
 		ground.transform.position = new Vector3(0, -0.5f, 0);
 
-		MonsterScene(root, gm);
+		if (enemies) MonsterScene(root, gm);
 		return gm;
 	}
 
