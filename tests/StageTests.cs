@@ -186,7 +186,7 @@ public class StageTests
 		GameManager gm = Stage(dm => dm.gameData.userMountInfo.head = 21010001);
 		DataManager dm = Play.DM;
 		OnHealth health = gm.player.GetComponent<OnHealth>();
-		Target target = Target.At(2, "Body");
+		Target target = Target.At(8, "Body");
 		Play.Do("click Swap_Bomb");
 		Assert.Equal(FPSController.HandType.Bomb, Controller.handType);
 		Play.Do("wait 1.1");
@@ -194,7 +194,7 @@ public class StageTests
 		Assert.Equal(2, (int)dm.gameData.userInventory.bomb[0].amount);
 		Assert.Equal("1", Text("Swap_Bomb/Label_Limit"));
 		Play.Do("wait 1.5");
-		Assert.Equal(160, target.damage);          // 200 at 1 m of 5: the owner is spared
+		Assert.Equal(154, target.damage);          // it lands 7.25 m ahead, 1.13 m from the box: 200 × (1 - 1.13/5); the owner is spared
 		Assert.Equal(100, health.Health);
 
 		Play.Do("click Swap_Bomb", "wait 1.1", "click Swap_Bomb", "wait 1.1");

@@ -87,7 +87,7 @@ public class TutorialTests
 		WalkTo(18);                                         // the scroll waits to be picked up
 		Play.Do("wait 10");
 		Assert.Equal(Text(18), shown.Last());
-		Play.Do("axis Vertical 1", "wait 2", "axis Vertical 0");
+		Play.Do(Walk.SkipWhile(l => !l.StartsWith("# 18")).TakeWhile(l => l != "wait 8").ToArray());   // the walk's sweep for it
 		Until(19);
 		Play.Do("wait 6");                                  // step 19: 3 s, then back to the base for step 20
 		Assert.Equal("GameMain", Application.loadedLevelName);

@@ -247,7 +247,7 @@ namespace UnityEngine
 		}
 	}
 
-	public sealed class Rigidbody : Component
+	public sealed class Rigidbody : Component, ITick
 	{
 		public bool isKinematic;
 		public bool useGravity = true;
@@ -255,6 +255,26 @@ namespace UnityEngine
 		public float mass = 1;
 		public void AddRelativeForce(Vector3 force) { velocity += transform.rotation * force * (Time.fixedDeltaTime / mass); }
 		public void AddForce(Vector3 force) { velocity += force * (Time.fixedDeltaTime / mass); }
+
+		// Falls under gravity and moves by its velocity; stops dead at the first solid collider (not its own)
+		// along the step. The ray starts a little behind, so a body resting on a surface stays on it.
+		void ITick.Tick(float dt)
+		{
+			if (isKinematic) return;
+			if (useGravity) velocity += new Vector3(0, -9.81f, 0) * dt;
+			Vector3 step = velocity * dt;
+			float length = step.magnitude;
+			if (length < 1e-6f) return;
+			const float back = 0.01f;
+			Ray ray = new Ray(transform.position - step / length * back, step);
+			RaycastHit hit;
+			if (Physics.Cast(ray, out hit, length + back, c => !c.isTrigger && !c.transform.IsChildOf(transform)))
+			{
+				transform.position = hit.point;
+				velocity = Vector3.zero;
+			}
+			else transform.position += step;
+		}
 	}
 
 	public class Physics
@@ -269,13 +289,20 @@ namespace UnityEngine
 
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
 		{
+			return Cast(ray, out hitInfo, maxDistance, c => (layerMask & (1 << c.gameObject.layer)) != 0, 0);
+		}
+
+		/// <summary>The nearest hit among the colliders taken, farther than minDistance (a Rigidbody's step
+		/// skips the colliders it starts inside).</summary>
+		internal static bool Cast(Ray ray, out RaycastHit hitInfo, float maxDistance, Func<Collider, bool> take, float minDistance = 1e-4f)
+		{
 			hitInfo = new RaycastHit();
 			float best = float.MaxValue; bool hit = false;
 			foreach (Collider c in Colliders())
 			{
-				if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
+				if (!take(c)) continue;
 				float d; Vector3 n;
-				if (!c.Intersects(ray, out d, out n) || d > maxDistance || d >= best) continue;
+				if (!c.Intersects(ray, out d, out n) || d > maxDistance || d >= best || d < minDistance) continue;
 				best = d; hit = true;
 				hitInfo = new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d), normal = n };
 			}
