@@ -1,6 +1,5 @@
 // Stands in for CodeStage Anti-Cheat Toolkit's ObscuredPrefs (encrypted PlayerPrefs).
 using System;
-using System.Globalization;
 using System.Text;
 using UnityEngine;
 
@@ -15,12 +14,10 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 	public static class ObscuredPrefs
 	{
 		const char TagString = 's';
-		const char TagInt = 'i';
-		const char TagFloat = 'f';
 		const char TagBool = 'b';
 
 		/// <summary>Key used to encrypt names and values (change it before the first read or write).</summary>
-		public static string cryptoKey = "PixelArmsPrefs";
+		public static string cryptoKey = "ObscuredPrefs";
 
 		public static void SetString(string key, string value)
 		{
@@ -38,42 +35,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			return Read(key, TagString, out text) ? text : defaultValue;
 		}
 
-		public static void SetInt(string key, int value)
-		{
-			Write(key, TagInt, value.ToString(CultureInfo.InvariantCulture));
-		}
-
-		public static int GetInt(string key)
-		{
-			return GetInt(key, 0);
-		}
-
-		public static int GetInt(string key, int defaultValue)
-		{
-			string text;
-			int value;
-			if (Read(key, TagInt, out text) && int.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out value)) return value;
-			return defaultValue;
-		}
-
-		public static void SetFloat(string key, float value)
-		{
-			Write(key, TagFloat, value.ToString("R", CultureInfo.InvariantCulture));
-		}
-
-		public static float GetFloat(string key)
-		{
-			return GetFloat(key, 0f);
-		}
-
-		public static float GetFloat(string key, float defaultValue)
-		{
-			string text;
-			float value;
-			if (Read(key, TagFloat, out text) && float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out value)) return value;
-			return defaultValue;
-		}
-
 		public static void SetBool(string key, bool value)
 		{
 			Write(key, TagBool, value ? "1" : "0");
@@ -88,16 +49,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		{
 			string text;
 			return Read(key, TagBool, out text) ? text == "1" : defaultValue;
-		}
-
-		public static bool HasKey(string key)
-		{
-			return PlayerPrefs.HasKey(EncryptKey(key));
-		}
-
-		public static void DeleteKey(string key)
-		{
-			PlayerPrefs.DeleteKey(EncryptKey(key));
 		}
 
 		/// <summary>The PlayerPrefs name under which <paramref name="key"/> is stored.</summary>

@@ -213,7 +213,7 @@ public class GooglePurchase
 
 	internal GooglePurchase(string sku, string payload, string order, string token)
 	{
-		packageName = "com.studio.pixelarms";
+		packageName = "com.studio.example";
 		orderId = order;
 		productId = sku;
 		developerPayload = payload ?? string.Empty;
