@@ -233,6 +233,8 @@ public static partial class Scenes
 		t.onChange.Add(Ev(target, method, (t, "value")));
 		Obj<UILabel>("Label", t.transform);
 		if (background) Obj<UISprite>("Background", t.transform);
+		Obj<UIButtonToggleValue>("Button_Left", t.transform).target = t;
+		Obj<UIButtonToggleValue>("Button_Right", t.transform).target = t;
 		return t.transform;
 	}
 }

@@ -21,12 +21,12 @@ public static partial class Scenes
 		tm.helperMessage.obj = Off(Obj("Message", tm.helperMessage.transform));
 		tm.helperMessage.message = Obj<UILabel>("Label", tm.helperMessage.obj.transform).gameObject.AddComponent<UILocalize>();
 		tm.helperObject = Obj<HelperObject>("HelperObject", tm.transform);
-		tm.helperObject.root = Off(Obj("Root", tm.helperObject.transform));
+		tm.helperObject.root = Off(tm.helperObject.gameObject);
 		tm.helperObject.obj = new GameObject[27];
 		for (int i = 0; i < 27; i++)
 		{
 			string name = "Helper_" + i;
-			GameObject helper = tm.helperObject.obj[i] = Off(Array.IndexOf(TutorialTaps, i) >= 0 ? Button(name, tm.helperObject.root.transform, tm, "Done").gameObject : Obj(name, tm.helperObject.root.transform));
+			GameObject helper = tm.helperObject.obj[i] = Off(Array.IndexOf(TutorialTaps, i) >= 0 ? Button(name, tm.helperObject.transform, tm, "Done").gameObject : Obj(name, tm.helperObject.transform));
 			helper.AddComponent<UISprite>().spriteName = "Tutorial_Hand";
 		}
 		tm.mainNoTouchCollider = Obj("MainNoTouchCollider", tm.transform);

@@ -69,7 +69,7 @@ public class FPSController : Photon.MonoBehaviour
 	}
 
 	/// <summary>
-	/// Puts the held item away and takes the new one. Leaving a weapon remembers it in lastHandType;
+	/// Puts the held item away and takes the new one. Leaving a weapon for a weapon remembers it in lastHandType;
 	/// a consumable is used as soon as it is taken and hands back through SetHandType(Consume).
 	/// </summary>
 	public void SetHandType(HandType type)
@@ -80,7 +80,7 @@ public class FPSController : Photon.MonoBehaviour
 		if (handType <= HandType.Melee)
 		{
 			if (currentWeapon != null) currentWeapon.UnHold();
-			lastHandType = handType;
+			if (type <= HandType.Melee) lastHandType = handType;
 		}
 		else
 		{

@@ -151,7 +151,7 @@ public class GameManager : Singleton<GameManager>
 		if (!PhotonNetwork.connected && !PhotonNetwork.offlineMode)
 		{
 			// 시작 씬으로 이동
-			Application.LoadLevel("MultiPlay_Lobby");
+			Application.LoadLevel("Multiplay_Lobby");
 
 			// 중단
 			return;

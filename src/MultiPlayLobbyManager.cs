@@ -196,7 +196,6 @@ public class MultiPlayLobbyManager : MonoBehaviour {
 
 	void OnPhotonCreateRoomFailed(object[] codeAndMsg) {
 		Debug.Log("Code : " + codeAndMsg[0].ToString() + " / Message : " + codeAndMsg[1].ToString());
-		panelLoading.SetActive(false);
 	}
 
 	void OnPhotonJoinRoomFailed(object[] codeAndMsg) {

@@ -343,7 +343,7 @@ public class TutorialManager : MonoBehaviour
 
 			case 40:
 				helperMessage.Show("Tuto_Desc_40", 2f);
-				helperObject.Show(20, 0f);
+				helperObject.Show(20, 2f);
 				break;
 
 			case 41:
@@ -358,7 +358,7 @@ public class TutorialManager : MonoBehaviour
 
 			case 43:
 				helperMessage.Show("Tuto_Desc_43", 2f);
-				helperObject.Show(23, 0f);
+				helperObject.Show(23, 2f);
 				break;
 
 			case 44:

@@ -59,7 +59,7 @@ public class MenuTests
 	public void OptionsChangeTheGameOptionAndSurviveARestart()
 	{
 		Menu();
-		Play.Do("wait 1", "click Button_Option", "press Option_Sensitivity/Button_Right", "click Option_AutoFire", "click Option_LeftControl",
+		Play.Do("wait 1", "click Button_Option", "press Option_Sensitivity/Button_Right", "press Option_AutoFire/Button_Right", "click Option_LeftControl",
 			"click Option_InvertCam", "press Option_Language/Button_Right", "click Option_ShowBlood", "click Option_ShowDamage",
 			"press Option_VolumeSFX/Button_Left", "press Option_VolumeBGM/Button_Left");
 		Assert.Equal(0.84f, BGMManager.Instance.audio.volume, 3);

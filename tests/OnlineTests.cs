@@ -67,6 +67,15 @@ public class OnlineTests
 	}
 
 	[Fact]
+	public void AMapLoadedWithoutAConnectionGoesToTheLobby()
+	{
+		MenuTests.Menu();
+		Application.LoadLevel("WareHouse");
+		Play.Do("wait 0.1");
+		Assert.Equal("MultiPlay_Lobby", Application.loadedLevelName);
+	}
+
+	[Fact]
 	public void ARoomIsCreatedWithItsSettingsAndAListedOneJoinedWithItsPassword()
 	{
 		Lobby();
@@ -80,8 +89,10 @@ public class OnlineTests
 
 		Play.Do("remote join Bob", "click Button_Exit", "wait 3", "click Button_Create", "type Input_RoomName Alpha", "click Button_CreateRoom", "wait 0.1");
 		Assert.Equal("MultiPlay_Lobby", Application.loadedLevelName);
-		Assert.False(Active("Panel_Loading"));
-		Play.Do("click Panel_CreateRoom/Button_Close", "click 20004", "click Button_Custom", "click RoomRow(Clone)", "click Button_JoinRoom");
+		Assert.True(Active("Panel_Loading"));                    // a taken name: the way out is Button_Cancel
+		Play.Do("click Button_Cancel", "wait 0.1");
+		Assert.Equal("GameMain", Application.loadedLevelName);
+		Play.Do("click Button_Online", "wait 0.1", "click 20004", "click Button_Custom", "click RoomRow(Clone)", "click Button_JoinRoom");
 		Assert.True(Active("Panel_InputPassword"));
 		Host.printed.Clear();
 		Play.Do("type Input_RoomPassword secrex", "click Button_JoinRoomPrivate");

@@ -178,6 +178,12 @@ public class StageTests
 		Play.Do("click Swap_Gun");
 		Assert.Equal(FPSController.HandType.Primary, fc.handType);
 		Assert.Equal("AV48", Text("Swap_Gun/Label_Name"));
+
+		Play.Do("click Swap_Melee", "click Swap_Bomb", "wait 3");      // a grenade from the melee hand
+		Assert.Equal(FPSController.HandType.Melee, fc.handType);
+		Play.Do("click Swap_Gun");
+		Assert.Equal(FPSController.HandType.Primary, fc.handType);
+		Assert.True(fc.currentWeapon.gameObject == fc.FPSMounted.primary);
 	}
 
 	[Fact]

@@ -78,7 +78,8 @@ namespace UnityEngine
 
 		static void DoLoadScene()
 		{
-			string name = pendingScene;
+			// Unity finds a scene by its name whatever its case.
+			string name = scenes.Keys.FirstOrDefault(k => k.Equals(pendingScene, StringComparison.OrdinalIgnoreCase)) ?? pendingScene;
 			pendingScene = null;
 			foreach (GameObject go in Roots().ToList())
 				if (!go.keepOnLoad) DestroyNow(go);
