@@ -18,6 +18,9 @@ public static class Host
 		PhotonNetwork.StandInReset();
 		EtceteraAndroidManager.StandInReset();
 		GoogleIABManager.StandInReset();
+		// The store console: the gem products listed for sale, at the product table's prices.
+		GoogleIAB.listed.AddRange(new[] { new GoogleSkuInfo("gem_1", "$0.99", 990000, "USD"), new GoogleSkuInfo("gem_2", "$2.99", 2990000, "USD"),
+			new GoogleSkuInfo("gem_3", "$4.99", 4990000, "USD"), new GoogleSkuInfo("gem_4", "$9.99", 9990000, "USD"), new GoogleSkuInfo("gem_5", "$19.99", 19990000, "USD") });
 		PlayerPrefs.Reload();
 		Engine.SceneLoaded += name => Print("scene: " + name);
 		Scenes.Register();

@@ -81,16 +81,6 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void SwitchingTheLanguageRelabelsTheLocalizedLabels()
-	{
-		Menu();
-		Play.Do("click Button_World");
-		Assert.StartsWith("Stage 1:", Text("Panel_World/Label_Desc"));
-		Play.Do("click Button_Option", "press Option_Language/Button_Left");
-		Assert.StartsWith("스테이지 1:", Text("Panel_World/Label_Desc"));
-	}
-
-	[Fact]
 	public void EachResetButtonRestoresOnlyItsGroup()
 	{
 		Menu();

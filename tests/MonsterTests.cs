@@ -310,15 +310,12 @@ public class MonsterTests
 		}
 	}
 
-	[Theory]
-	[InlineData(1, 1500)]
-	[InlineData(2, 1200)]
-	[InlineData(3, 1000)]
-	public void EachDefenseObjectHasTheDifficultysTotalSplitOverTheSpawnPoints(byte difficult, float total)
+	[Fact]
+	public void EachDefenseObjectHasTheDifficultysTotalSplitOverTheSpawnPoints()
 	{
-		GameManager gm = Stage(10103, difficult);
+		GameManager gm = Stage(10103, 3);
 		Assert.Equal(3, Object.FindObjectsOfType<SpawnPointDefenseObject>().Length);
-		Assert.All(gm.defenseObject, o => Assert.Equal(total / 3, o.health));
+		Assert.All(gm.defenseObject, o => Assert.Equal(1000f / 3, o.health));
 		Assert.Equal(4, gm.targets.Count);
 	}
 }

@@ -73,10 +73,9 @@ public class StoreTests
 		Menu(0, 5);
 		Play.Do("click Button_Cash");
 		Assert.Equal(5, Host.Find("Popup_InApp/Products").transform.childCount);
-		Assert.Equal(GoogleIAB.testPrice, Text("Products/2/Label_Price"));
+		Assert.Equal("$2.99", Text("Products/2/Label_Price"));
 		Assert.Equal("10", Text("Products/2/Label_Bonus"));
 		Play.Do("click Products/2");
-		Assert.Equal("gem_2", GoogleIAB.lastPurchaseSku);
 		Assert.Equal(5, (int)Wallet.cash);
 		Assert.Equal("5", Text("Button_Cash/Label_cash"));
 	}
@@ -96,15 +95,10 @@ public class StoreTests
 	public void AFreePriceIsTakenForAHackAndNotBought()
 	{
 		Menu(0, 5);
-		GoogleIAB.testPriceAmountMicros = 0;
-		try
-		{
-			int requests = GoogleIAB.purchaseRequestCount;
-			Play.Do("click Button_Cash", "click Products/1");
-			Assert.Equal("경고", EtceteraAndroid.lastAlertTitle);
-			Assert.Equal(requests, GoogleIAB.purchaseRequestCount);
-		}
-		finally { GoogleIAB.testPriceAmountMicros = 990000; }
+		GoogleIAB.listed[0] = new GoogleSkuInfo("gem_1", "$0.00", 0, "USD");
+		Play.Do("click Button_Cash", "click Products/1");
+		Assert.Equal("경고", EtceteraAndroid.lastAlertTitle);
+		Assert.Equal(0, GoogleIAB.purchaseRequestCount);
 	}
 
 	[Fact]

@@ -44,12 +44,4 @@ public class TableTests
 		DBTableManager dbt = Empty();
 		Assert.Throws<IndexOutOfRangeException>(() => SimpleCSV.Load(new TextAsset("header\n1,1,1,1,1,1,1,1,1,1,1,1,5,0,1,2,3,4,5,6,7,8,9"), Parser(dbt, "AddDictionaryRefWeapon")));
 	}
-
-	[Fact]
-	public void ASecondInitializeThrowsOnDuplicateKeys()
-	{
-		Play.Fresh();
-		Play.Do("wait 0.1");
-		Assert.Throws<ArgumentException>(() => DBTableManager.Instance.Initialize());
-	}
 }

@@ -9,7 +9,7 @@ using System.Collections.Generic;
 public class EtceteraAndroid
 {
 	// ---- the alert ----------------------------------------------------------------------------------
-	/// <summary>True while an alert is open (shown and not yet answered or cancelled).</summary>
+	/// <summary>True while an alert is open (shown and not yet answered).</summary>
 	public static bool alertOpen;
 	public static string lastAlertTitle;
 	public static string lastAlertMessage;
@@ -24,9 +24,7 @@ public class EtceteraAndroid
 
 	// ---- the mail composer --------------------------------------------------------------------------
 	public static string lastEmailTo;
-	public static string lastEmailSubject;
 	public static string lastEmailBody;
-	public static bool lastEmailIsHTML;
 	public static int emailCount;
 
 	public static void showAlert(string title, string message, string positiveButton)
@@ -57,9 +55,7 @@ public class EtceteraAndroid
 	public static void showEmailComposer(string toAddress, string subject, string text, bool isHTML)
 	{
 		lastEmailTo = toAddress;
-		lastEmailSubject = subject;
 		lastEmailBody = text;
-		lastEmailIsHTML = isHTML;
 		emailCount++;
 	}
 
@@ -74,23 +70,19 @@ public class EtceteraAndroid
 		lastWebViewUrl = null;
 		webViewCount = 0;
 		lastEmailTo = null;
-		lastEmailSubject = null;
 		lastEmailBody = null;
-		lastEmailIsHTML = false;
 		emailCount = 0;
 	}
 }
 
 /// <summary>
 /// The plug-in's events. In the real plug-in the Java side reports through this manager; here the host does,
-/// with answerAlert (a button pressed) and cancelAlert (the alert dismissed with the back key).
+/// with answerAlert (a button pressed).
 /// </summary>
 public class EtceteraAndroidManager
 {
 	/// <summary>Raised with the text of the button pressed on an alert.</summary>
 	public static event Action<string> alertButtonClickedEvent;
-	/// <summary>Raised when an alert is dismissed without pressing a button.</summary>
-	public static event Action alertCancelledEvent;
 
 	/// <summary>
 	/// Host/test hook: presses the button with this text on the open alert. The alert closes first, then
@@ -125,18 +117,6 @@ public class EtceteraAndroidManager
 	public static void StandInReset()
 	{
 		alertButtonClickedEvent = null;
-		alertCancelledEvent = null;
 		EtceteraAndroid.resetRecorded();
-	}
-
-	/// <summary>Host/test hook: dismisses the open alert; raises alertCancelledEvent. False when none is open.</summary>
-	public static bool cancelAlert()
-	{
-		if (!EtceteraAndroid.alertOpen) return false;
-
-		EtceteraAndroid.alertOpen = false;
-		Action handler = alertCancelledEvent;
-		if (handler != null) handler();
-		return true;
 	}
 }
