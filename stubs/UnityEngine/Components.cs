@@ -13,9 +13,7 @@ namespace UnityEngine
 	{
 		public float fieldOfView = 60;
 		public float orthographicSize = 5;
-		public bool orthographic;
 		public int cullingMask = -1;
-		public float depth;
 		public Rect rect = new Rect(0, 0, 1, 1);
 
 		public static Camera main
@@ -49,19 +47,13 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1;
-		public bool loop;
-		public bool mute;
-		public float pitch = 1;
 		/// <summary>The last clip given to PlayOneShot, and its volume.</summary>
 		public AudioClip lastOneShot;
 		public float lastOneShotVolume;
 		bool playing;
 
-		public bool isPlaying { get { return playing; } }
 		public void Play() { playing = clip != null; }
 		public void Stop() { playing = false; }
-		public void Pause() { playing = false; }
-		public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1); }
 		public void PlayOneShot(AudioClip clip, float volumeScale) { lastOneShot = clip; lastOneShotVolume = volumeScale; }
 	}
 
@@ -78,15 +70,12 @@ namespace UnityEngine
 		public int layer;
 		public float speed = 1;
 		public float time;
-		public float weight;
 		public bool enabled;
-		public float length { get { return clip.length; } }
 	}
 
 	public sealed class Animation : Behaviour, ITick
 	{
 		public AnimationClip clip;
-		public bool playAutomatically = true;
 		public List<AnimationClip> clips = new List<AnimationClip>();
 		readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 		AnimationState playing;
@@ -122,7 +111,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool isPlaying { get { return playing != null; } }
 		public bool IsPlaying(string name) { return playing != null && playing.name == name; }
 		public bool Play() { return clip != null && Play(clip.name); }
 		public bool Play(string animation)
@@ -134,11 +122,8 @@ namespace UnityEngine
 			return true;
 		}
 		public void CrossFade(string animation) { Play(animation); }
-		public void CrossFade(string animation, float fadeLength) { Play(animation); }
 		public void Stop() { playing = null; }
-		public void Stop(string name) { if (IsPlaying(name)) playing = null; }
 		public void Rewind() { if (playing != null) playing.time = 0; }
-		public void Sample() { }
 
 		void ITick.Tick(float dt)
 		{
@@ -254,7 +239,6 @@ namespace UnityEngine
 		public Vector3 velocity;
 		public float mass = 1;
 		public void AddRelativeForce(Vector3 force) { velocity += transform.rotation * force * (Time.fixedDeltaTime / mass); }
-		public void AddForce(Vector3 force) { velocity += force * (Time.fixedDeltaTime / mass); }
 
 		// Falls under gravity and moves by its velocity; stops dead at the first solid collider (not its own)
 		// along the step. The ray starts a little behind, so a body resting on a surface stays on it.
@@ -279,7 +263,6 @@ namespace UnityEngine
 
 	public class Physics
 	{
-		public const int DefaultRaycastLayers = ~4;
 		static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
 		static IEnumerable<Collider> Colliders()
@@ -307,12 +290,6 @@ namespace UnityEngine
 				hitInfo = new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d), normal = n };
 			}
 			return hit;
-		}
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers); }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, float.MaxValue, DefaultRaycastLayers); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
-		{
-			return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
 		}
 
 		public static Collider[] OverlapSphere(Vector3 position, float radius)
@@ -361,16 +338,11 @@ namespace UnityEngine
 	{
 		public float speed = 3.5f;
 		public float stoppingDistance;
-		public float angularSpeed = 120;
 		Vector3? target;
 
-		public Vector3 destination { get { return target ?? transform.position; } set { SetDestination(value); } }
-		public bool hasPath { get { return target.HasValue; } }
-		public float remainingDistance { get { return target.HasValue ? Vector3.Distance(transform.position, target.Value) : 0; } }
 		public bool SetDestination(Vector3 t) { target = t; isStopped = false; return true; }
 		public void ResetPath() { target = null; }
 		public void Stop() { isStopped = true; }
-		public void Resume() { isStopped = false; }
 		public bool isStopped { get; set; }
 
 		// Moves straight towards the destination at speed, and stops within stoppingDistance.
@@ -391,8 +363,6 @@ namespace UnityEngine
 		public bool enabled = true;
 		Material mat;
 		public Material material { get { if (mat == null) mat = new Material(); return mat; } set { mat = value; } }
-		public Material sharedMaterial { get { return material; } set { material = value; } }
-		public Material[] materials { get { return new[] { material }; } set { material = value.Length > 0 ? value[0] : null; } }
 	}
 	public class MeshRenderer : Renderer { }
 	public class SkinnedMeshRenderer : Renderer { }
@@ -402,9 +372,7 @@ namespace UnityEngine
 		public float duration = 1;
 		float startedAt = float.NegativeInfinity;
 		public void Play() { startedAt = Time.time; }
-		public void Stop() { startedAt = float.NegativeInfinity; }
 		public bool isPlaying { get { return Time.time - startedAt < duration; } }
-		public bool IsAlive() { return isPlaying; }
 		public bool IsAlive(bool withChildren) { return isPlaying; }
 	}
 }

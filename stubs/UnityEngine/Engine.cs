@@ -227,8 +227,6 @@ namespace UnityEngine
 			if (pendingScene != null) DoLoadScene();
 		}
 
-		internal static void DestroyLater(Object o, float t) { delayedDestroys.Add(new KeyValuePair<float, Object>(Time.time + t, o)); }
-
 		internal static void DestroyNow(Object o)
 		{
 			if (ReferenceEquals(o, null) || o.destroyed) return;
@@ -290,11 +288,6 @@ namespace UnityEngine
 				if (ReferenceEquals(co.owner, owner) && (methodName == null || co.methodName == methodName)) co.stopped = true;
 		}
 
-		internal static void StopCoroutine(MonoBehaviour owner, IEnumerator routine)
-		{
-			foreach (Coroutine co in coroutines) if (ReferenceEquals(co.owner, owner) && co.routine == routine) co.stopped = true;
-		}
-
 		static void RunCoroutines()
 		{
 			foreach (Coroutine co in coroutines.ToList())
@@ -336,10 +329,6 @@ namespace UnityEngine
 		internal static void CancelInvoke(MonoBehaviour owner, string method)
 		{
 			invokes.RemoveAll(i => ReferenceEquals(i.owner, owner) && (method == null || i.method == method));
-		}
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			return invokes.Any(i => ReferenceEquals(i.owner, owner) && i.method == method);
 		}
 		static void RunInvokes()
 		{
@@ -392,13 +381,6 @@ namespace UnityEngine
 			}
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + name + " has no receiver!");
-		}
-
-		internal static void Broadcast(GameObject go, string name, object value, bool hasValue, SendMessageOptions options)
-		{
-			if (!go.activeInHierarchy) return;
-			Send(go, name, value, hasValue, SendMessageOptions.DontRequireReceiver);
-			foreach (Transform c in go.transform.children.ToList()) Broadcast(c.gameObject, name, value, hasValue, options);
 		}
 
 		// ---------------------------------------------------------------- serialization

@@ -18,7 +18,6 @@ namespace UnityEngine
 		public static float realtimeSinceStartup { get; private set; }
 		public static float timeScale { get; set; } = 1;
 		public static float timeSinceLevelLoad { get { return time - levelStart; } }
-		public static int frameCount { get { return Engine.frameCount; } }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 
 		internal static void Advance()
@@ -39,18 +38,12 @@ namespace UnityEngine
 		public static string loadedLevelName { get; internal set; } = "";
 		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
 		public static string version { get; set; } = "1.0";
-		public static bool isEditor { get { return false; } }
-		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-		/// <summary>The last address given to OpenURL.</summary>
-		public static string lastURL { get; private set; }
 
 		public static void LoadLevel(string name) { Engine.LoadScene(name); }
 		public static AsyncOperation LoadLevelAsync(string levelName) { Engine.LoadScene(levelName); return new AsyncOperation(); }
 		public static void Quit() { Engine.quit = true; }
-		public static void OpenURL(string url) { lastURL = url; }
 	}
 
-	public enum RuntimePlatform { Android = 11, IPhonePlayer = 8 }
 	public enum SystemLanguage { English = 10, Korean = 23, Unknown = 42 }
 
 	public sealed class Screen
@@ -63,14 +56,12 @@ namespace UnityEngine
 	public sealed class SleepTimeout
 	{
 		public const int NeverSleep = -1;
-		public const int SystemSetting = -2;
 	}
 
 	public sealed class SystemInfo
 	{
 		public static string deviceModel { get { return "Stand-in device"; } }
 		public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
-		public static string deviceUniqueIdentifier { get { return "stand-in"; } }
 	}
 
 	public enum KeyCode { None = 0, Escape = 27, Space = 32, Return = 13 }
@@ -82,21 +73,15 @@ namespace UnityEngine
 		static readonly HashSet<int> mouse = new HashSet<int>();
 
 		public static float GetAxis(string axisName) { float v; return axes.TryGetValue(axisName, out v) ? v : 0; }
-		public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-		public static bool GetKey(KeyCode key) { return down.Contains(key); }
 		public static bool GetMouseButton(int button) { return mouse.Contains(button); }
-		public static bool GetMouseButtonDown(int button) { return mouse.Contains(button); }
 		public static int touchCount { get { return 0; } }
 		public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
-		public static Vector3 mousePosition { get; set; }
 
 		/// <summary>Host: holds an axis at a value until set again.</summary>
 		public static void SetAxis(string name, float value) { axes[name] = value; }
 		/// <summary>Host: the key is down during the next frame.</summary>
 		public static void PressKey(KeyCode key) { down.Add(key); }
-		/// <summary>Host: a mouse button held or released.</summary>
-		public static void SetMouseButton(int button, bool held) { if (held) mouse.Add(button); else mouse.Remove(button); }
 		internal static void EndFrame() { down.Clear(); }
 		internal static void Reset() { axes.Clear(); down.Clear(); mouse.Clear(); }
 	}
@@ -109,7 +94,6 @@ namespace UnityEngine
 		public static TouchScreenKeyboard current { get; private set; }
 		public string text { get; set; }
 		public bool done { get; private set; }
-		public bool active { get { return current == this; } }
 
 		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType)
 		{
@@ -133,8 +117,6 @@ namespace UnityEngine
 		public static void LogWarning(object message) { output("Warning: " + message); }
 		public static void LogError(object message) { output("Error: " + message); }
 		public static void LogException(Exception e) { output("Exception: " + e); }
-		public static void DrawLine(Vector3 a, Vector3 b) { }
-		public static void DrawRay(Vector3 a, Vector3 d) { }
 	}
 
 	/// <summary>Saved as JSON in a file in the working directory, so a second run continues the game.</summary>
@@ -158,7 +140,6 @@ namespace UnityEngine
 
 		public static void SetString(string key, string value) { Data[key] = "s" + value; Save(); }
 		public static void SetInt(string key, int value) { Data[key] = "i" + value; Save(); }
-		public static void SetFloat(string key, float value) { Data[key] = "f" + value.ToString("R", System.Globalization.CultureInfo.InvariantCulture); Save(); }
 		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue)
 		{
@@ -169,15 +150,9 @@ namespace UnityEngine
 		{
 			string v; return Data.TryGetValue(key, out v) && v[0] == 'i' ? int.Parse(v.Substring(1)) : defaultValue;
 		}
-		public static float GetFloat(string key) { return GetFloat(key, 0); }
-		public static float GetFloat(string key, float defaultValue)
-		{
-			string v; return Data.TryGetValue(key, out v) && v[0] == 'f' ? float.Parse(v.Substring(1), System.Globalization.CultureInfo.InvariantCulture) : defaultValue;
-		}
 		public static bool HasKey(string key) { return Data.ContainsKey(key); }
 		public static void DeleteKey(string key) { if (Data.Remove(key)) Save(); }
 		public static void DeleteAll() { Data.Clear(); Save(); }
-		public static void Save(bool unused) { Save(); }
 	}
 
 	public sealed class Resources
@@ -214,24 +189,16 @@ namespace UnityEngine
 			return Engine.prefabs.Where(p => p.Key.StartsWith(prefix)).OrderBy(p => p.Key, StringComparer.Ordinal)
 				.Select(p => p.Value as T).Where(o => o != null).ToArray();
 		}
-		public static void UnloadUnusedAssets() { }
 	}
 
 	public class TextAsset : Object
 	{
 		readonly string content;
-		public TextAsset() : this("") { }
 		public TextAsset(string text) { content = text; }
 		public string text { get { return content; } }
 	}
 
-	public class Texture : Object
-	{
-		public int width { get; set; } = 1;
-		public int height { get; set; } = 1;
-	}
-	public class Texture2D : Texture { }
-	public class Sprite : Object { }
+	public class Texture : Object { }
 
 	public sealed class AudioClip : Object
 	{
@@ -248,12 +215,10 @@ namespace UnityEngine
 		readonly Dictionary<string, float> floats = new Dictionary<string, float>();
 		public Material() { }
 		public Material(Shader shader) { this.shader = shader; }
-		public Material(Material source) { shader = source.shader; mainTexture = source.mainTexture; color = source.color; }
 		public Shader shader { get; set; }
 		public Texture mainTexture { get; set; }
 		public Color color { get; set; } = Color.white;
 		public void SetFloat(string name, float value) { floats[name] = value; }
-		public float GetFloat(string name) { float v; return floats.TryGetValue(name, out v) ? v : 0; }
 	}
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
@@ -268,8 +233,6 @@ namespace UnityEngine
 	public sealed class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
 
 	public sealed class Gizmos
 	{
