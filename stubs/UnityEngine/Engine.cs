@@ -14,7 +14,6 @@ namespace UnityEngine
 		static readonly List<GameObject> live = new List<GameObject>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly List<InvokeCall> invokes = new List<InvokeCall>();
-		static readonly List<KeyValuePair<float, Object>> delayedDestroys = new List<KeyValuePair<float, Object>>();
 		internal static readonly List<Object> destroyQueue = new List<Object>();
 		internal static readonly List<string> userLayers = new List<string>();
 		internal static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
@@ -30,13 +29,13 @@ namespace UnityEngine
 		/// <summary>Called after every frame (physics triggers and the like hook in here).</summary>
 		public static event Action FrameEnded;
 
-		class InvokeCall { public MonoBehaviour owner; public string method; public float at, repeat; }
+		class InvokeCall { public MonoBehaviour owner; public string method; public float at; }
 
 		/// <summary>Forgets every object, scene, prefab and queued call, as a fresh start of the player.</summary>
 		public static void Reset()
 		{
 			foreach (GameObject go in live.ToList()) { go.destroyed = true; foreach (Component c in go.components) c.destroyed = true; }
-			live.Clear(); coroutines.Clear(); invokes.Clear(); delayedDestroys.Clear(); destroyQueue.Clear();
+			live.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear();
 			prefabs.Clear(); scenes.Clear(); pendingScene = null; building = 0;
 			SceneLoaded = null; FrameEnded = null; quit = false; frameCount = 0;
 			Time.Reset(); Input.Reset(); Application.loadedLevelName = "";
@@ -216,8 +215,6 @@ namespace UnityEngine
 
 		static void EndOfFrame()
 		{
-			for (int i = delayedDestroys.Count - 1; i >= 0; i--)
-				if (delayedDestroys[i].Key <= Time.time) { destroyQueue.Add(delayedDestroys[i].Value); delayedDestroys.RemoveAt(i); }
 			while (destroyQueue.Count > 0)
 			{
 				List<Object> q = destroyQueue.ToList();
@@ -269,7 +266,7 @@ namespace UnityEngine
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
 		{
 			if (routine == null) return null;
-			Coroutine co = new Coroutine { owner = owner, methodName = methodName, routine = routine };
+			Coroutine co = new Coroutine { owner = owner, methodName = methodName };
 			co.stack.Push(routine);
 			if (!owner.gameObject.activeInHierarchy)
 			{
@@ -322,9 +319,9 @@ namespace UnityEngine
 		}
 
 		// ---------------------------------------------------------------- Invoke
-		internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
+		internal static void AddInvoke(MonoBehaviour owner, string method, float time)
 		{
-			invokes.Add(new InvokeCall { owner = owner, method = method, at = Time.time + time, repeat = repeat });
+			invokes.Add(new InvokeCall { owner = owner, method = method, at = Time.time + time });
 		}
 		internal static void CancelInvoke(MonoBehaviour owner, string method)
 		{
@@ -335,7 +332,7 @@ namespace UnityEngine
 			foreach (InvokeCall i in invokes.ToList())
 			{
 				if (!invokes.Contains(i) || Time.time < i.at - 1e-4f) continue;
-				if (i.repeat > 0) i.at += i.repeat; else invokes.Remove(i);
+				invokes.Remove(i);
 				if (!i.owner.destroyed && i.owner.gameObject.activeInHierarchy) Call(i.owner, i.method);
 			}
 		}

@@ -224,7 +224,7 @@ namespace UnityEngine
 		}
 		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, methodName); }
 
-		public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1); }
+		public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time); }
 		public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
 	}
 
@@ -318,7 +318,6 @@ namespace UnityEngine
 		internal MonoBehaviour owner;
 		internal string methodName;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
-		internal IEnumerator routine;
 		internal bool stopped, done;
 		internal float resumeAt = -1;
 		internal Coroutine waitFor;

@@ -70,11 +70,11 @@ namespace UnityEngine
 	{
 		static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 		static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
-		static readonly HashSet<int> mouse = new HashSet<int>();
 
 		public static float GetAxis(string axisName) { float v; return axes.TryGetValue(axisName, out v) ? v : 0; }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-		public static bool GetMouseButton(int button) { return mouse.Contains(button); }
+		/// <summary>No mouse: the host's input is typed.</summary>
+		public static bool GetMouseButton(int button) { return false; }
 		public static int touchCount { get { return 0; } }
 		public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
 
@@ -83,7 +83,7 @@ namespace UnityEngine
 		/// <summary>Host: the key is down during the next frame.</summary>
 		public static void PressKey(KeyCode key) { down.Add(key); }
 		internal static void EndFrame() { down.Clear(); }
-		internal static void Reset() { axes.Clear(); down.Clear(); mouse.Clear(); }
+		internal static void Reset() { axes.Clear(); down.Clear(); }
 	}
 
 	public enum TouchScreenKeyboardType { Default = 0 }
