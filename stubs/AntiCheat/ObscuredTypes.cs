@@ -35,7 +35,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 	/// <summary>An int kept XOR-encrypted in memory with a random per-instance key.</summary>
 	[Serializable]
 	[JsonConverter(typeof(ObscuredIntJsonConverter))]
-	public struct ObscuredInt : IEquatable<ObscuredInt>
+	public struct ObscuredInt
 	{
 		private int currentCryptoKey;
 		private int hiddenValue;
@@ -58,15 +58,12 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		public static ObscuredInt operator --(ObscuredInt input) { return new ObscuredInt(input.InternalDecrypt() - 1); }
 
 		public override string ToString() { return InternalDecrypt().ToString(); }
-		public override bool Equals(object obj) { return obj is ObscuredInt other && Equals(other); }
-		public bool Equals(ObscuredInt other) { return InternalDecrypt() == other.InternalDecrypt(); }
-		public override int GetHashCode() { return InternalDecrypt().GetHashCode(); }
 	}
 
 	/// <summary>A byte kept XOR-encrypted in memory with a random per-instance key.</summary>
 	[Serializable]
 	[JsonConverter(typeof(ObscuredByteJsonConverter))]
-	public struct ObscuredByte : IEquatable<ObscuredByte>
+	public struct ObscuredByte
 	{
 		private byte currentCryptoKey;
 		private byte hiddenValue;
@@ -87,18 +84,14 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
 		// Wraps around like byte arithmetic in an unchecked context.
 		public static ObscuredByte operator ++(ObscuredByte input) { return new ObscuredByte(unchecked((byte)(input.InternalDecrypt() + 1))); }
-		public static ObscuredByte operator --(ObscuredByte input) { return new ObscuredByte(unchecked((byte)(input.InternalDecrypt() - 1))); }
 
 		public override string ToString() { return InternalDecrypt().ToString(); }
-		public override bool Equals(object obj) { return obj is ObscuredByte other && Equals(other); }
-		public bool Equals(ObscuredByte other) { return InternalDecrypt() == other.InternalDecrypt(); }
-		public override int GetHashCode() { return InternalDecrypt().GetHashCode(); }
 	}
 
 	/// <summary>A float kept in memory as its bit pattern XOR-encrypted with a random per-instance key.</summary>
 	[Serializable]
 	[JsonConverter(typeof(ObscuredFloatJsonConverter))]
-	public struct ObscuredFloat : IEquatable<ObscuredFloat>
+	public struct ObscuredFloat
 	{
 		private int currentCryptoKey;
 		private int hiddenValue;
@@ -116,20 +109,12 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
 		public static implicit operator ObscuredFloat(float value) { return new ObscuredFloat(value); }
 		public static implicit operator float(ObscuredFloat value) { return value.InternalDecrypt(); }
-
-		public static ObscuredFloat operator ++(ObscuredFloat input) { return new ObscuredFloat(input.InternalDecrypt() + 1f); }
-		public static ObscuredFloat operator --(ObscuredFloat input) { return new ObscuredFloat(input.InternalDecrypt() - 1f); }
-
-		public override string ToString() { return InternalDecrypt().ToString(); }
-		public override bool Equals(object obj) { return obj is ObscuredFloat other && Equals(other); }
-		public bool Equals(ObscuredFloat other) { return InternalDecrypt().Equals(other.InternalDecrypt()); }
-		public override int GetHashCode() { return InternalDecrypt().GetHashCode(); }
 	}
 
 	/// <summary>A bool kept in memory as an XOR-encrypted int with a random per-instance key.</summary>
 	[Serializable]
 	[JsonConverter(typeof(ObscuredBoolJsonConverter))]
-	public struct ObscuredBool : IEquatable<ObscuredBool>
+	public struct ObscuredBool
 	{
 		private int currentCryptoKey;
 		private int hiddenValue;
@@ -147,11 +132,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
 		public static implicit operator ObscuredBool(bool value) { return new ObscuredBool(value); }
 		public static implicit operator bool(ObscuredBool value) { return value.InternalDecrypt(); }
-
-		public override string ToString() { return InternalDecrypt().ToString(); }
-		public override bool Equals(object obj) { return obj is ObscuredBool other && Equals(other); }
-		public bool Equals(ObscuredBool other) { return InternalDecrypt() == other.InternalDecrypt(); }
-		public override int GetHashCode() { return InternalDecrypt().GetHashCode(); }
 	}
 
 	// JSON: an obscured value is written as its plain value and read back into a freshly keyed instance.

@@ -24,8 +24,6 @@ public class EventDelegate
 		bool mHasValue;
 
 		public Parameter() { }
-		public Parameter(UnityEngine.Object obj, string field) { this.obj = obj; this.field = field; }
-		public Parameter(object value) { mValue = value; mHasValue = true; }
 
 		/// <summary>What the call gets for this parameter right now.</summary>
 		public object value
@@ -72,11 +70,6 @@ public class EventDelegate
 	public Parameter[] parameters
 	{
 		get { return mParameters ?? (mParameters = new Parameter[0]); }
-	}
-
-	public bool isValid
-	{
-		get { return mCallback != null || (mTarget != null && !string.IsNullOrEmpty(mMethodName)); }
 	}
 
 	public void Set(Callback call)
@@ -139,12 +132,6 @@ public class EventDelegate
 		return true;
 	}
 
-	public override string ToString()
-	{
-		if (mCallback != null) return mCallback.Method.Name;
-		return mTarget == null ? "<null>" : mTarget.GetType().Name + "/" + mMethodName;
-	}
-
 	// ---------------------------------------------------------------- lists
 
 	/// <summary>
@@ -183,49 +170,6 @@ public class EventDelegate
 		ed.oneShot = oneShot;
 		list.Add(ed);
 		return ed;
-	}
-
-	public static void Add(List<EventDelegate> list, EventDelegate ev) { Add(list, ev, ev != null && ev.oneShot); }
-
-	public static void Add(List<EventDelegate> list, EventDelegate ev, bool oneShot)
-	{
-		if (list == null || ev == null) return;
-		if (list.Contains(ev)) return;
-		ev.oneShot = oneShot;
-		list.Add(ev);
-	}
-
-	public static EventDelegate Set(List<EventDelegate> list, Callback callback)
-	{
-		if (list == null) return null;
-		list.Clear();
-		return Add(list, callback);
-	}
-
-	public static void Set(List<EventDelegate> list, EventDelegate del)
-	{
-		if (list == null) return;
-		list.Clear();
-		if (del != null) list.Add(del);
-	}
-
-	public static bool Remove(List<EventDelegate> list, Callback callback)
-	{
-		if (list == null) return false;
-		for (int i = 0; i < list.Count; i++)
-		{
-			if (list[i] != null && list[i].mCallback != null && list[i].mCallback.Equals(callback))
-			{
-				list.RemoveAt(i);
-				return true;
-			}
-		}
-		return false;
-	}
-
-	public static bool Remove(List<EventDelegate> list, EventDelegate ev)
-	{
-		return list != null && list.Remove(ev);
 	}
 
 	// ---------------------------------------------------------------- reflection

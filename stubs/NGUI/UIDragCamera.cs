@@ -1,12 +1,6 @@
-// Stand-in for NGUI's UIDragCamera: passes the OnDrag message of its object on to a UIDraggableCamera while enabled.
+// Stand-in for NGUI's UIDragCamera: a component the scripts turn on and off; nothing is dragged.
 using UnityEngine;
 
 public class UIDragCamera : MonoBehaviour
 {
-	public UIDraggableCamera draggableCamera;
-
-	protected virtual void OnDrag(Vector2 delta)
-	{
-		if (enabled && draggableCamera != null) draggableCamera.Drag(delta);
-	}
 }

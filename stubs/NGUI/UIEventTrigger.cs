@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UIEventTrigger: runs delegate lists for the OnClick and OnPress messages.
+// Stand-in for NGUI's UIEventTrigger: runs its onClick delegates for the OnClick message.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -8,12 +8,8 @@ public class UIEventTrigger : MonoBehaviour
 	public static UIEventTrigger current;
 
 	public List<EventDelegate> onClick = new List<EventDelegate>();
-	public List<EventDelegate> onPress = new List<EventDelegate>();
-	public List<EventDelegate> onRelease = new List<EventDelegate>();
 
 	protected virtual void OnClick() { Run(onClick); }
-
-	protected virtual void OnPress(bool pressed) { Run(pressed ? onPress : onRelease); }
 
 	void Run(List<EventDelegate> list)
 	{

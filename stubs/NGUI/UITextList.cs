@@ -11,19 +11,10 @@ public class UITextList : MonoBehaviour
 
 	List<string> mParagraphs = new List<string>();
 
-	/// <summary>The kept lines, oldest first.</summary>
-	public IList<string> paragraphs { get { return mParagraphs.AsReadOnly(); } }
-
 	public void Add(string text)
 	{
 		mParagraphs.Add(text ?? "");
 		while (mParagraphs.Count > paragraphHistory && mParagraphs.Count > 0) mParagraphs.RemoveAt(0);
-		Refresh();
-	}
-
-	public void Clear()
-	{
-		mParagraphs.Clear();
 		Refresh();
 	}
 

@@ -1,11 +1,9 @@
-// Stand-in for NGUI's UIWidget: keeps colour, alpha, depth and size; nothing is drawn.
+// Stand-in for NGUI's UIWidget: keeps colour, alpha and height; nothing is drawn.
 using UnityEngine;
 
 public class UIWidget : UIRect
 {
 	public Color color = Color.white;
-	public int depth;
-	public int width = 100;
 	public int height = 100;
 
 	public override float alpha

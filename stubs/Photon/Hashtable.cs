@@ -1,6 +1,5 @@
 // Stands in for ExitGames.Client.Photon.Hashtable (Photon's property table).
 using System.Collections.Generic;
-using System.Text;
 
 namespace ExitGames.Client.Photon
 {
@@ -26,20 +25,6 @@ namespace ExitGames.Client.Photon
 			var copy = new Hashtable(Count);
 			foreach (KeyValuePair<object, object> pair in this) copy.Add(pair.Key, pair.Value);
 			return copy;
-		}
-
-		public override string ToString()
-		{
-			var sb = new StringBuilder("{");
-			bool first = true;
-			foreach (KeyValuePair<object, object> pair in this)
-			{
-				if (!first) sb.Append(", ");
-				first = false;
-				sb.Append('(').Append(pair.Key == null ? "null" : pair.Key.GetType().Name).Append(')').Append(pair.Key)
-					.Append("=(").Append(pair.Value == null ? "null" : pair.Value.GetType().Name).Append(')').Append(pair.Value);
-			}
-			return sb.Append('}').ToString();
 		}
 	}
 }

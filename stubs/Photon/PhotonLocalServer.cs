@@ -1,7 +1,6 @@
 // Stands in for the Photon server (master and game server) that PUN talks to: an in-process room list, no network.
 using System;
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
 using System.Linq;
 using ExitGames.Client.Photon;
 
@@ -22,12 +21,6 @@ public static class PhotonLocalServer
 	public const short GameDoesNotExist = 32758;
 
 	static readonly List<Room> rooms = new List<Room>();
-
-	/// <summary>The rooms on the server, oldest first.</summary>
-	public static ReadOnlyCollection<Room> Rooms
-	{
-		get { return rooms.AsReadOnly(); }
-	}
 
 	/// <summary>Makes a room with the player in it as master; a null or empty name gets a generated one. Null with an error code when the name is taken.</summary>
 	internal static Room CreateRoom(string roomName, RoomOptions options, PhotonPlayer creator, out short code, out string message)

@@ -16,7 +16,6 @@ using UnityEngine;
 /// </summary>
 public static class PhotonNetwork
 {
-	public const string versionPUN = "1.x (stand-in)";
 	public const int MAX_VIEW_IDS = 1000;
 
 	// ---- settings -----------------------------------------------------------------------------------
@@ -87,12 +86,6 @@ public static class PhotonNetwork
 	public static bool connected
 	{
 		get { return isOfflineMode || state == ConnectionState.Connected; }
-	}
-
-	/// <summary>Connected and not busy joining or leaving a room.</summary>
-	public static bool connectedAndReady
-	{
-		get { return connected && (isOfflineMode || (!joiningRoom && !leavingRoom)); }
 	}
 
 	public static ConnectionState connectionState
@@ -330,16 +323,6 @@ public static class PhotonNetwork
 			EnterRoom(joined, false);
 		});
 		return true;
-	}
-
-	public static bool JoinRandomRoom()
-	{
-		return JoinRandomRoom(null, 0, MatchmakingMode.FillRoom, null, null);
-	}
-
-	public static bool JoinRandomRoom(Hashtable expectedCustomRoomProperties, byte expectedMaxPlayers)
-	{
-		return JoinRandomRoom(expectedCustomRoomProperties, expectedMaxPlayers, MatchmakingMode.FillRoom, null, null);
 	}
 
 	/// <summary>
@@ -751,11 +734,6 @@ public static class PhotonNetwork
 			return -1;
 		}
 		return AllocateViewID(0);
-	}
-
-	public static void UnAllocateViewID(int viewID)
-	{
-		manuallyAllocatedViewIds.Remove(viewID);
 	}
 
 	/// <summary>The next sub id (after the last one handed out) whose viewID is neither registered nor allocated.</summary>

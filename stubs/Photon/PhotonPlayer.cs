@@ -36,11 +36,6 @@ public class PhotonPlayer
 
 	public Hashtable customProperties { get; internal set; }
 
-	public bool isMasterClient
-	{
-		get { return PhotonNetwork.masterClient == this; }
-	}
-
 	/// <summary>Merges the given properties into customProperties at once; a null value removes its key.</summary>
 	public void SetCustomProperties(Hashtable propertiesToSet)
 	{
@@ -66,11 +61,6 @@ public class PhotonPlayer
 	internal void ChangeID(int newID)
 	{
 		actorID = newID;
-	}
-
-	public override string ToString()
-	{
-		return string.Format("#{0:00} '{1}'{2}", ID, name, isMasterClient ? "(master)" : string.Empty);
 	}
 }
 

@@ -40,24 +40,11 @@ public class PhotonMessageInfo
 	public readonly PhotonView photonView;
 	readonly double timeStamp;
 
-	public PhotonMessageInfo()
-	{
-		sender = PhotonNetwork.player;
-		timeStamp = PhotonNetwork.time;
-	}
-
 	public PhotonMessageInfo(PhotonPlayer player, double timestamp, PhotonView view)
 	{
 		sender = player;
 		timeStamp = timestamp;
 		photonView = view;
-	}
-
-	public double timestamp { get { return timeStamp; } }
-
-	public override string ToString()
-	{
-		return string.Format("[PhotonMessageInfo: Sender='{1}' Senttime={0}]", timestamp, sender);
 	}
 }
 
@@ -75,10 +62,6 @@ public class PhotonStream
 	}
 
 	public bool isWriting { get { return write; } }
-
-	public bool isReading { get { return !write; } }
-
-	public int Count { get { return data.Count; } }
 
 	public void SendNext(object obj)
 	{
@@ -119,8 +102,6 @@ public class PhotonView : Photon.MonoBehaviour
 	[SerializeField] int instantiationIdField;
 	object[] instantiationDataField;
 
-	public int group;
-	public ViewSynchronization synchronization;
 	/// <summary>The component whose OnPhotonSerializeView is called when the view is synchronised.</summary>
 	public Component observed;
 
@@ -202,11 +183,6 @@ public class PhotonView : Photon.MonoBehaviour
 		return component.GetComponent<PhotonView>();
 	}
 
-	public static PhotonView Find(int viewID)
-	{
-		return PhotonNetwork.FindView(viewID);
-	}
-
 	public override string ToString()
 	{
 		return string.Format("View {0} on {1}{2}", viewIdField, this != null ? this.gameObject.name : "GO==null", isSceneView ? " (scene)" : string.Empty);
@@ -218,10 +194,5 @@ public static class Extensions
 	public static PhotonView GetPhotonView(this GameObject go)
 	{
 		return go.GetComponent<PhotonView>();
-	}
-
-	public static PhotonView[] GetPhotonViewsInChildren(this GameObject go)
-	{
-		return go.GetComponentsInChildren<PhotonView>(true);
 	}
 }

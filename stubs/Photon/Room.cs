@@ -29,10 +29,6 @@ public class RoomInfo
 	/// <summary>0 means no limit.</summary>
 	public int maxPlayers { get { return maxPlayersField; } }
 
-	public bool open { get { return openField; } }
-
-	public bool visible { get { return visibleField; } }
-
 	public int playerCount { get { return playerCountField; } }
 
 	public bool removedFromList { get; internal set; }
@@ -43,11 +39,6 @@ public class RoomInfo
 		openField = open;
 		visibleField = visible;
 		playerCountField = playerCount;
-	}
-
-	public override string ToString()
-	{
-		return string.Format("Room: '{0}' {1},{2} {3}/{4} players.", name, visible ? "visible" : "hidden", open ? "open" : "closed", playerCount, maxPlayers);
 	}
 }
 
@@ -79,13 +70,13 @@ public class Room : RoomInfo
 		internal set { nameField = value; }
 	}
 
-	public new bool open
+	public bool open
 	{
 		get { return openField; }
 		set { openField = value; }
 	}
 
-	public new bool visible
+	public bool visible
 	{
 		get { return visibleField; }
 		set { visibleField = value; }
@@ -98,11 +89,6 @@ public class Room : RoomInfo
 	}
 
 	public new int playerCount { get { return players.Count; } }
-
-	public string[] propertiesListedInLobby
-	{
-		get { return propertiesListedInLobbyField; }
-	}
 
 	/// <summary>Merges the given properties into customProperties at once; a null value removes its key.</summary>
 	public void SetCustomProperties(Hashtable propertiesToSet)
@@ -179,16 +165,5 @@ public class TypedLobby
 	{
 		Name = string.Empty;
 		Type = LobbyType.Default;
-	}
-
-	public TypedLobby(string name, LobbyType type)
-	{
-		Name = name;
-		Type = type;
-	}
-
-	public override string ToString()
-	{
-		return string.Format("lobby '{0}'[{1}]", Name, Type);
 	}
 }
