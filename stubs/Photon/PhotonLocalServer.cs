@@ -99,11 +99,7 @@ public static class PhotonLocalServer
 	internal static PhotonPlayer Leave(Room room, PhotonPlayer player)
 	{
 		PhotonPlayer newMaster = room.RemovePlayer(player);
-		if (room.playerCount == 0)
-		{
-			rooms.Remove(room);
-			room.removedFromList = true;
-		}
+		if (room.playerCount == 0) rooms.Remove(room);
 		return newMaster;
 	}
 

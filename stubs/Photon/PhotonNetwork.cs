@@ -28,7 +28,6 @@ public static class PhotonNetwork
 	public static bool autoJoinLobby { get; set; }
 	/// <summary>While false, queued online callbacks wait.</summary>
 	public static bool isMessageQueueRunning { get; set; }
-	public static string gameVersion { get; set; }
 
 	// ---- session state ------------------------------------------------------------------------------
 	static bool isOfflineMode;
@@ -112,7 +111,6 @@ public static class PhotonNetwork
 			Debug.LogWarning("ConnectUsingSettings() disabled the offline mode. No longer offline.");
 		}
 
-		PhotonNetwork.gameVersion = gameVersion;
 		state = ConnectionState.Connecting;
 		session++;
 		Enqueue(() =>
@@ -531,7 +529,7 @@ public static class PhotonNetwork
 		foreach (int id in viewIDs) manuallyAllocatedViewIds.Remove(id);
 
 		instantiatedObjects[instantiationId] = go;
-		go.SendMessage("OnPhotonInstantiate", new PhotonMessageInfo(owner, time, copyViews.Length > 0 ? copyViews[0] : null), SendMessageOptions.DontRequireReceiver);
+		go.SendMessage("OnPhotonInstantiate", new PhotonMessageInfo(), SendMessageOptions.DontRequireReceiver);
 		return go;
 	}
 
@@ -708,7 +706,7 @@ public static class PhotonNetwork
 			if (view == null || view.observed == null || view.ownerId == localPlayer.ID || !view.isOwnerActive || !view.gameObject.activeInHierarchy) continue;
 			MethodInfo method = view.observed.GetType().GetMethod("OnPhotonSerializeView", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 			if (method == null) continue;
-			var info = new PhotonMessageInfo(view.owner, time, view);
+			var info = new PhotonMessageInfo();
 			var sent = new PhotonStream(true, null);
 			method.Invoke(view.observed, new object[] { sent, info });
 			method.Invoke(view.observed, new object[] { new PhotonStream(false, sent.ToArray()), info });
@@ -873,7 +871,7 @@ public static class PhotonNetwork
 		}
 		if (parameters == null) parameters = new object[0];
 
-		var info = new PhotonMessageInfo(sender, time, view);
+		var info = new PhotonMessageInfo();
 		bool nameFound = false;
 		int calls = 0;
 		foreach (UnityEngine.MonoBehaviour behaviour in view.gameObject.GetComponents<UnityEngine.MonoBehaviour>())

@@ -34,19 +34,7 @@ public class PunRPC : Attribute
 }
 
 /// <summary>Who sent an RPC (or instantiated an object), when, and through which view.</summary>
-public class PhotonMessageInfo
-{
-	public readonly PhotonPlayer sender;
-	public readonly PhotonView photonView;
-	readonly double timeStamp;
-
-	public PhotonMessageInfo(PhotonPlayer player, double timestamp, PhotonView view)
-	{
-		sender = player;
-		timeStamp = timestamp;
-		photonView = view;
-	}
-}
+public class PhotonMessageInfo { }
 
 /// <summary>The values an observed component writes (isWriting) or reads in OnPhotonSerializeView, in order.</summary>
 public class PhotonStream

@@ -31,8 +31,6 @@ public class RoomInfo
 
 	public int playerCount { get { return playerCountField; } }
 
-	public bool removedFromList { get; internal set; }
-
 	internal void SetListing(byte maxPlayers, bool open, bool visible, int playerCount)
 	{
 		maxPlayersField = maxPlayers;
@@ -156,14 +154,5 @@ public class RoomOptions
 
 public class TypedLobby
 {
-	public string Name;
-	public LobbyType Type;
-
 	public static readonly TypedLobby Default = new TypedLobby();
-
-	public TypedLobby()
-	{
-		Name = string.Empty;
-		Type = LobbyType.Default;
-	}
 }
