@@ -6,7 +6,7 @@ public class AndroidKeyManager : Singleton<AndroidKeyManager> {
 	public List<UIButton> buttons = new List<UIButton>();
 
 	protected override void OnDestroy() {
-		for ( int i = 0; i < buttons.Count; i++ ) {
+		for ( int i = buttons.Count - 1; i >= 0; i-- ) {
 			buttons[i].gameObject.SetActive(false);
 		}
 		base.OnDestroy();

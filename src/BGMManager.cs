@@ -28,6 +28,7 @@ public class BGMManager : Singleton<BGMManager> {
 	}
 
 	public void FadeIn() {
+		StopCoroutine("SoundFade");
 		StartCoroutine("SoundFade", Fade.In);
 	}
 
@@ -36,6 +37,7 @@ public class BGMManager : Singleton<BGMManager> {
 	}
 
 	public void CrossInOut(AudioClip from, AudioClip to) {
+		StopCoroutine("SoundFade");
 		StartCoroutine(SoundCross(from, to));
 	}
 

@@ -944,7 +944,7 @@ public class TutorialManager : MonoBehaviour
 			Singleton<GameManager>.Instance.panelUserControl.swapGun.button.gameObject.SetActive(true);
 
 			Singleton<GameManager>.Instance.UpdateSwapGunInfo(Singleton<DataManager>.Instance.gameData.userMountInfo.secondary);
-			Singleton<GameManager>.Instance.UpdateSwapMeleeInfo(Singleton<DataManager>.Instance.gameData.userMountInfo.secondary);
+			Singleton<GameManager>.Instance.UpdateSwapMeleeInfo(Singleton<DataManager>.Instance.gameData.userMountInfo.melee);
 
 			// Fixed ammo display values for the tutorial: 20 of 20 in the magazine gives a full
 			// slider of 1.0, with 100 left.
