@@ -128,8 +128,11 @@ public class ShopManager : MonoBehaviour
 	public void OnBuyItem(Transform button)
 	{
 		// The row is selected first, so the preview and the info panel match the item being
-		// bought.
-		OnSelectItem(button);
+		// bought; a row already selected stays so, as a second OnSelectItem would deselect it.
+		if (curSelectIdx != int.Parse(button.name))
+		{
+			OnSelectItem(button);
+		}
 
 		// The button name is the item index assigned in UpdateItemList. buyIdx and buyIdxTransform
 		// are kept for Buy, which runs later from the popup.
@@ -287,12 +290,17 @@ public class ShopManager : MonoBehaviour
 			{
 				return;
 			}
+			// A single-price item is charged in its own currency, whichever button was pressed.
+			if (define.buyType == 1 || define.buyType == 2)
+			{
+				btnType = define.buyType;
+			}
 
 			int price = GetPrice(buyIdx);
 			// The gold option of a dual-price item costs 100 times the table price, while the gem
 			// option below charges the table price itself. With a table price of 20, gold costs
-			// 2000 and gems cost 20.
-			int price1 = price * 100;
+			// 2000 and gems cost 20. A single-price gold item costs its table price, as shown.
+			int price1 = define.buyType == 3 ? price * 100 : price;
 
 			if (btnType == 1)
 			{

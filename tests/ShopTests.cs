@@ -134,6 +134,21 @@ public class ShopTests
 	}
 
 	[Fact]
+	public void ASinglePriceGoldItemCostsItsShownPriceInGold()
+	{
+		MenuTests.Menu(dm => { dm.gameDataACT.gold = 100; dm.gameDataACT.cash = 100; });
+		DBTableManager.Instance.defineItem[21030001].buyType = 1;
+		Shop("Defense");
+		Play.Do("click 21030001/Button_Buy");
+		Assert.Equal("buyType_1", Sprite("Popup_BuyItem/BuyType_Single/Sprite_buyType"));
+		Assert.Equal("12", Text("Popup_BuyItem/BuyType_Single/Label_buyPrice"));
+		Play.Do("click Button_BuyType2");
+		Assert.Equal(88, (int)Play.DM.gameDataACT.gold);
+		Assert.Equal(100, (int)Play.DM.gameDataACT.cash);
+		Assert.True(Inv.back[0].isHave);
+	}
+
+	[Fact]
 	public void TooLittleMoneyBuysNothingAndTheAlertLeadsToTheStore()
 	{
 		MenuTests.Menu(dm => { dm.gameDataACT.gold = 4499; dm.gameDataACT.cash = 44; });
