@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using CodeStage.AntiCheat.ObscuredTypes;
 
@@ -108,16 +109,16 @@ public class DBTableManager : Singleton<DBTableManager>
     {
         int refIndex = System.Convert.ToInt32(str[0]);
         int damage = System.Convert.ToInt32(str[1]);
-        float distance = System.Convert.ToSingle(str[2]);
-        float attackRate = System.Convert.ToSingle(str[3]);
+        float distance = System.Convert.ToSingle(str[2], CultureInfo.InvariantCulture);
+        float attackRate = System.Convert.ToSingle(str[3], CultureInfo.InvariantCulture);
         int clip = System.Convert.ToInt32(str[4]);
         int left = System.Convert.ToInt32(str[5]);
-        float kickUp = System.Convert.ToSingle(str[6]);
-        float kickSide = System.Convert.ToSingle(str[7]);
-        float baseHip = System.Convert.ToSingle(str[8]);
-        float maxHip = System.Convert.ToSingle(str[9]);
-        float crosshairInc = System.Convert.ToSingle(str[10]);
-        float crosshairDec = System.Convert.ToSingle(str[11]);
+        float kickUp = System.Convert.ToSingle(str[6], CultureInfo.InvariantCulture);
+        float kickSide = System.Convert.ToSingle(str[7], CultureInfo.InvariantCulture);
+        float baseHip = System.Convert.ToSingle(str[8], CultureInfo.InvariantCulture);
+        float maxHip = System.Convert.ToSingle(str[9], CultureInfo.InvariantCulture);
+        float crosshairInc = System.Convert.ToSingle(str[10], CultureInfo.InvariantCulture);
+        float crosshairDec = System.Convert.ToSingle(str[11], CultureInfo.InvariantCulture);
 
         // The level array takes its size from this column but is always filled at indexes 0 to 9,
         // so any length below 10 throws IndexOutOfRange and any length above 10 leaves zeros past
@@ -608,7 +609,7 @@ public class DBTableManager : Singleton<DBTableManager>
         // The big-boss flag is read as a number, so 0 gives false and any nonzero byte gives true;
         // text like "true" throws.
         bool bigBoss = System.Convert.ToBoolean(byte.Parse(str[9]));
-        float health = System.Convert.ToSingle(str[10]);
+        float health = System.Convert.ToSingle(str[10], CultureInfo.InvariantCulture);
         int reward1 = System.Convert.ToInt32(str[11]);
         int reward2 = System.Convert.ToInt32(str[12]);
         int reward3 = System.Convert.ToInt32(str[13]);
@@ -657,10 +658,10 @@ public class DBTableManager : Singleton<DBTableManager>
     void AddDictionaryDefineDifficult(string[] str)
     {
         byte refIndex = System.Convert.ToByte(str[0]);
-        float attack = System.Convert.ToSingle(str[1]);
-        float health = System.Convert.ToSingle(str[2]);
-        float gold = System.Convert.ToSingle(str[3]);
-        float exp = System.Convert.ToSingle(str[4]);
+        float attack = System.Convert.ToSingle(str[1], CultureInfo.InvariantCulture);
+        float health = System.Convert.ToSingle(str[2], CultureInfo.InvariantCulture);
+        float gold = System.Convert.ToSingle(str[3], CultureInfo.InvariantCulture);
+        float exp = System.Convert.ToSingle(str[4], CultureInfo.InvariantCulture);
 
         defineDifficult.Add(refIndex, new DefineDifficult
         {

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -28,6 +29,17 @@ public class TableTests
 		Assert.Equal(0.4f, (float)w.decreaseTime);
 		Assert.Equal(10, w.lv.Length);
 		Assert.Equal(9, (int)w.lv[9]);
+	}
+
+	[Fact]
+	public void DecimalsReadTheSameOnACommaDecimalDevice()
+	{
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try { Play.Fresh(); Play.Do("wait 0.1"); }
+		finally { CultureInfo.CurrentCulture = culture; }
+		Assert.Equal(1.2f, (float)DBTableManager.Instance.refWeapon[10010201].attackPerSec);
+		Assert.Equal(1.5f, (float)DBTableManager.Instance.defineDifficult[2].attack);
 	}
 
 	[Fact]
