@@ -21,6 +21,8 @@ public class TouchDrag : MonoBehaviour
     void OnMouseDown()
     {
         dragging = true;
+        // Each drag smooths its own speed, so a tap without moving releases no spin.
+        avgSpeed = Vector3.zero;
     }
 
     void Update()
