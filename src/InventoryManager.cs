@@ -1276,19 +1276,21 @@ public class InventoryManager : MonoBehaviour
 			UpdateWeaponInfo();
 			
 			RefWeapon refweapons = Singleton<DBTableManager>.Instance.refWeapon[upgradeIdx];
-			// The side info panel is rewritten for the upgraded item even when a different item is
-			// shown there, because it is keyed by upgradeIdx and not by curSelectIdx.
+			// The side info panel is rewritten only when it shows the upgraded item.
 			int techLevel = GetItemLevel(upgradeIdx);
 			
-			if(techLevel <= 0)
+			if(upgradeIdx == curSelectIdx)
 			{
-				infoWeapon.damage.text = refweapons.damage.ToString();
-			}
-			else
-			{
-				// lv[] holds the stat for levels 1..10 at indices 0..9. Level 0 uses the base
-				// field instead, so level 3 reads lv[2].
-				infoWeapon.damage.text = refweapons.lv[techLevel-1].ToString();
+				if(techLevel <= 0)
+				{
+					infoWeapon.damage.text = refweapons.damage.ToString();
+				}
+				else
+				{
+					// lv[] holds the stat for levels 1..10 at indices 0..9. Level 0 uses the base
+					// field instead, so level 3 reads lv[2].
+					infoWeapon.damage.text = refweapons.lv[techLevel-1].ToString();
+				}
 			}
 		}
 		else if(upgradeItemType == 2)
@@ -1298,13 +1300,16 @@ public class InventoryManager : MonoBehaviour
 			RefDefense refdefenses = Singleton<DBTableManager>.Instance.refDefense[upgradeIdx];
 			int techLevel = GetItemLevel(upgradeIdx);
 			
-			if(techLevel <= 0)
+			if(upgradeIdx == curSelectIdx)
 			{
-				infoDefense.defense.text = refdefenses.defense.ToString();
-			}
-			else
-			{
-				infoDefense.defense.text = refdefenses.lv[techLevel-1].ToString();
+				if(techLevel <= 0)
+				{
+					infoDefense.defense.text = refdefenses.defense.ToString();
+				}
+				else
+				{
+					infoDefense.defense.text = refdefenses.lv[techLevel-1].ToString();
+				}
 			}
 		}
 		else if(upgradeItemType == 3)
@@ -1314,13 +1319,16 @@ public class InventoryManager : MonoBehaviour
 			RefConsume refconsumes = Singleton<DBTableManager>.Instance.refConsume[upgradeIdx];
 			int techLevel = GetItemLevel(upgradeIdx);
 			
-			if(techLevel <= 0)
+			if(upgradeIdx == curSelectIdx)
 			{
-				infoConsume.refValue.text = refconsumes.refValue.ToString();
-			}
-			else
-			{
-				infoConsume.refValue.text = refconsumes.lv[techLevel-1].ToString();
+				if(techLevel <= 0)
+				{
+					infoConsume.refValue.text = refconsumes.refValue.ToString();
+				}
+				else
+				{
+					infoConsume.refValue.text = refconsumes.lv[techLevel-1].ToString();
+				}
 			}
 		}
 
@@ -1653,7 +1661,7 @@ public class InventoryManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Weapons and skins only hide the info panel here; their mount fields are not cleared. Defense
+	/// Weapons and skins only hide the info panel here; they stay mounted and highlighted. Defense
 	/// and consume parts are set to 0, meaning "nothing mounted", and their slot is redrawn.
 	/// </summary>
 	private void UnMountItem(int itemcode)
@@ -1663,6 +1671,8 @@ public class InventoryManager : MonoBehaviour
 		if(temp.itemType == 1)
 		{
 			ChangeItemInformation();
+			// A weapon stays mounted, so its row stays highlighted and nothing is saved.
+			return;
 		}
 		else if(temp.itemType == 2)
 		{
@@ -1692,6 +1702,7 @@ public class InventoryManager : MonoBehaviour
 		{
 			// 캐릭터 스킨은 장착 해제 process가 없음.
 			ChangeItemInformation();
+			return;
 		}
 		else if(temp.itemType == 4)
 		{
