@@ -51,6 +51,7 @@ public class DropItem : MonoBehaviour {
 
 	IEnumerator AutoGetItem() {
 		yield return new WaitForSeconds(3.0f);
+		alreadyGet = true;
 		GetItem();
 	}
 	

@@ -148,6 +148,20 @@ public class MonsterTests
 	}
 
 	[Fact]
+	public void ADefenseDropCollectedAfterThreeSecondsIsNotGrantedAgainByTheMagnet()
+	{
+		GameManager gm = Stage(10103);
+		gm.monsterSpawner.enabled = false;
+		DropItem money = ((GameObject)Object.Instantiate(RSC.Get("Money"), new Vector3(0, 1, 6), Quaternion.identity)).GetComponent<DropItem>();
+		money.SetValue(10);
+		Play.Do("wait 3.1");
+		Assert.Equal(10, (int)gm.playDataRecord.gold);
+		money.transform.position = gm.player.transform.position;             // the magnet touches it while its sound plays
+		Play.Do("wait 0.3");
+		Assert.Equal(10, (int)gm.playDataRecord.gold);
+	}
+
+	[Fact]
 	public void EveryThirtySecondsAFieldItemBoxComesAndRefillsAmmoOrHeals()
 	{
 		GameManager gm = Stage(10101);
