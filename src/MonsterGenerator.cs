@@ -218,10 +218,9 @@ public class MonsterGenerator : MonoBehaviour
         byte tempVal = Singleton<DataManager>.Instance.selectStage.difficult;
         monster.monsterData.damage *= Singleton<DBTableManager>.Instance.defineDifficult[tempVal].attack; //선택한 난이도에 따른 몬스터 스텟 배율 부여
         monster.monsterData.health *= Singleton<DBTableManager>.Instance.defineDifficult[tempVal].health;
-        // The gold and exp factors are truncated before multiplying: a factor of 1.5 acts as 1,
-        // and 0.9 turns the reward into 0.
-        monster.monsterData.gold *= (int)Singleton<DBTableManager>.Instance.defineDifficult[tempVal].gold;
-        monster.monsterData.exp *= (int)Singleton<DBTableManager>.Instance.defineDifficult[tempVal].exp;
+        // The gold and exp factors are applied before truncating: 10 × 1.5 = 15.
+        monster.monsterData.gold = (int)(monster.monsterData.gold * Singleton<DBTableManager>.Instance.defineDifficult[tempVal].gold);
+        monster.monsterData.exp = (int)(monster.monsterData.exp * Singleton<DBTableManager>.Instance.defineDifficult[tempVal].exp);
     }
     int GetRandomValue()
     {

@@ -245,9 +245,8 @@ public class MonsterSpawner : MonoBehaviour
 
 		monster.monsterData.damage *= Singleton<DBTableManager>.Instance.defineDifficult[curdif].attack;
 		monster.monsterData.health *= Singleton<DBTableManager>.Instance.defineDifficult[curdif].health;
-		// The gold and exp multipliers are cast to int, so 1.5 becomes 1.
-		monster.monsterData.gold *= (int)Singleton<DBTableManager>.Instance.defineDifficult[curdif].gold;
-		monster.monsterData.exp *= (int)Singleton<DBTableManager>.Instance.defineDifficult[curdif].exp;
+		monster.monsterData.gold = (int)(monster.monsterData.gold * Singleton<DBTableManager>.Instance.defineDifficult[curdif].gold);
+		monster.monsterData.exp = (int)(monster.monsterData.exp * Singleton<DBTableManager>.Instance.defineDifficult[curdif].exp);
 	}
 
 	int GetRandomValue()

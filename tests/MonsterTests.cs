@@ -47,7 +47,7 @@ public class MonsterTests
 	[Fact]
 	public void AGenerationTwoStageSpawnsOneEveryThreeSecondsAtItsPointsWithStatsScaledByStageAndDifficulty()
 	{
-		GameManager gm = Stage(10102, 2, db => db.defineStage[10102].spawnLength = 3);   // health x1.1; Define_Difficult 2
+		GameManager gm = Stage(10102, 2, db => { db.defineStage[10102].spawnLength = 3; db.defineDifficult[2].gold = 2.5f; });   // health x1.1; Define_Difficult 2
 		Vector3[] points = Array.ConvertAll(Object.FindObjectsOfType<SpawnPointEnemy>(), p => p.transform.position);
 		float last = 0;
 		for (int n = 1; n <= 3; n++)
@@ -65,16 +65,18 @@ public class MonsterTests
 			Assert.True(m.alreadyFind);
 			Assert.Contains(DBTableManager.Instance.defineMonster.Values, r => r.objName == m.GetType().Name
 				&& Math.Abs(r.health * 1.1f * 1.5f - m.monsterData.health) < 0.01f && r.damage * 1.5f == m.monsterData.damage
-				&& r.gold * 2 == m.monsterData.gold && r.exp * 2 == m.monsterData.exp);
+				&& (int)(r.gold * 2.5f) == m.monsterData.gold && r.exp * 2 == m.monsterData.exp);
 		}
 	}
 
 	[Fact]
 	public void AGenerationOneStageSpawnsThroughItsEventGeneratorsAndItsBigBossEndsIt()
 	{
-		GameManager gm = Stage(10105);
+		GameManager gm = Stage(10105, 1, db => db.defineDifficult[1].gold = db.defineDifficult[1].exp = 1.5f);
 		Play.Do("wait 3");
 		Assert.Equal(4, Monsters.Length);                                   // the wave at the start
+		Assert.All(Monsters, m => Assert.Contains(DBTableManager.Instance.defineMonster.Values, r => r.objName == m.GetType().Name
+			&& (int)(r.gold * 1.5f) == m.monsterData.gold && (int)(r.exp * 1.5f) == m.monsterData.exp));
 		Assert.False(Active("Event_Start"));
 		foreach (Monster m in Monsters) Kill(m);
 		Assert.Single(Object.FindObjectsOfType<FieldItem>());                // and the bullet box
