@@ -154,7 +154,7 @@ public class Jamba : Monster {
 		obj.transform.position = hitPoint.position;
 		obj.transform.GetComponent<JambaCrash>().TurnOn(monsterData.damage);
 		// -----
-		if(!isDeath) agent.ResetPath();
+		if(!isDeath) { agent.ResetPath(); agent.Resume(); }
 	}
 
 	protected override void Death() {

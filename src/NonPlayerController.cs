@@ -79,6 +79,7 @@ public class NonPlayerController : MonoBehaviour
         // The path is cleared and resent every frame the player stays within activeDistance.
         agent.ResetPath();
         agent.SetDestination(test.path[nextIdx].position);
+        agent.Resume();
         anim.Play("Run");
     }
 

@@ -327,6 +327,20 @@ public class MonsterTests
 	}
 
 	[Fact]
+	public void JambaChasesAgainAfterItsBlast()
+	{
+		GameManager gm = Stage(10101);
+		gm.monsterSpawner.enabled = false;
+		Monster jamba = PhotonNetwork.Instantiate("Jamba", new Vector3(0, 0, 5), Quaternion.identity, 0).GetComponent<Monster>();
+		jamba.SetTargets(gm.targets);
+		Until(() => Object.FindObjectOfType<JambaCrash>() != null);
+		Play.Do("axis Vertical -1", "wait 1", "axis Vertical 0");               // the player backs off
+		float z = jamba.transform.position.z;
+		Play.Do("wait 1");
+		Assert.True(jamba.transform.position.z < z - 1);
+	}
+
+	[Fact]
 	public void EachDefenseObjectHasTheDifficultysTotalSplitOverTheSpawnPoints()
 	{
 		GameManager gm = Stage(10103, 3);

@@ -340,9 +340,11 @@ namespace UnityEngine
 		public float stoppingDistance;
 		Vector3? target;
 
-		public bool SetDestination(Vector3 t) { target = t; isStopped = false; return true; }
+		// As in Unity, a Stop holds (a new destination or ResetPath included) until Resume.
+		public bool SetDestination(Vector3 t) { target = t; return true; }
 		public void ResetPath() { target = null; }
 		public void Stop() { isStopped = true; }
+		public void Resume() { isStopped = false; }
 		public bool isStopped { get; set; }
 
 		// Moves straight towards the destination at speed, and stops within stoppingDistance.
