@@ -47,7 +47,7 @@ public class MonsterTests
 	[Fact]
 	public void AGenerationTwoStageSpawnsOneEveryThreeSecondsAtItsPointsWithStatsScaledByStageAndDifficulty()
 	{
-		GameManager gm = Stage(10102, 2, db => db.defineStage[10102].spawnLength = 3);   // health x1.1; Define_Difficult 2
+		GameManager gm = Stage(10102, 2, db => { db.defineStage[10102].spawnLength = 3; db.defineDifficult[2].gold = 2.5f; });   // health x1.1; Define_Difficult 2
 		Vector3[] points = Array.ConvertAll(Object.FindObjectsOfType<SpawnPointEnemy>(), p => p.transform.position);
 		float last = 0;
 		for (int n = 1; n <= 3; n++)
@@ -65,16 +65,18 @@ public class MonsterTests
 			Assert.True(m.alreadyFind);
 			Assert.Contains(DBTableManager.Instance.defineMonster.Values, r => r.objName == m.GetType().Name
 				&& Math.Abs(r.health * 1.1f * 1.5f - m.monsterData.health) < 0.01f && r.damage * 1.5f == m.monsterData.damage
-				&& r.gold * 2 == m.monsterData.gold && r.exp * 2 == m.monsterData.exp);
+				&& (int)(r.gold * 2.5f) == m.monsterData.gold && r.exp * 2 == m.monsterData.exp);
 		}
 	}
 
 	[Fact]
 	public void AGenerationOneStageSpawnsThroughItsEventGeneratorsAndItsBigBossEndsIt()
 	{
-		GameManager gm = Stage(10105);
+		GameManager gm = Stage(10105, 1, db => db.defineDifficult[1].gold = db.defineDifficult[1].exp = 1.5f);
 		Play.Do("wait 3");
 		Assert.Equal(4, Monsters.Length);                                   // the wave at the start
+		Assert.All(Monsters, m => Assert.Contains(DBTableManager.Instance.defineMonster.Values, r => r.objName == m.GetType().Name
+			&& (int)(r.gold * 1.5f) == m.monsterData.gold && (int)(r.exp * 1.5f) == m.monsterData.exp));
 		Assert.False(Active("Event_Start"));
 		foreach (Monster m in Monsters) Kill(m);
 		Assert.Single(Object.FindObjectsOfType<FieldItem>());                // and the bullet box
@@ -145,6 +147,20 @@ public class MonsterTests
 		Assert.Equal((int)gun.bulletPerWeapon, (int)gun.bulletLeft);          // up to the cap
 		Assert.Equal(75, Player.Health);                                       // a quarter of health and shield
 		Assert.DoesNotContain(Object.FindObjectsOfType<DropItem>(), d => d.obj.activeSelf);
+	}
+
+	[Fact]
+	public void ADefenseDropCollectedAfterThreeSecondsIsNotGrantedAgainByTheMagnet()
+	{
+		GameManager gm = Stage(10103);
+		gm.monsterSpawner.enabled = false;
+		DropItem money = ((GameObject)Object.Instantiate(RSC.Get("Money"), new Vector3(0, 1, 6), Quaternion.identity)).GetComponent<DropItem>();
+		money.SetValue(10);
+		Play.Do("wait 3.1");
+		Assert.Equal(10, (int)gm.playDataRecord.gold);
+		money.transform.position = gm.player.transform.position;             // the magnet touches it while its sound plays
+		Play.Do("wait 0.3");
+		Assert.Equal(10, (int)gm.playDataRecord.gold);
 	}
 
 	[Fact]
@@ -308,6 +324,20 @@ public class MonsterTests
 			crash.GetComponent<JambaCrash>().TurnOn(40);
 			Assert.Equal(d[1], before - Player.Health);
 		}
+	}
+
+	[Fact]
+	public void JambaChasesAgainAfterItsBlast()
+	{
+		GameManager gm = Stage(10101);
+		gm.monsterSpawner.enabled = false;
+		Monster jamba = PhotonNetwork.Instantiate("Jamba", new Vector3(0, 0, 5), Quaternion.identity, 0).GetComponent<Monster>();
+		jamba.SetTargets(gm.targets);
+		Until(() => Object.FindObjectOfType<JambaCrash>() != null);
+		Play.Do("axis Vertical -1", "wait 1", "axis Vertical 0");               // the player backs off
+		float z = jamba.transform.position.z;
+		Play.Do("wait 1");
+		Assert.True(jamba.transform.position.z < z - 1);
 	}
 
 	[Fact]
