@@ -262,6 +262,7 @@ public static partial class Scenes
 			{
 				// as its OnHealth and GameManager do: Die to all with the last hit, its death counted, its object gone
 				PhotonNetwork.RemoteRPC(p, avatar.viewID, "Die", PhotonTargets.All, hit[1], hit[2], hit[3]);
+				RemoteGot(p, avatar, "Die", new[] { hit[1], hit[2], hit[3] }, false);   // All runs on its own device too
 				AddScore(p, "death", null);
 				PhotonNetwork.RemoteDestroy(p, avatar.viewID);
 				hits.Remove(p);
@@ -304,20 +305,22 @@ public static partial class Scenes
 	}
 
 	/// <summary>What reaches a remote player's device: its team choice comes back, a hit is kept (for `remote die`), a death it caused
-	/// counts as its kill and its team's point (as its GameManager counts them); what is sent to it alone
-	/// is printed.</summary>
+	/// counts as its kill and, when it is the master client, any death as the killer's team's point (as its GameManager
+	/// counts them); what is sent to it alone is printed.</summary>
 	static void RemoteGot(PhotonPlayer p, PhotonView view, string method, object[] args, bool alone)
 	{
 		if (method == "SendTeamSelect" && args[0] == p) RemoteSpawn(p, (PunTeams.Team)(byte)args[1]);
 		if (method == "TakeDamage") hits[p] = args;
-		if (method == "Die" && (int)args[1] == p.ID) AddScore(p, "kill", p.GetTeam() == PunTeams.Team.red ? "totalScoreRed" : "totalScoreBlue");
+		if (method == "Die" && (int)args[1] == p.ID) AddScore(p, "kill", null);
+		PunTeams.Team team = method == "Die" ? PhotonPlayer.Find((int)args[1]).GetTeam() : PunTeams.Team.none;
+		if (team != PunTeams.Team.none && p == PhotonNetwork.masterClient) AddScore(p, null, team == PunTeams.Team.red ? "totalScoreRed" : "totalScoreBlue");
 		if (alone) Host.Print(p.name + " got " + method + "(" + string.Join(", ", args.Select(x => System.Convert.ToString(x, CultureInfo.InvariantCulture))) + ")");
 	}
 
 	static void AddScore(PhotonPlayer p, string key, string teamKey)
 	{
-		p.SetCustomProperties(new Hashtable() { { key, (int)p.customProperties[key] + 1 } });
+		if (key != null) p.SetCustomProperties(new Hashtable() { { key, (int)p.customProperties[key] + 1 } });
 		Room room = PhotonLocalServer.RoomOf(p);
-		if (teamKey != null) room.SetCustomProperties(new Hashtable() { { teamKey, (int)room.customProperties[teamKey] + 1 } });
+		if (teamKey != null) PhotonLocalServer.SetRemoteRoomProperties(p, new Hashtable() { { teamKey, (int)room.customProperties[teamKey] + 1 } });
 	}
 }

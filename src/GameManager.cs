@@ -570,7 +570,7 @@ public class GameManager : Singleton<GameManager>
 	}
 
 	// 사용자 정보 변경[킬데스]
-	public void SetCustomPropertiesKDA(string key)
+	public void SetCustomPropertiesKDA(string key, PunTeams.Team team = PunTeams.Team.none)
 	{
 		// kill : 1증가
 		if (key == "kill")
@@ -585,14 +585,18 @@ public class GameManager : Singleton<GameManager>
 
 			// 동기화
 			PhotonNetwork.player.SetCustomProperties(hashtable);
+		}
 
-			// 자기팀 점수 업데이트
-			if (PhotonNetwork.player.GetTeam() == PunTeams.Team.red)
+		// The killer's team score: the master client alone counts it, for every kill, so two kills at
+		// nearly the same moment can't both write the same old total plus one.
+		else if (key == "team")
+		{
+			if (team == PunTeams.Team.red)
 			{
 				// 내부 변수 업데이트
 				int totalScoreRed = (int)PhotonNetwork.room.customProperties["totalScoreRed"];
 				totalScoreRed += 1;
-				hashtable = new ExitGames.Client.Photon.Hashtable()
+				ExitGames.Client.Photon.Hashtable hashtable = new ExitGames.Client.Photon.Hashtable()
 				{
 					{ "totalScoreRed", totalScoreRed }
 				};
@@ -603,12 +607,12 @@ public class GameManager : Singleton<GameManager>
 				// UI 갱신
 				panelMultiPlayMissionTeamMatch.labelRedTeamScore.text = totalScoreRed.ToString();
 			}
-			else if (PhotonNetwork.player.GetTeam() == PunTeams.Team.blue)
+			else if (team == PunTeams.Team.blue)
 			{
 				// 내부 변수 업데이트
 				int totalScoreBlue = (int)PhotonNetwork.room.customProperties["totalScoreBlue"];
 				totalScoreBlue += 1;
-				hashtable = new ExitGames.Client.Photon.Hashtable()
+				ExitGames.Client.Photon.Hashtable hashtable = new ExitGames.Client.Photon.Hashtable()
 				{
 					{ "totalScoreBlue", totalScoreBlue }
 				};

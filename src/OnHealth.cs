@@ -283,6 +283,7 @@ public class OnHealth : Photon.MonoBehaviour
             if (PhotonNetwork.offlineMode)
                 return;
 
+            if (PhotonNetwork.isMasterClient) Singleton<GameManager>.Instance.SetCustomPropertiesKDA("team", PhotonNetwork.player.Get(sender).GetTeam());
             Singleton<GameManager>.Instance.panelMultiPlaySystem.systemMessage.SysMessageKill(PhotonNetwork.player.Get(sender), photonView.owner, objName);
             Instantiate(playerDeath, gameObject.transform.position, gameObject.transform.rotation);
         }

@@ -265,6 +265,20 @@ public class OnlineTests
 	}
 
 	[Fact]
+	public void TwoKillsOfOneTeamAtTheSameMomentBothCountForTheTeam()
+	{
+		Lobby();
+		Fight();
+		Play.Do("remote join Carol", "remote team Carol red", "remote join Dave", "remote team Dave blue", "wait 0.1");
+		PhotonPlayer carol = PhotonNetwork.otherPlayers.First(p => p.name == "Carol"), dave = PhotonNetwork.otherPlayers.First(p => p.name == "Dave");
+		// in one frame, Dave reports Carol's kill and Bob reports Me's
+		PhotonNetwork.RemoteRPC(dave, ((Transform)dave.TagObject).GetComponent<PhotonView>().viewID, "Die", PhotonTargets.All, false, carol.ID, "Qlock18");
+		PhotonNetwork.RemoteRPC(Bob, ((Transform)Bob.TagObject).GetComponent<PhotonView>().viewID, "Die", PhotonTargets.All, false, PhotonNetwork.player.ID, "NP5");
+		Play.Do("wait 0.1");
+		Assert.Equal(2, PhotonNetwork.room.customProperties["totalScoreRed"]);
+	}
+
+	[Fact]
 	public void AtTheEndWinnersLosersAndADrawArePaidByKillsAndSide()
 	{
 		Lobby();

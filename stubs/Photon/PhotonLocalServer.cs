@@ -7,7 +7,7 @@ using ExitGames.Client.Photon;
 /// <summary>
 /// The rooms of the (in-process) Photon server. PhotonNetwork calls it for the online operations and
 /// passes its answers on as callbacks. With one process there is one client (the local player); the host
-/// may add remote players, other devices that it plays itself: JoinRemote/LeaveRemote here, and
+/// may add remote players, other devices that it plays itself: JoinRemote/LeaveRemote/SetRemoteRoomProperties here, and
 /// PhotonNetwork.RemoteInstantiate/RemoteDestroy/RemoteRPC for what they send. What reaches them goes to
 /// RemoteRpc.
 /// </summary>
@@ -128,6 +128,13 @@ public static class PhotonLocalServer
 	{
 		Room room = RoomOf(player);
 		if (room != null) PhotonNetwork.OtherLeft(room, player, Leave(room, player));
+	}
+
+	/// <summary>A remote player's Room.SetCustomProperties, from what its device has read: like its RPCs, it reaches the room on the next pump.</summary>
+	public static void SetRemoteRoomProperties(PhotonPlayer player, Hashtable properties)
+	{
+		Room room = RoomOf(player);
+		PhotonNetwork.Enqueue(() => room.SetCustomProperties(properties));
 	}
 
 	/// <summary>The room the player is in, or null.</summary>
