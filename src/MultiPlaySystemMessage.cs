@@ -13,6 +13,12 @@ public class MultiPlaySystemMessage : Photon.MonoBehaviour {
 	private List<GameObject> messages = new List<GameObject>();
 
 	void UpdateMessageList() {
+		// Gone ones leave the list; past length, the oldest goes.
+		messages.RemoveAll(m => m == null);
+		while (messages.Count > length) {
+			messages[0].GetComponent<SystemMessage>().Remove();
+			messages.RemoveAt(0);
+		}
 		root.GetComponent<UIGrid>().enabled = true;
 	}
 
