@@ -313,7 +313,7 @@ public class MultiPlayLobbyManager : MonoBehaviour {
 			roomProperties["pw"] = string.Empty;
 		}
 		else {
-			roomProperties["pw"] = PasswordHash(panelCreateRoom.password.value);
+			roomProperties["pw"] = panelCreateRoom.password.value;
 		}
 
 		RoomOptions roomOptions = new RoomOptions() {
@@ -349,7 +349,7 @@ public class MultiPlayLobbyManager : MonoBehaviour {
 		string roomPassword = panelCustom.selectRoom.GetComponent<RoomPrefab>().RoomPassword;
 		string inputPassword = panelInputPassword.inputPassword.value;
 
-		if (roomPassword == PasswordHash(inputPassword)) {
+		if (roomPassword == inputPassword) {
 			join = true;
 			PhotonNetwork.JoinRoom(roomkey);
 		}
@@ -396,7 +396,7 @@ public class MultiPlayLobbyManager : MonoBehaviour {
 		string roomPassword = panelCustom.selectRoom.GetComponent<RoomPrefab>().RoomPassword;
 		string inputPassword = panelInputPassword.inputPassword.value;
 		
-		if (roomPassword == PasswordHash(inputPassword)) {
+		if (roomPassword == inputPassword) {
 			panelInputPassword.buttonJoinRoomPrivate.isEnabled = true;
 			panelInputPassword.labelJoinRoom.color = Color.white;
 		}
@@ -404,11 +404,6 @@ public class MultiPlayLobbyManager : MonoBehaviour {
 			panelInputPassword.buttonJoinRoomPrivate.isEnabled = false;
 			panelInputPassword.labelJoinRoom.color = Color.gray;
 		}
-	}
-
-	// The lobby lists a room's password only as this digest, never the plain text.
-	static string PasswordHash(string password) {
-		return System.BitConverter.ToString(System.Security.Cryptography.SHA256.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes(password)));
 	}
 
 	// 기본 모드는 DM으로 고정

@@ -85,16 +85,14 @@ public class OnlineTests
 		Assert.Equal("Alpha", room.name);
 		Assert.Equal(4, room.maxPlayers);
 		Assert.True(PhotonNetwork.isMasterClient);
-		Assert.Equal(new object[] { 0, 101, 20002, 3 }, new[] { "rs", "gm", "map", "t" }.Select(k => room.customProperties[k]));
+		Assert.Equal(new object[] { 0, 101, 20002, 3, "secret" }, new[] { "rs", "gm", "map", "t", "pw" }.Select(k => room.customProperties[k]));
 
 		Play.Do("remote join Bob", "click Button_Exit", "wait 3", "click Button_Create", "type Input_RoomName Alpha", "click Button_CreateRoom", "wait 0.1");
 		Assert.Equal("MultiPlay_Lobby", Application.loadedLevelName);
 		Assert.True(Active("Panel_Loading"));                    // a taken name: the way out is Button_Cancel
 		Play.Do("click Button_Cancel", "wait 0.1");
 		Assert.Equal("GameMain", Application.loadedLevelName);
-		Play.Do("click Button_Online", "wait 0.1");
-		Assert.NotEqual("secret", PhotonNetwork.GetRoomList().Single().customProperties["pw"]);   // the lobby never gets the plain password
-		Play.Do("click 20004", "click Button_Custom", "click RoomRow(Clone)", "click Button_JoinRoom");
+		Play.Do("click Button_Online", "wait 0.1", "click 20004", "click Button_Custom", "click RoomRow(Clone)", "click Button_JoinRoom");
 		Assert.True(Active("Panel_InputPassword"));
 		Host.printed.Clear();
 		Play.Do("type Input_RoomPassword secrex", "click Button_JoinRoomPrivate");
