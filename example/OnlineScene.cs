@@ -263,7 +263,7 @@ public static partial class Scenes
 				// as its OnHealth and GameManager do: Die to all with the last hit, its death counted, its object gone
 				PhotonNetwork.RemoteRPC(p, avatar.viewID, "Die", PhotonTargets.All, hit[1], hit[2], hit[3]);
 				RemoteGot(p, avatar, "Die", new[] { hit[1], hit[2], hit[3] }, false);   // All runs on its own device too
-				AddScore(p, "death", null);
+				AddScore(p, "death");
 				PhotonNetwork.RemoteDestroy(p, avatar.viewID);
 				hits.Remove(p);
 			}
@@ -311,16 +311,18 @@ public static partial class Scenes
 	{
 		if (method == "SendTeamSelect" && args[0] == p) RemoteSpawn(p, (PunTeams.Team)(byte)args[1]);
 		if (method == "TakeDamage") hits[p] = args;
-		if (method == "Die" && (int)args[1] == p.ID) AddScore(p, "kill", null);
+		if (method == "Die" && (int)args[1] == p.ID) AddScore(p, "kill");
 		PunTeams.Team team = method == "Die" ? PhotonPlayer.Find((int)args[1]).GetTeam() : PunTeams.Team.none;
-		if (team != PunTeams.Team.none && p == PhotonNetwork.masterClient) AddScore(p, null, team == PunTeams.Team.red ? "totalScoreRed" : "totalScoreBlue");
+		if (team != PunTeams.Team.none && p == PhotonNetwork.masterClient)
+		{
+			string teamKey = team == PunTeams.Team.red ? "totalScoreRed" : "totalScoreBlue";
+			PhotonLocalServer.SetRemoteRoomProperties(p, new Hashtable() { { teamKey, (int)PhotonLocalServer.RoomOf(p).customProperties[teamKey] + 1 } });
+		}
 		if (alone) Host.Print(p.name + " got " + method + "(" + string.Join(", ", args.Select(x => System.Convert.ToString(x, CultureInfo.InvariantCulture))) + ")");
 	}
 
-	static void AddScore(PhotonPlayer p, string key, string teamKey)
+	static void AddScore(PhotonPlayer p, string key)
 	{
-		if (key != null) p.SetCustomProperties(new Hashtable() { { key, (int)p.customProperties[key] + 1 } });
-		Room room = PhotonLocalServer.RoomOf(p);
-		if (teamKey != null) PhotonLocalServer.SetRemoteRoomProperties(p, new Hashtable() { { teamKey, (int)room.customProperties[teamKey] + 1 } });
+		p.SetCustomProperties(new Hashtable() { { key, (int)p.customProperties[key] + 1 } });
 	}
 }
