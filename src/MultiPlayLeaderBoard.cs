@@ -71,7 +71,7 @@ public class MultiPlayLeaderBoard : Photon.MonoBehaviour
 			if (player.GetTeam() == PunTeams.Team.none)
 				continue;	
 			
-			GameObject prefab = (GameObject)Instantiate(this.prefab);
+			GameObject prefab = Instantiate(this.prefab);
 			userDataPrefab.Add(prefab);
 			// 팀번호
 			if (player.GetTeam() == PunTeams.Team.red)
@@ -120,8 +120,8 @@ public class MultiPlayLeaderBoard : Photon.MonoBehaviour
 		int kill = (int)player.customProperties["kill"];
 		
 		// 킬수에 따른 기본 보상 
-		gold = (int)(kill * 6);
-		exp  = (int)(kill * 10);
+		gold = kill * 6;
+		exp  = kill * 10;
 		
 		// 플레이어의 팀정보 확인(저팀이나 고팀이냐)
 		PunTeams.Team playerTeam = player.GetTeam();

@@ -221,7 +221,7 @@ public class MultiPlayLobbyManager : MonoBehaviour {
 
 		foreach (RoomInfo room in PhotonNetwork.GetRoomList()) {
 			if (room.name == text) {
-				GameObject roomPrefab = Instantiate(panelCustom.prefab) as GameObject;
+				GameObject roomPrefab = Instantiate(panelCustom.prefab);
 				roomPrefab.transform.parent = panelCustom.rootGO;
 				roomPrefab.transform.localPosition = Vector3.zero;
 				roomPrefab.transform.localScale = Vector3.one;
@@ -252,7 +252,7 @@ public class MultiPlayLobbyManager : MonoBehaviour {
 
 		int idx = 50;
 		foreach (RoomInfo room in PhotonNetwork.GetRoomList()) {
-			GameObject roomPrefab = Instantiate(panelCustom.prefab) as GameObject;
+			GameObject roomPrefab = Instantiate(panelCustom.prefab);
 			roomPrefab.transform.parent = panelCustom.rootGO;
 			roomPrefab.transform.localPosition = Vector3.zero;
 			roomPrefab.transform.localScale = Vector3.one;

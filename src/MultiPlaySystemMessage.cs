@@ -23,7 +23,7 @@ public class MultiPlaySystemMessage : Photon.MonoBehaviour {
 	}
 
 	public void SysMessageServer(string senderName, byte state) {
-		GameObject go = Instantiate(prefabServer) as GameObject;
+		GameObject go = Instantiate(prefabServer);
 		go.transform.parent = root;
 		go.transform.localPosition = Vector3.zero;
 		go.transform.localScale = Vector3.one;
@@ -36,7 +36,7 @@ public class MultiPlaySystemMessage : Photon.MonoBehaviour {
 	}
 
 	public void SysMessageKill(PhotonPlayer from, PhotonPlayer to, string weapon) {
-		GameObject go = Instantiate(prefabKill) as GameObject;
+		GameObject go = Instantiate(prefabKill);
 		go.transform.parent = root;
 		go.transform.localPosition = Vector3.zero;
 		go.transform.localScale = Vector3.one;
