@@ -83,9 +83,9 @@ public class MultiPlayLeaderBoard : Photon.MonoBehaviour
 			prefab.transform.localScale    = Vector3.one;
 			
 			// 랭크 키
-			byte titleChatNo = (byte)player.customProperties["rank"];
+			byte rank = (byte)player.customProperties["rank"];
 			sb.Append("rank_");
-			sb.Append(titleChatNo.ToString("D2"));
+			sb.Append(rank.ToString("D2"));
 			
 			// 닉네임
 			string name	      = player.name;
