@@ -18,9 +18,9 @@ public class MultiPlayUserInfo : Photon.MonoBehaviour {
 			return;
 		}
 
-		PunTeams.Team team1 = photonView.owner.GetTeam();
-		PunTeams.Team team2 = PhotonNetwork.player.GetTeam();
-		if(team1 != team2) {
+		PunTeams.Team ownerTeam = photonView.owner.GetTeam();
+		PunTeams.Team myTeam = PhotonNetwork.player.GetTeam();
+		if(ownerTeam != myTeam) {
 			return;
 		}
 
