@@ -1113,7 +1113,7 @@ public class GameManager : Singleton<GameManager>
 		{
 			// 현재 무기가 각종 수류탄을 가지고 있거나 소모품 개수가 0개라면 스위치 전환 불가능
 			if (controller.handType == FPSController.HandType.Bomb || controller.handType == FPSController.HandType.Medical
-				|| (int)Singleton<DataManager>.Instance.gameData.userInventory.bomb[0].amount <= 0
+				|| Singleton<DataManager>.Instance.gameData.userInventory.bomb[0].amount <= 0
 				|| (int)panelUserControl.swapConsume[0].limitCount <= 0)
 			{
 				return;
@@ -1125,7 +1125,7 @@ public class GameManager : Singleton<GameManager>
 		{
 			// 현재 무기가 각종 수류탄을 가지고 있거나 소모품 개수가 0개라면 스위치 전환 불가능
 			if (controller.handType == FPSController.HandType.Bomb || controller.handType == FPSController.HandType.Medical
-				|| (int)Singleton<DataManager>.Instance.gameData.userInventory.medical[0].amount <= 0
+				|| Singleton<DataManager>.Instance.gameData.userInventory.medical[0].amount <= 0
 				|| (int)panelUserControl.swapConsume[1].limitCount <= 0)
 			{
 				return;

@@ -125,20 +125,20 @@ public class Qlock18 : Weapon
 		{
 			if (Singleton<DataManager>.Instance.gameOption.showBlood)
 			{
-				GameObject sparkle 	= (GameObject)RSC.Instance(sparkleBlood.name);
+				GameObject sparkle 	= RSC.Instance(sparkleBlood.name);
 				sparkle.transform.position = hitPoint;
 				sparkle.transform.rotation = rot;
 			}
 		}
 		else if (tag == "Untagged")
 		{
-			GameObject sparkle 		= (GameObject)RSC.Instance(sparkleBullet.name);
+			GameObject sparkle 		= RSC.Instance(sparkleBullet.name);
 			sparkle.transform.position 	= hitPoint;
 			sparkle.transform.rotation 	= rot;
 		}
 		else if (tag == "Shield")
 		{
-			GameObject sparkle 		= (GameObject)RSC.Instance(sparkleShield.name);
+			GameObject sparkle 		= RSC.Instance(sparkleShield.name);
 			sparkle.transform.position 	= hitPoint;
 			sparkle.transform.rotation 	= rot;
 		}

@@ -178,20 +178,20 @@ public class SNR7 : Weapon
         {
             if (DataManager.Instance.gameOption.showBlood)
             {
-                GameObject sparkleFX = (GameObject)RSC.Instance(sparkleBlood.name);
+                GameObject sparkleFX = RSC.Instance(sparkleBlood.name);
                 sparkleFX.transform.position = hitPoint;
                 sparkleFX.transform.rotation = rot;
             }
         }
         else if (tag == "Untagged")
         {
-            GameObject sparkleFX = (GameObject)RSC.Instance(sparkleBullet.name);
+            GameObject sparkleFX = RSC.Instance(sparkleBullet.name);
             sparkleFX.transform.position = hitPoint;
             sparkleFX.transform.rotation = rot;
         }
         else if (tag == "Shield")
         {
-            GameObject sparkleFX = (GameObject)RSC.Instance(sparkleShield.name);
+            GameObject sparkleFX = RSC.Instance(sparkleShield.name);
             sparkleFX.transform.position = hitPoint;
             sparkleFX.transform.rotation = rot;
         }
