@@ -15,6 +15,6 @@ public class InteractionHitScreen : MonoBehaviour {
 	/// Each call spawns a new flash under the shared root.
 	/// </summary>
 	public void ShowHitScreen() {
-		GameObject go = NGUITools.AddChild(InteractionRootHitScreen.go, prefab);
+		NGUITools.AddChild(InteractionRootHitScreen.go, prefab);
 	}
 }

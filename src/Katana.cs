@@ -61,12 +61,10 @@ public class Katana : Weapon
         {
             if (hit.collider.tag == "Body")
             {
-                var tm = PhotonNetwork.player;
-                PunTeams.Team myTm = tm.GetTeam();
+                PunTeams.Team myTm = PhotonNetwork.player.GetTeam();
 
                 // The hit collider's root object must carry a PhotonView.
-                var tm2 = hit.transform.root.gameObject.GetPhotonView().owner;
-                PunTeams.Team otherTm = tm2.GetTeam();
+                PunTeams.Team otherTm = hit.transform.root.gameObject.GetPhotonView().owner.GetTeam();
 
                 // A hit counts when the target is on another team or has no team.
                 if (otherTm != myTm || otherTm == PunTeams.Team.none)
@@ -80,11 +78,9 @@ public class Katana : Weapon
             }
             else if (hit.collider.tag == "Head")
             {
-                var tm = PhotonNetwork.player;
-                PunTeams.Team myTm = tm.GetTeam();
+                PunTeams.Team myTm = PhotonNetwork.player.GetTeam();
 
-                var tm2 = hit.transform.root.gameObject.GetPhotonView().owner;
-                PunTeams.Team otherTm = tm2.GetTeam();
+                PunTeams.Team otherTm = hit.transform.root.gameObject.GetPhotonView().owner.GetTeam();
 
                 if (otherTm != myTm || otherTm == PunTeams.Team.none)
                 {
