@@ -173,43 +173,43 @@ public class FPSController : Photon.MonoBehaviour
 	/// </summary>
 	void UpdateFire()
 	{
-		Weapon w = currentWeapon;
+		Weapon weapon = currentWeapon;
 		bool gun = handType != HandType.Melee;
-		bool fire = FPSTouch.WindowFireBtnPressed || AutoFire(w);
+		bool fire = FPSTouch.WindowFireBtnPressed || AutoFire(weapon);
 
 		if (gun)
 		{
-			if (!fire) triggerTime -= w.inaccuracyDecreaseOverTime / w.maxInaccuracyHIP * Time.deltaTime * 60f;
-			triggerTime = Mathf.Clamp(triggerTime, w.baseInaccuracyHIP / w.maxInaccuracyHIP, 1f);
+			if (!fire) triggerTime -= weapon.inaccuracyDecreaseOverTime / weapon.maxInaccuracyHIP * Time.deltaTime * 60f;
+			triggerTime = Mathf.Clamp(triggerTime, weapon.baseInaccuracyHIP / weapon.maxInaccuracyHIP, 1f);
 		}
 
 		if (!fire) return;
-		if (reload || (gun && w.bulletInMagazine <= 0))
+		if (reload || (gun && weapon.bulletInMagazine <= 0))
 		{
 			FPSTouch.WindowFireBtnPressed = false;
 			Reload();
 			return;
 		}
-		if (!w.canFire || Time.time < w.nextFireTime) return;
+		if (!weapon.canFire || Time.time < weapon.nextFireTime) return;
 
-		w.nextFireTime = Time.time + w.fireRate;
+		weapon.nextFireTime = Time.time + weapon.fireRate;
 		if (gun)
 		{
-			w.Shoot();
-			triggerTime = Mathf.Min(1f, triggerTime + w.inaccuracyIncreaseOverTime / w.maxInaccuracyHIP);
+			weapon.Shoot();
+			triggerTime = Mathf.Min(1f, triggerTime + weapon.inaccuracyIncreaseOverTime / weapon.maxInaccuracyHIP);
 		}
 		else
 		{
-			w.Attack();
+			weapon.Attack();
 		}
 	}
 
-	bool AutoFire(Weapon w)
+	bool AutoFire(Weapon weapon)
 	{
-		if (!Singleton<DataManager>.Instance.gameOption.autoFire || !w.canAutoFire) return false;
+		if (!Singleton<DataManager>.Instance.gameOption.autoFire || !weapon.canAutoFire) return false;
 
 		RaycastHit hit;
-		Physics.Raycast(Camera.main.ScreenPointToRay(new Vector3(FPSControl.HalfScreen.x, FPSControl.HalfScreen.y, 1f)), out hit, w.distance, w.hitLayerMask);
+		Physics.Raycast(Camera.main.ScreenPointToRay(new Vector3(FPSControl.HalfScreen.x, FPSControl.HalfScreen.y, 1f)), out hit, weapon.distance, weapon.hitLayerMask);
 		return hit.transform != null && (hit.collider.tag == "Body" || hit.collider.tag == "Head");
 	}
 
@@ -219,22 +219,22 @@ public class FPSController : Photon.MonoBehaviour
 	/// </summary>
 	void Reload()
 	{
-		Weapon w = currentWeapon;
-		if (reload || handType != HandType.Primary && handType != HandType.Secondary || w.bulletInMagazine >= w.bulletPerClip || w.bulletLeft <= 0) return;
+		Weapon weapon = currentWeapon;
+		if (reload || handType != HandType.Primary && handType != HandType.Secondary || weapon.bulletInMagazine >= weapon.bulletPerClip || weapon.bulletLeft <= 0) return;
 		StartCoroutine("ReloadWeapon");
 	}
 
 	IEnumerator ReloadWeapon()
 	{
-		Weapon w = currentWeapon;
+		Weapon weapon = currentWeapon;
 		reload = true;
-		w.Reload();
-		yield return new WaitForSeconds(w.anim.GetClip("Reload").length);
+		weapon.Reload();
+		yield return new WaitForSeconds(weapon.anim.GetClip("Reload").length);
 
-		int take = w.bulletPerClip - w.bulletInMagazine;
-		if (take > w.bulletLeft) take = w.bulletLeft;
-		w.bulletInMagazine = w.bulletInMagazine + take;
-		w.bulletLeft = w.bulletLeft - take;
+		int take = weapon.bulletPerClip - weapon.bulletInMagazine;
+		if (take > weapon.bulletLeft) take = weapon.bulletLeft;
+		weapon.bulletInMagazine = weapon.bulletInMagazine + take;
+		weapon.bulletLeft = weapon.bulletLeft - take;
 		reload = false;
 		Singleton<GameManager>.Instance.UpdateBulletInfo();
 	}

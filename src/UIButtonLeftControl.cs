@@ -18,9 +18,9 @@ public class UIButtonLeftControl : MonoBehaviour
 	/// </summary>
 	private void ChangeMode()
 	{
-		bool type = Singleton<DataManager>.Instance.gameOption.autoFire;
+		bool autoFire = Singleton<DataManager>.Instance.gameOption.autoFire;
 		
-		if(type == false)
+		if(autoFire == false)
 		{
 			buttonSprite.spriteName = spriteNameNormal;
 			label.text = "ON";
