@@ -9,7 +9,7 @@ public class RewardUI : MonoBehaviour
 
 	public void Initialize(byte rewardType, int amount)
 	{
-		if (1 == rewardType)
+		if ((int)RewardType.Gold == rewardType)
 		{
 			this.spriteRewardType.spriteName = "buyType_1";
 		}
