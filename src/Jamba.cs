@@ -150,7 +150,7 @@ public class Jamba : Monster {
 		yield return new WaitForSeconds(attackAnimOffset);
 		// -----
 		// 檢查是否有發生傷害
-		var obj = Instantiate(hitEffect) as GameObject;
+		var obj = Instantiate(hitEffect);
 		obj.transform.position = hitPoint.position;
 		obj.transform.GetComponent<JambaCrash>().TurnOn(monsterData.damage);
 		// -----

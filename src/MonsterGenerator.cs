@@ -202,12 +202,10 @@ public class MonsterGenerator : MonoBehaviour
     }
     void MonsterDataInit(Monster target, DefineMonster defineData)
     {
-        // exp is stored as the Anti-Cheat Toolkit ObscuredInt; gold is cast to int, dropping any
-        // fraction of the table value.
-        target.monsterData.exp = (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)defineData.exp;
+        target.monsterData.exp = defineData.exp;
         target.monsterData.health = defineData.health;
         target.monsterData.damage = defineData.damage;
-        target.monsterData.gold = (int)defineData.gold;
+        target.monsterData.gold = defineData.gold;
     }
     void MonsterUpgrade(Monster monster) //선택한 스테이지에 따른 스텟 배율 부여
     {

@@ -97,7 +97,7 @@ public class MonsterSpawner : MonoBehaviour
 
 				// The object name must match a prefab that Photon can load by name. Group 0 is
 				// used for all monsters.
-				GameObject go = (GameObject)PhotonNetwork.Instantiate(findMonsterName, trans.position, trans.rotation, 0);
+				GameObject go = PhotonNetwork.Instantiate(findMonsterName, trans.position, trans.rotation, 0);
 
 				Monster monster = go.GetComponent<Monster>();
 				monster.SetTargets(Singleton<GameManager>.Instance.targets);
@@ -115,7 +115,7 @@ public class MonsterSpawner : MonoBehaviour
 
 				string findMonsterName = monsterData.objName;
 
-				GameObject go = (GameObject)PhotonNetwork.Instantiate(findMonsterName, trans.position, trans.rotation, 0);
+				GameObject go = PhotonNetwork.Instantiate(findMonsterName, trans.position, trans.rotation, 0);
 
 				Monster monster = go.GetComponent<Monster>();
 				monster.SetTargets(Singleton<GameManager>.Instance.targets);
@@ -131,7 +131,7 @@ public class MonsterSpawner : MonoBehaviour
 
 				string findMonsterName = monsterData.objName;
 
-				GameObject go = (GameObject)PhotonNetwork.Instantiate(findMonsterName, trans.position, trans.rotation, 0);
+				GameObject go = PhotonNetwork.Instantiate(findMonsterName, trans.position, trans.rotation, 0);
 
 				Monster monster = go.GetComponent<Monster>();
 				monster.SetTargets(Singleton<GameManager>.Instance.targets);
@@ -155,7 +155,7 @@ public class MonsterSpawner : MonoBehaviour
 
 				string findMonsterName = monsterData.objName;
 
-				GameObject go = (GameObject)PhotonNetwork.Instantiate(findMonsterName, trans.position, trans.rotation, 0);
+				GameObject go = PhotonNetwork.Instantiate(findMonsterName, trans.position, trans.rotation, 0);
 
 				Monster monster = go.GetComponent<Monster>();
 				monster.SetTargets(Singleton<GameManager>.Instance.targets);
@@ -164,7 +164,7 @@ public class MonsterSpawner : MonoBehaviour
 				MonsterDataInit(monster, monsterData);
 				MonsterUpgrade(monster);
 
-				GameObject warning = (GameObject) Instantiate(Singleton<GameManager>.Instance.panelWarning.prefab[0]);
+				GameObject warning = Instantiate(Singleton<GameManager>.Instance.panelWarning.prefab[0]);
 				// The warning is reparented under the warning UI root, and its local position and
 				// scale are reset so it shows centred at prefab size.
 				warning.transform.parent = RootWarningUI.tr;
@@ -180,7 +180,7 @@ public class MonsterSpawner : MonoBehaviour
 
 				string findMonsterName = monsterData.objName;
 
-				GameObject go = (GameObject)PhotonNetwork.Instantiate(findMonsterName, trans.position, trans.rotation, 0);
+				GameObject go = PhotonNetwork.Instantiate(findMonsterName, trans.position, trans.rotation, 0);
 
 				Monster monster = go.GetComponent<Monster>();
 				monster.SetTargets(Singleton<GameManager>.Instance.targets);
@@ -189,7 +189,7 @@ public class MonsterSpawner : MonoBehaviour
 				MonsterDataInit(monster, monsterData);
 				MonsterUpgrade(monster);
 
-				GameObject warning = (GameObject)Instantiate(Singleton<GameManager>.Instance.panelWarning.prefab[1]);
+				GameObject warning = Instantiate(Singleton<GameManager>.Instance.panelWarning.prefab[1]);
 				warning.transform.parent = RootWarningUI.tr;
 				warning.transform.localPosition = Vector3.zero;
 				warning.transform.localScale = Vector3.one;
@@ -203,7 +203,7 @@ public class MonsterSpawner : MonoBehaviour
 
 				string findMonsterName = monsterData.objName;
 
-				GameObject go = (GameObject)PhotonNetwork.Instantiate(findMonsterName, trans.position, trans.rotation, 0);
+				GameObject go = PhotonNetwork.Instantiate(findMonsterName, trans.position, trans.rotation, 0);
 
 				Monster monster = go.GetComponent<Monster>();
 				monster.SetTargets(Singleton<GameManager>.Instance.targets);
@@ -212,7 +212,7 @@ public class MonsterSpawner : MonoBehaviour
 				MonsterDataInit(monster, monsterData);
 				MonsterUpgrade(monster);
 
-				GameObject warning = (GameObject)Instantiate(Singleton<GameManager>.Instance.panelWarning.prefab[2]);
+				GameObject warning = Instantiate(Singleton<GameManager>.Instance.panelWarning.prefab[2]);
 				warning.transform.parent = RootWarningUI.tr;
 				warning.transform.localPosition = Vector3.zero;
 				warning.transform.localScale = Vector3.one;
@@ -228,9 +228,9 @@ public class MonsterSpawner : MonoBehaviour
 	void MonsterDataInit(Monster target, DefineMonster defineData)
 	{
 		target.monsterData.exp = defineData.exp;
-		target.monsterData.health = (float)defineData.health;
-		target.monsterData.damage = (float)defineData.damage;
-		target.monsterData.gold = (int)defineData.gold;
+		target.monsterData.health = defineData.health;
+		target.monsterData.damage = defineData.damage;
+		target.monsterData.gold = defineData.gold;
 	}
 
 	/// <summary>
