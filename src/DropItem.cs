@@ -91,22 +91,19 @@ public class DropItem : MonoBehaviour {
 
 	void GetItem() {
 		if(itemType == ItemType.Money) {
-			GameManager.PlayDataRecord playDataRecord = GameManager.Instance.playDataRecord;
-			playDataRecord.gold += refValue;
+			GameManager.Instance.playDataRecord.gold += refValue;
 			GameManager.Instance.UpdateGetGoldInfo();
 		} else if (itemType == ItemType.Bullet) {
 			FPSController controller = GameManager.Instance.player.GetComponent<FPSController>();
 			// While melee is held, ammo goes to the first weapon slot instead of the melee weapon.
 			if(controller.handType == FPSController.HandType.Melee) {
-				Weapon weapon = controller.Weapons[0];
-				weapon.bulletLeft += refValue;
+				controller.Weapons[0].bulletLeft += refValue;
 				// Clamp at bulletPerWeapon: with a cap of 30, 25 in the clip plus 10 becomes 30.
 				if(controller.Weapons[0].bulletPerWeapon < controller.Weapons[0].bulletLeft) {
 					controller.Weapons[0].bulletLeft = controller.Weapons[0].bulletPerWeapon;
 				}
 			} else {
-				Weapon weapon = controller.currentWeapon;
-				weapon.bulletLeft += refValue;
+				controller.currentWeapon.bulletLeft += refValue;
 				if(controller.currentWeapon.bulletPerWeapon < controller.currentWeapon.bulletLeft) {
 					controller.currentWeapon.bulletLeft = controller.currentWeapon.bulletPerWeapon;
 				}
@@ -119,11 +116,9 @@ public class DropItem : MonoBehaviour {
 			health.Healing(refHp * 0.25f);
 			GameManager.Instance.UpdateHealthInfo();
 		} else if (itemType == ItemType.Gem) {
-			GameManager.PlayDataRecord playDataRecord = GameManager.Instance.playDataRecord;
-			playDataRecord.gem += (ObscuredInt)refValue;
+			GameManager.Instance.playDataRecord.gem += (ObscuredInt)refValue;
 		} else if (itemType == ItemType.UpgradeScroll) {
-			GameManager.PlayDataRecord playDataRecord = GameManager.Instance.playDataRecord;
-			playDataRecord.upgradeScroll += (ObscuredInt)refValue;
+			GameManager.Instance.playDataRecord.upgradeScroll += (ObscuredInt)refValue;
 		}
 		StartCoroutine("DestroyObject");
 	}

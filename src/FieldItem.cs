@@ -29,15 +29,13 @@ public class FieldItem : MonoBehaviour {
 			FPSController controller = GameManager.Instance.player.GetComponent<FPSController>();
 			if(controller.handType == FPSController.HandType.Melee) {
 				// In melee, ammo goes to the first weapon slot, capped at bulletPerWeapon.
-				Weapon weapon = controller.Weapons[0];
 				// A fixed 50 rounds per box.
-				weapon.bulletLeft += 50;
+				controller.Weapons[0].bulletLeft += 50;
 				if(controller.Weapons[0].bulletPerWeapon < controller.Weapons[0].bulletLeft) {
 					controller.Weapons[0].bulletLeft = controller.Weapons[0].bulletPerWeapon;
 				}
 			} else {
-				Weapon weapon = controller.currentWeapon;
-				weapon.bulletLeft += 50;
+				controller.currentWeapon.bulletLeft += 50;
 				if(controller.currentWeapon.bulletPerWeapon < controller.currentWeapon.bulletLeft) {
 					controller.currentWeapon.bulletLeft = controller.currentWeapon.bulletPerWeapon;
 				}
