@@ -12,10 +12,6 @@ public class FieldItemSpawner : MonoBehaviour
     private SpawnPointFieldItem[] spawnPointFieldItem = null;
     private int spawnPointLength = 0;
 
-    public FieldItemSpawner() 
-    {
-    }
-
     public void Initialize()
     {
         // Until Initialize runs, spawnPointLength stays 0 and Update spawns nothing.
