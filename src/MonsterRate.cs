@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Lists of ints per monster tier; the code shown does not use them.
+/// Define_Monster keys of one episode, by monster tier.
 /// </summary>
 [System.Serializable]
 public class MonsterRate {
