@@ -605,7 +605,7 @@ public class ShopManager : MonoBehaviour
 				{
 					int idx = Singleton<DBTableManager>.Instance.shopPrimary[i];
 					DefineItem defineItem = Singleton<DBTableManager>.Instance.defineItem[idx];
-					var obj = Instantiate(itemObject) as GameObject;
+					var obj = Instantiate(itemObject);
 
 					sb.Append("icon/Weapon/Primary/icon_");
 					sb.Append(defineItem.objName);
@@ -702,7 +702,7 @@ public class ShopManager : MonoBehaviour
 				{
 					int idx = Singleton<DBTableManager>.Instance.shopSecondary[i];
 					DefineItem defineItem = Singleton<DBTableManager>.Instance.defineItem[idx];
-					var obj = Instantiate(itemObject) as GameObject;
+					var obj = Instantiate(itemObject);
 
 					sb.Append("icon/Weapon/Secondary/icon_");
 					sb.Append(defineItem.objName);
@@ -767,7 +767,7 @@ public class ShopManager : MonoBehaviour
 				{
 					int idx = Singleton<DBTableManager>.Instance.shopMelee[i];
 					DefineItem defineItem = Singleton<DBTableManager>.Instance.defineItem[idx];
-					var obj = Instantiate(itemObject) as GameObject;
+					var obj = Instantiate(itemObject);
 
 					sb.Append("icon/Weapon/Melee/icon_");
 					sb.Append(defineItem.objName);
@@ -842,7 +842,7 @@ public class ShopManager : MonoBehaviour
 					}
 					
 					DefineItem defineItem = Singleton<DBTableManager>.Instance.defineItem[idx];
-					var obj = Instantiate(itemObject) as GameObject;
+					var obj = Instantiate(itemObject);
 
 					sb.Append("icon/Defense/Head/icon_");
 					sb.Append(defineItem.objName);
@@ -907,7 +907,7 @@ public class ShopManager : MonoBehaviour
 				{
 					int idx = Singleton<DBTableManager>.Instance.shopFace[i];
 					DefineItem defineItem = Singleton<DBTableManager>.Instance.defineItem[idx];
-					var obj = Instantiate(itemObject) as GameObject;
+					var obj = Instantiate(itemObject);
 
 					sb.Append("icon/Defense/Face/icon_");
 					sb.Append(defineItem.objName);
@@ -972,7 +972,7 @@ public class ShopManager : MonoBehaviour
 				{
 					int idx = Singleton<DBTableManager>.Instance.shopBack[i];
 					DefineItem defineItem = Singleton<DBTableManager>.Instance.defineItem[idx];
-					var obj = Instantiate(itemObject) as GameObject;
+					var obj = Instantiate(itemObject);
 
 					sb.Append("icon/Defense/Back/icon_");
 					sb.Append(defineItem.objName);
@@ -1037,7 +1037,7 @@ public class ShopManager : MonoBehaviour
 				{
 					int idx = Singleton<DBTableManager>.Instance.shopFoot[i];
 					DefineItem defineItem = Singleton<DBTableManager>.Instance.defineItem[idx];
-					var obj = Instantiate(itemObject) as GameObject;
+					var obj = Instantiate(itemObject);
 
 					sb.Append("icon/Defense/Foot/icon_");
 					sb.Append(defineItem.objName);
@@ -1106,7 +1106,7 @@ public class ShopManager : MonoBehaviour
 				{
 					int idx = Singleton<DBTableManager>.Instance.shopSkin[i];
 					DefineItem defineItem = Singleton<DBTableManager>.Instance.defineItem[idx];
-					var obj = Instantiate(itemObject) as GameObject;
+					var obj = Instantiate(itemObject);
 
 					sb.Append("icon/Skin/icon_");
 					sb.Append(defineItem.objName);
@@ -1182,7 +1182,7 @@ public class ShopManager : MonoBehaviour
 						continue;
 					}
 
-					var obj = Instantiate(itemObject) as GameObject;
+					var obj = Instantiate(itemObject);
 					
 					// Consumables always use the single-price layout, and their buy button stays
 					// active, because they can be bought repeatedly.
@@ -1247,7 +1247,7 @@ public class ShopManager : MonoBehaviour
 						continue;
 					}
 
-					var obj = Instantiate(itemObject) as GameObject;
+					var obj = Instantiate(itemObject);
 
 					obj.transform.FindChild("BuyType_Dual").gameObject.SetActive(false);
 					
@@ -1614,7 +1614,7 @@ public class ShopManager : MonoBehaviour
 
 				sb.Append("Defense/Head/");
 				sb.Append(defineItem.objName);
-				GameObject obj = Instantiate(Resources.Load<GameObject>(sb.ToString())) as GameObject;
+				GameObject obj = Instantiate(Resources.Load<GameObject>(sb.ToString()));
 				sb.Length = 0;
 				obj.transform.parent = slotHead;
 				InitTransform(obj.transform);
@@ -1640,7 +1640,7 @@ public class ShopManager : MonoBehaviour
 				
 				sb.Append("Defense/Face/");
 				sb.Append(defineItem.objName);
-				GameObject obj = Instantiate(Resources.Load<GameObject>(sb.ToString())) as GameObject;
+				GameObject obj = Instantiate(Resources.Load<GameObject>(sb.ToString()));
 				sb.Length = 0;
 				obj.transform.parent = slotFace;
 				InitTransform(obj.transform);
@@ -1666,7 +1666,7 @@ public class ShopManager : MonoBehaviour
 				
 				sb.Append("Defense/Back/");
 				sb.Append(defineItem.objName);
-				GameObject obj = Instantiate(Resources.Load<GameObject>(sb.ToString())) as GameObject;
+				GameObject obj = Instantiate(Resources.Load<GameObject>(sb.ToString()));
 				sb.Length = 0;
 				obj.transform.parent = slotBack;
 				InitTransform(obj.transform);
@@ -1696,14 +1696,14 @@ public class ShopManager : MonoBehaviour
 
 				sb.Append("Defense/Foot/");
 				sb.Append(defineItem.objName);
-				GameObject obj = Instantiate(Resources.Load<GameObject>(sb.ToString())) as GameObject;
+				GameObject obj = Instantiate(Resources.Load<GameObject>(sb.ToString()));
 				sb.Length = 0;
 				obj.transform.parent = slotFoot[0];
 				InitTransform(obj.transform);
 				// The second foot model is cloned from the first instance rather than loaded
 				// again, so both feet show the same prefab with the transform reset by
 				// InitTransform.
-				obj = Instantiate(obj) as GameObject;
+				obj = Instantiate(obj);
 				obj.transform.parent = slotFoot[1];
 				InitTransform(obj.transform);
 			}
