@@ -188,7 +188,7 @@ public class InventoryManager : MonoBehaviour
 					}
 					
 					// 소지하고 있으면 리스트에 아이템 표시.
-					GameObject item = Instantiate(itemObject) as GameObject;
+					GameObject item = Instantiate(itemObject);
 					
 					sb.Append("icon/Weapon/Primary/icon_");
 					sb.Append(temp.objName);
@@ -249,7 +249,7 @@ public class InventoryManager : MonoBehaviour
 					}
 					
 					// 소지하고 있으면 리스트에 아이템 표시.
-					GameObject item = Instantiate(itemObject) as GameObject;
+					GameObject item = Instantiate(itemObject);
 					
 					sb.Append("icon/Weapon/Secondary/icon_");
 					sb.Append(temp.objName);
@@ -306,7 +306,7 @@ public class InventoryManager : MonoBehaviour
 					}
 					
 					// 소지하고 있으면 리스트에 아이템 표시.
-					GameObject item = Instantiate(itemObject) as GameObject;
+					GameObject item = Instantiate(itemObject);
 					
 					sb.Append("icon/Weapon/Melee/icon_");
 					sb.Append(temp.objName);
@@ -368,7 +368,7 @@ public class InventoryManager : MonoBehaviour
 					}
 					
 					// 소지하고 있으면 리스트에 아이템 표시.
-					GameObject item = Instantiate(itemObject) as GameObject;
+					GameObject item = Instantiate(itemObject);
 					
 					sb.Append("icon/Defense/Head/icon_");
 					sb.Append(temp.objName);
@@ -434,7 +434,7 @@ public class InventoryManager : MonoBehaviour
 					}
 					
 					// 소지하고 있으면 리스트에 아이템 표시.
-					GameObject item = Instantiate(itemObject) as GameObject;
+					GameObject item = Instantiate(itemObject);
 					
 					sb.Append("icon/Defense/Face/icon_");
 					sb.Append(temp.objName);
@@ -491,7 +491,7 @@ public class InventoryManager : MonoBehaviour
 					}
 					
 					// 소지하고 있으면 리스트에 아이템 표시.
-					GameObject item = Instantiate(itemObject) as GameObject;
+					GameObject item = Instantiate(itemObject);
 					
 					sb.Append("icon/Defense/Back/icon_");
 					sb.Append(temp.objName);
@@ -548,7 +548,7 @@ public class InventoryManager : MonoBehaviour
 					}
 					
 					// 소지하고 있으면 리스트에 아이템 표시.
-					GameObject item = Instantiate(itemObject) as GameObject;
+					GameObject item = Instantiate(itemObject);
 					
 					sb.Append("icon/Defense/Foot/icon_");
 					sb.Append(temp.objName);
@@ -608,7 +608,7 @@ public class InventoryManager : MonoBehaviour
 					}
 					
 					// 소지하고 있으면 리스트에 아이템 표시.
-					GameObject item = Instantiate(itemObject) as GameObject;
+					GameObject item = Instantiate(itemObject);
 					
 					sb.Append("icon/Skin/icon_");
 					sb.Append(temp.objName);
@@ -658,7 +658,7 @@ public class InventoryManager : MonoBehaviour
 					}
 					
 					// 소지하고 있으면 리스트에 아이템 표시.
-					GameObject item = Instantiate(itemObject) as GameObject;
+					GameObject item = Instantiate(itemObject);
 					
 					sb.Append("icon/Consume/Bomb/icon_");
 					sb.Append(temp.objName);
@@ -723,7 +723,7 @@ public class InventoryManager : MonoBehaviour
 					}
 					
 					// 소지하고 있으면 리스트에 아이템 표시.
-					GameObject item = Instantiate(itemObject) as GameObject;
+					GameObject item = Instantiate(itemObject);
 					
 					sb.Append("icon/Consume/Medical/icon_");
 					sb.Append(temp.objName);
@@ -1899,7 +1899,7 @@ public class InventoryManager : MonoBehaviour
 				
 				sb.Append("Weapon/Primary/");
 				sb.Append(temp.objName);
-				GameObject instance = Instantiate(Resources.Load<GameObject>(sb.ToString())) as GameObject;
+				GameObject instance = Instantiate(Resources.Load<GameObject>(sb.ToString()));
 				sb.Length = 0;
 				instance.transform.parent = slotPrimary;
 				InitTransform(instance.transform); // 초기화.
@@ -1930,7 +1930,7 @@ public class InventoryManager : MonoBehaviour
 				
 				sb.Append("Weapon/Secondary/");
 				sb.Append(temp.objName);
-				GameObject instance = Instantiate(Resources.Load<GameObject>(sb.ToString())) as GameObject;
+				GameObject instance = Instantiate(Resources.Load<GameObject>(sb.ToString()));
 				sb.Length = 0;
 				instance.transform.parent = slotSecondary;
 				InitTransform(instance.transform);
@@ -1980,7 +1980,7 @@ public class InventoryManager : MonoBehaviour
 				
 				sb.Append("Defense/Head/");
 				sb.Append(temp.objName);
-				GameObject instance = Instantiate(Resources.Load<GameObject>(sb.ToString())) as GameObject;
+				GameObject instance = Instantiate(Resources.Load<GameObject>(sb.ToString()));
 				sb.Length = 0;
 				instance.transform.parent = slotHead;
 				InitTransform(instance.transform);
@@ -2001,7 +2001,7 @@ public class InventoryManager : MonoBehaviour
 				
 				sb.Append("Defense/Face/");
 				sb.Append(temp.objName);
-				GameObject instance = Instantiate(Resources.Load<GameObject>(sb.ToString())) as GameObject;
+				GameObject instance = Instantiate(Resources.Load<GameObject>(sb.ToString()));
 				sb.Length = 0;
 				instance.transform.parent = slotFace;
 				InitTransform(instance.transform);
@@ -2022,7 +2022,7 @@ public class InventoryManager : MonoBehaviour
 				
 				sb.Append("Defense/Back/");
 				sb.Append(temp.objName);
-				GameObject instance = Instantiate(Resources.Load<GameObject>(sb.ToString())) as GameObject;
+				GameObject instance = Instantiate(Resources.Load<GameObject>(sb.ToString()));
 				sb.Length = 0;
 				instance.transform.parent = slotBack;
 				InitTransform(instance.transform);
@@ -2048,14 +2048,14 @@ public class InventoryManager : MonoBehaviour
 				
 				sb.Append("Defense/Foot/");
 				sb.Append(temp.objName);
-				GameObject instance = Instantiate(Resources.Load<GameObject>(sb.ToString())) as GameObject;
+				GameObject instance = Instantiate(Resources.Load<GameObject>(sb.ToString()));
 				sb.Length = 0;
 				instance.transform.parent = slotFoot[0];
 				InitTransform(instance.transform);
 
 				// Instantiating from the already placed foot-0 instance copies its current state.
 				// The copy's transform is then reset under foot 1.
-				instance = Instantiate(instance) as GameObject;
+				instance = Instantiate(instance);
 				instance.transform.parent = slotFoot[1];
 				InitTransform(instance.transform);
 			}
