@@ -121,7 +121,7 @@ public class InAppManager : MonoBehaviour {
 				
 				DefineProductList tempDefineProductList = DBTableManager.Instance.defineProductList[DBTableManager.Instance.productGold[i]];
 				
-				GameObject p = GameObject.Instantiate(productListGold.prefab) as GameObject;
+				GameObject p = GameObject.Instantiate(productListGold.prefab);
 				p.GetComponent<ProductListPrefab>().Initialize(tempDefineProductList.productIdentifiers, tempDefineProductList.objName, (int)tempDefineProductList.amount, tempDefineProductList.buyType, (int)tempDefineProductList.buyPrice, tempDefineProductList.objName);
 				// The name holds the table key as text; the click delegate passes it to
 				// PurchaseGold, which parses it back with int.Parse. It must stay numeric.
@@ -150,7 +150,7 @@ public class InAppManager : MonoBehaviour {
 				
 				DefineInAppList tempDefineProductList = DBTableManager.Instance.defineInAppList[DBTableManager.Instance.inAppGem[i]];
 				
-				GameObject p = GameObject.Instantiate(productListGem.prefab) as GameObject;
+				GameObject p = GameObject.Instantiate(productListGem.prefab);
 				p.GetComponent<ProductListPrefab>().Initialize(tempDefineProductList.productIdentifiers, tempDefineProductList.objName, tempDefineProductList.amount, tempDefineProductList.bonus, tempDefineProductList.currencyCode, tempDefineProductList.price, tempDefineProductList.objName);
 				p.name = DBTableManager.Instance.inAppGem[i].ToString();
 				p.transform.parent = root;
@@ -171,7 +171,7 @@ public class InAppManager : MonoBehaviour {
 				
 				DefineProductList tempDefineProductList = DBTableManager.Instance.defineProductList[DBTableManager.Instance.productScroll[i]];
 				
-				GameObject p = GameObject.Instantiate(productListScroll.prefab) as GameObject;
+				GameObject p = GameObject.Instantiate(productListScroll.prefab);
 				p.GetComponent<ProductListPrefab>().Initialize(tempDefineProductList.productIdentifiers, tempDefineProductList.objName, (int)tempDefineProductList.amount, tempDefineProductList.buyType, (int)tempDefineProductList.buyPrice, tempDefineProductList.objName);
 				p.name = DBTableManager.Instance.productScroll[i].ToString();
 				p.transform.parent = root;
