@@ -41,7 +41,7 @@ public class RSC : MonoBehaviour
 	
 	public static GameObject Instance(string key)
 	{
-		GameObject go = (GameObject)Instantiate(cache[key]);
+		GameObject go = Instantiate(cache[key]);
 		return go;
 	}
 }

@@ -8,7 +8,7 @@ public class SimpleInitialize : MonoBehaviour
 	{
 		// Capped at 60 fps, and the screen never dims while the game runs.
 		Application.targetFrameRate = 60;
-		Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		
 		Initialize();
 		

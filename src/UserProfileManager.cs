@@ -174,7 +174,7 @@ public class UserProfileManager : MonoBehaviour
 		// A reward entry is only added when the amount is not zero.
 		if(nextRankInfo.rewardGold != 0)
 		{
-			GameObject temp1 = Instantiate(panelRankUp.rewardPrefab) as GameObject;
+			GameObject temp1 = Instantiate(panelRankUp.rewardPrefab);
 			temp1.transform.parent = panelRankUp.rewardListRoot;
 			temp1.transform.localPosition = Vector3.zero;
 			temp1.transform.localScale = Vector3.one;
@@ -189,7 +189,7 @@ public class UserProfileManager : MonoBehaviour
 		
 		if(nextRankInfo.rewardGem != 0)
 		{
-			GameObject temp2 = Instantiate(panelRankUp.rewardPrefab) as GameObject;
+			GameObject temp2 = Instantiate(panelRankUp.rewardPrefab);
 			temp2.transform.parent = panelRankUp.rewardListRoot;
 			temp2.transform.localPosition = Vector3.zero;
 			temp2.transform.localScale = Vector3.one;

@@ -86,7 +86,7 @@ public class WorldManager : MonoBehaviour {
     }
 
     void OnDrawStageButton(int n) {
-        GameObject go = Instantiate(stageButton) as GameObject;
+        GameObject go = Instantiate(stageButton);
         go.transform.parent = root;
         go.transform.localScale = Vector3.one;
         go.name = n.ToString();
