@@ -41,7 +41,6 @@ public class RSC : MonoBehaviour
 	
 	public static GameObject Instance(string key)
 	{
-		GameObject go = Instantiate(cache[key]);
-		return go;
+		return Instantiate(cache[key]);
 	}
 }

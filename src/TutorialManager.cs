@@ -589,8 +589,7 @@ public class TutorialManager : MonoBehaviour
 
 					// The dropped scroll is tracked so step 18 can finish once it is picked up and
 					// destroyed.
-					GameObject temp2 = RSC.Get("Upgrade Scroll");
-					dropItem = Instantiate(temp2, dropItemPos.position, Quaternion.identity) as GameObject;
+					dropItem = Instantiate(RSC.Get("Upgrade Scroll"), dropItemPos.position, Quaternion.identity) as GameObject;
 
 					colliderWall[1].SetActive(false);
 				}
@@ -673,10 +672,9 @@ public class TutorialManager : MonoBehaviour
 				helperObject.Hide();
 
 				Show(26);
-				GameObject temp4 = GameObject.Find("Button_Shop");
 				// The steps from here click UI elements by GameObject name, so renaming those
 				// objects breaks the tutorial.
-				temp4.GetComponent<UIButton>().SendMessage("OnClick");
+				GameObject.Find("Button_Shop").GetComponent<UIButton>().SendMessage("OnClick");
 				break;
 
 			case 26:
@@ -733,8 +731,7 @@ public class TutorialManager : MonoBehaviour
 
 				Show(33);
 
-				GameObject temp8 = GameObject.Find("Button_Consume");
-				temp8.GetComponent<UIButton>().SendMessage("OnClick");
+				GameObject.Find("Button_Consume").GetComponent<UIButton>().SendMessage("OnClick");
 				break;
 
 
@@ -818,8 +815,7 @@ public class TutorialManager : MonoBehaviour
 
 				Show(42);
 
-				GameObject temp11 = GameObject.Find("Button_Consume");
-				temp11.GetComponent<UIButton>().SendMessage("OnClick");
+				GameObject.Find("Button_Consume").GetComponent<UIButton>().SendMessage("OnClick");
 				break;
 
 
@@ -855,8 +851,7 @@ public class TutorialManager : MonoBehaviour
 
 				Show(46);
 
-				GameObject temp13 = GameObject.Find("Button_Weapon");
-				temp13.GetComponent<UIButton>().SendMessage("OnClick");
+				GameObject.Find("Button_Weapon").GetComponent<UIButton>().SendMessage("OnClick");
 				break;
 
 
