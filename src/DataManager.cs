@@ -155,10 +155,10 @@ public class DataManager : Singleton<DataManager>
 		}
 	}
 
-	string GetLanguage(SystemLanguage text)
+	string GetLanguage(SystemLanguage systemLanguage)
 	{
 
-		switch (text)
+		switch (systemLanguage)
 		{
 			case SystemLanguage.Korean:
 				return "Korean";
