@@ -836,28 +836,28 @@ public class InventoryManager : MonoBehaviour
 		obj.transform.localEulerAngles = Vector3.zero;
 		obj.transform.localScale = Vector3.one;
 
-		if(upgradeItem.itemType == 1)
+		if(upgradeItem.itemType == (byte)EItemType.Weapon)
 		{
 			upgradeItemType = 1;
 			UpdateWeaponInfo();
 		}
-		else if(upgradeItem.itemType == 2)
+		else if(upgradeItem.itemType == (byte)EItemType.Defense)
 		{
 			upgradeItemType = 2;
 			UpdateDefenseInfo();
 
 			// Face (102) and back (103) models are raised so they sit in view of the preview.
 			// Other parts stay at the origin.
-			if(upgradeItem.partType == 102)
+			if(upgradeItem.partType == (byte)EDefensePart.Face)
 			{
 				obj.transform.localPosition = new Vector3(0, 0.05f, 0);
 			}
-			else if(upgradeItem.partType == 103)
+			else if(upgradeItem.partType == (byte)EDefensePart.Back)
 			{
 				obj.transform.localPosition = new Vector3(0, 0.5f, 0);
 			}
 		}
-		else if(upgradeItem.itemType == 4)
+		else if(upgradeItem.itemType == (byte)EItemType.Consume)
 		{
 			upgradeItemType = 3;
 			UpdateConsumeInfo();
@@ -1160,12 +1160,12 @@ public class InventoryManager : MonoBehaviour
 		
 		// Bombs (201) show damage and medical kits (206) show healing. Any other partType keeps
 		// the key from the previously shown item.
-		if(temp.partType == 201)
+		if(temp.partType == (byte)EConsumePart.Bomb)
 		{
 			popupConsumeInfo.refKey.key = "Damage";
 			popupConsumeInfo.refKey.value = Localization.Get("Damage");
 		}
-		else if(temp.partType == 206)
+		else if(temp.partType == (byte)EConsumePart.Medical)
 		{
 			popupConsumeInfo.refKey.key = "HealHP";
 			popupConsumeInfo.refKey.value = Localization.Get("HealHP");
@@ -1668,52 +1668,52 @@ public class InventoryManager : MonoBehaviour
 	{
 		DefineItem temp = Singleton<DBTableManager>.Instance.defineItem[itemcode];
 		
-		if(temp.itemType == 1)
+		if(temp.itemType == (byte)EItemType.Weapon)
 		{
 			ChangeItemInformation();
 			// A weapon stays mounted, so its row stays highlighted and nothing is saved.
 			return;
 		}
-		else if(temp.itemType == 2)
+		else if(temp.itemType == (byte)EItemType.Defense)
 		{
-			if(temp.partType == 101)
+			if(temp.partType == (byte)EDefensePart.Head)
 			{
 				Singleton<DataManager>.Instance.gameData.userMountInfo.head = 0;
 				UpdateMountInfo(UpdateMountType.Head);
 			}
-			else if(temp.partType == 102)
+			else if(temp.partType == (byte)EDefensePart.Face)
 			{
 				Singleton<DataManager>.Instance.gameData.userMountInfo.face = 0;
 				UpdateMountInfo(UpdateMountType.Face);
 			}
-			else if(temp.partType == 103)
+			else if(temp.partType == (byte)EDefensePart.Back)
 			{
 				Singleton<DataManager>.Instance.gameData.userMountInfo.back = 0;
 				UpdateMountInfo(UpdateMountType.Back);
 			}
-			else if(temp.partType == 104)
+			else if(temp.partType == (byte)EDefensePart.Foot)
 			{
 				Singleton<DataManager>.Instance.gameData.userMountInfo.foot = 0;
 				UpdateMountInfo(UpdateMountType.Foot);
 			}
 			ChangeItemInformation();
 		}
-		else if(temp.itemType == 3)
+		else if(temp.itemType == (byte)EItemType.CharacterSkin)
 		{
 			// 캐릭터 스킨은 장착 해제 process가 없음.
 			ChangeItemInformation();
 			return;
 		}
-		else if(temp.itemType == 4)
+		else if(temp.itemType == (byte)EItemType.Consume)
 		{
-			if(temp.partType == 201)
+			if(temp.partType == (byte)EConsumePart.Bomb)
 			{
 				// Bomb and medical each have their own consume slot, 0 and 1, and the mount code
 				// uses the same indices.
 				Singleton<DataManager>.Instance.gameData.userMountInfo.consume[0] = 0;
 				UpdateMountInfo(UpdateMountType.ConsumeBomb);
 			}
-			else if(temp.partType == 206)
+			else if(temp.partType == (byte)EConsumePart.Medical)
 			{
 				Singleton<DataManager>.Instance.gameData.userMountInfo.consume[1] = 0;
 				UpdateMountInfo(UpdateMountType.ConsumeMedical);
@@ -1743,19 +1743,19 @@ public class InventoryManager : MonoBehaviour
 	{
 		DefineItem temp = Singleton<DBTableManager>.Instance.defineItem[idx];
 		
-		if(temp.itemType == 1)
+		if(temp.itemType == (byte)EItemType.Weapon)
 		{
-			if(temp.partType == 1) 
+			if(temp.partType == (byte)EPrimaryMelee.Primary) 
 			{
 				ChangeMountItem(idx, ref Singleton<DataManager>.Instance.gameData.userMountInfo.primary);
 				UpdateMountInfo(UpdateMountType.Primary);
 			}
-			else if(temp.partType == 2) 
+			else if(temp.partType == (byte)EPrimaryMelee.Secondary) 
 			{
 				ChangeMountItem(idx, ref Singleton<DataManager>.Instance.gameData.userMountInfo.secondary);
 				UpdateMountInfo(UpdateMountType.Secondary);
 			}
-			else if(temp.partType == 3) 
+			else if(temp.partType == (byte)EPrimaryMelee.Melee) 
 			{
 				ChangeMountItem(idx, ref Singleton<DataManager>.Instance.gameData.userMountInfo.melee);
 				UpdateMountInfo(UpdateMountType.Melee);
@@ -1783,24 +1783,24 @@ public class InventoryManager : MonoBehaviour
 			infoWeapon.attackPerSec.value = refweapons.attackPerSec / ATTACKPERSEC;
 			infoWeapon.ammo.value = refweapons.bulletPerClip / AMMO;
 		}
-		else if(temp.itemType == 2)
+		else if(temp.itemType == (byte)EItemType.Defense)
 		{
-			if(temp.partType == 101) 
+			if(temp.partType == (byte)EDefensePart.Head) 
 			{
 				ChangeMountItem(idx, ref Singleton<DataManager>.Instance.gameData.userMountInfo.head);
 				UpdateMountInfo(UpdateMountType.Head);
 			}
-			else if(temp.partType == 102) 
+			else if(temp.partType == (byte)EDefensePart.Face) 
 			{
 				ChangeMountItem(idx, ref Singleton<DataManager>.Instance.gameData.userMountInfo.face);
 				UpdateMountInfo(UpdateMountType.Face);
 			}
-			else if(temp.partType == 103) 
+			else if(temp.partType == (byte)EDefensePart.Back) 
 			{
 				ChangeMountItem(idx, ref Singleton<DataManager>.Instance.gameData.userMountInfo.back);
 				UpdateMountInfo(UpdateMountType.Back);
 			}
-			else if(temp.partType == 104) 
+			else if(temp.partType == (byte)EDefensePart.Foot) 
 			{
 				ChangeMountItem(idx, ref Singleton<DataManager>.Instance.gameData.userMountInfo.foot);
 				UpdateMountInfo(UpdateMountType.Foot);
@@ -1819,7 +1819,7 @@ public class InventoryManager : MonoBehaviour
 				infoDefense.defense.text = refdefenses.lv[techLevel-1].ToString();
 			}
 		}
-		else if(temp.itemType == 3)
+		else if(temp.itemType == (byte)EItemType.CharacterSkin)
 		{
 			ChangeMountItem(idx, ref Singleton<DataManager>.Instance.gameData.userMountInfo.skin);
 			UpdateMountInfo(UpdateMountType.Skin);
@@ -1830,14 +1830,14 @@ public class InventoryManager : MonoBehaviour
 			infoSkin.message.key = temp.objName;
 			infoSkin.message.value = Localization.Get(temp.objName);
 		}
-		else if(temp.itemType == 4)
+		else if(temp.itemType == (byte)EItemType.Consume)
 		{
-			if(temp.partType == 201) 
+			if(temp.partType == (byte)EConsumePart.Bomb) 
 			{
 				ChangeMountItem(idx, ref Singleton<DataManager>.Instance.gameData.userMountInfo.consume[0]);
 				UpdateMountInfo(UpdateMountType.ConsumeBomb);
 			}
-			else if(temp.partType == 206) 
+			else if(temp.partType == (byte)EConsumePart.Medical) 
 			{
 				ChangeMountItem(idx, ref Singleton<DataManager>.Instance.gameData.userMountInfo.consume[1]);
 				UpdateMountInfo(UpdateMountType.ConsumeMedical);
@@ -1846,12 +1846,12 @@ public class InventoryManager : MonoBehaviour
 			
 			RefConsume refconsumes = Singleton<DBTableManager>.Instance.refConsume[idx];
 			
-			if(temp.partType == 201)
+			if(temp.partType == (byte)EConsumePart.Bomb)
 			{
 				infoConsume.refKey.key = "Damage";
 				infoConsume.refKey.value = Localization.Get("Damage");
 			}
-			else if(temp.partType == 206)
+			else if(temp.partType == (byte)EConsumePart.Medical)
 			{
 				infoConsume.refKey.key = "HealHP";
 				infoConsume.refKey.value = Localization.Get("HealHP");
@@ -2134,7 +2134,7 @@ public class InventoryManager : MonoBehaviour
 			if(show == infoWeapon.obj)
 			{
 				DefineItem temp = Singleton<DBTableManager>.Instance.defineItem[curSelectIdx];
-				if(temp.partType == 3)
+				if(temp.partType == (byte)EPrimaryMelee.Melee)
 				{
 					infoWeapon.ammo.gameObject.SetActive(false);
 					infoWeapon.labelAmmo.gameObject.SetActive(false);

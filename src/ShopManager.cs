@@ -144,51 +144,51 @@ public class ShopManager : MonoBehaviour
 		
 		// The icon path is built from item type and part type. If no branch matches, the path is
 		// just objName and the load returns null.
-		if (define.itemType == 1) // Weapon
+		if (define.itemType == (byte)EItemType.Weapon)
 		{
-			if (define.partType == 1) // Primary
+			if (define.partType == (byte)EPrimaryMelee.Primary)
 			{
 				sb.Append("icon/Weapon/Primary/icon_");
 			}
-			else if (define.partType == 2) // Secondary
+			else if (define.partType == (byte)EPrimaryMelee.Secondary)
 			{
 				sb.Append("icon/Weapon/Secondary/icon_");
 			}
-			else if (define.partType == 3) // Melee
+			else if (define.partType == (byte)EPrimaryMelee.Melee)
 			{
 				sb.Append("icon/Weapon/Melee/icon_");
 			}
 		}
-		else if (define.itemType == 2) // Defense
+		else if (define.itemType == (byte)EItemType.Defense)
 		{
-			if (define.partType == 101) // Head
+			if (define.partType == (byte)EDefensePart.Head)
 			{
 				sb.Append("icon/Defense/Head/icon_");
 			}
-			else if (define.partType == 102) // Face
+			else if (define.partType == (byte)EDefensePart.Face)
 			{
 				sb.Append("icon/Defense/Face/icon_");
 			}
-			else if (define.partType == 103) // Back
+			else if (define.partType == (byte)EDefensePart.Back)
 			{
 				sb.Append("icon/Defense/Back/icon_");
 			}
-			else if (define.partType == 104) // Foot
+			else if (define.partType == (byte)EDefensePart.Foot)
 			{
 				sb.Append("icon/Defense/Foot/icon_");
 			}
 		}
-		else if (define.itemType == 3) // Skin
+		else if (define.itemType == (byte)EItemType.CharacterSkin)
 		{
 			sb.Append("icon/Skin/icon_");
 		}
-		else if (define.itemType == 4) // Consume
+		else if (define.itemType == (byte)EItemType.Consume)
 		{
-			if (define.partType == 201) // Bomb
+			if (define.partType == (byte)EConsumePart.Bomb)
 			{
 				sb.Append("icon/Consume/Bomb/icon_");
 			}
-			else if (define.partType == 206) // Medical
+			else if (define.partType == (byte)EConsumePart.Medical)
 			{
 				sb.Append("icon/Consume/Medical/icon_");
 			}
@@ -241,7 +241,7 @@ public class ShopManager : MonoBehaviour
 		
 		// Consumables take their currency from define.buyType and ignore the button name. The
 		// popup also stays open, so the player can buy several in a row.
-		if (define.itemType == 4)
+		if (define.itemType == (byte)EItemType.Consume)
 		{
 			int price = GetPrice(buyIdx);
 
@@ -363,7 +363,7 @@ public class ShopManager : MonoBehaviour
 		// depends on their level.
 		price = (int)define.buyPrice;
 		
-		if (define.partType == 201) // bomb
+		if (define.partType == (byte)EConsumePart.Bomb)
 		{
 			// Consumable prices depend on the owned level of that slot. Level 0 uses
 			// refConsume.buyPrice, and level n uses price[n - 1]. For example, level 2 reads
@@ -382,7 +382,7 @@ public class ShopManager : MonoBehaviour
 			}
 			price = buyPrice;
 		}
-		else if (define.partType == 206) // medical
+		else if (define.partType == (byte)EConsumePart.Medical)
 		{
 			int tech = Singleton<DataManager>.Instance.gameData.userInventory.medical[define.slotNum - 1].level;
 			int buyPrice = 0;
@@ -408,9 +408,9 @@ public class ShopManager : MonoBehaviour
 	{
 		var define = Singleton<DBTableManager>.Instance.defineItem[itemcode];
 		
-		if (define.itemType == 1) // Weapon
+		if (define.itemType == (byte)EItemType.Weapon)
 		{
-			if (define.partType == 1) // Primary
+			if (define.partType == (byte)EPrimaryMelee.Primary)
 			{
 				// weaponClass picks the primary sub-array: 2 is shotgun, 3 is submachine gun, 4 is
 				// rifle, 5 is machine gun, 6 is special. Any other class marks nothing.
@@ -435,41 +435,41 @@ public class ShopManager : MonoBehaviour
 					Singleton<DataManager>.Instance.gameData.userInventory.primary.special[define.slotNum - 1].isHave = true;
 				}
 			}
-			else if (define.partType == 2) // Secondary
+			else if (define.partType == (byte)EPrimaryMelee.Secondary)
 			{
 				Singleton<DataManager>.Instance.gameData.userInventory.secondary[define.slotNum - 1].isHave = true;
 			}
-			else if (define.partType == 3) // Melee
+			else if (define.partType == (byte)EPrimaryMelee.Melee)
 			{
 				Singleton<DataManager>.Instance.gameData.userInventory.melee[define.slotNum - 1].isHave = true;
 			}
 		}
-		else if (define.itemType == 2) // Defense
+		else if (define.itemType == (byte)EItemType.Defense)
 		{
-			if (define.partType == 101) // Head
+			if (define.partType == (byte)EDefensePart.Head)
 			{
 				Singleton<DataManager>.Instance.gameData.userInventory.head[define.slotNum - 1].isHave = true;
 			}
-			else if (define.partType == 102) // Face
+			else if (define.partType == (byte)EDefensePart.Face)
 			{
 				Singleton<DataManager>.Instance.gameData.userInventory.face[define.slotNum - 1].isHave = true;
 			}
-			else if (define.partType == 103) // Back
+			else if (define.partType == (byte)EDefensePart.Back)
 			{
 				Singleton<DataManager>.Instance.gameData.userInventory.back[define.slotNum - 1].isHave = true;
 			}
-			else if (define.partType == 104) // Foot
+			else if (define.partType == (byte)EDefensePart.Foot)
 			{
 				Singleton<DataManager>.Instance.gameData.userInventory.foot[define.slotNum - 1].isHave = true;
 			}
 		}
-		else if (define.itemType == 3) // Skin
+		else if (define.itemType == (byte)EItemType.CharacterSkin)
 		{
 			Singleton<DataManager>.Instance.gameData.userInventory.skin[define.slotNum - 1].isHave = true;
 		}
-		else if (define.itemType == 4) // Consume
+		else if (define.itemType == (byte)EItemType.Consume)
 		{
-			if (define.partType == 201) // Bomb
+			if (define.partType == (byte)EConsumePart.Bomb)
 			{
 				// The first purchase of a consumable also marks it owned. Repeat purchases only
 				// raise the amount.
@@ -484,7 +484,7 @@ public class ShopManager : MonoBehaviour
 					Singleton<DataManager>.Instance.gameData.userInventory.bomb[define.slotNum - 1].amount++;
 				}
 			}
-			else if (define.partType == 206) // Medical
+			else if (define.partType == (byte)EConsumePart.Medical)
 			{
 				if (!Singleton<DataManager>.Instance.gameData.userInventory.medical[define.slotNum - 1].isHave)
 				{
@@ -1351,7 +1351,7 @@ public class ShopManager : MonoBehaviour
 	{
 		DefineItem defineItem = Singleton<DBTableManager>.Instance.defineItem[idx];
 		
-		if (defineItem.itemType == 1) //weapon
+		if (defineItem.itemType == (byte)EItemType.Weapon)
 		{
 			previewItemShop = idx;
 			UpdateShopPreview();
@@ -1370,11 +1370,11 @@ public class ShopManager : MonoBehaviour
 			// For example, a 30-round clip gives 30/200 = 0.15.
 			infoWeapon.ammo.value = refWeapon.bulletPerClip / AMMO;
 		}
-		else if (defineItem.itemType == 2) //defense
+		else if (defineItem.itemType == (byte)EItemType.Defense)
 		{
 			// With mount=false the slot's preview field is cleared to 0, so UpdateMountPreview
 			// removes the model instead of loading one.
-			if (defineItem.partType == 101) //head
+			if (defineItem.partType == (byte)EDefensePart.Head)
 			{
 				if (mount)
 				{
@@ -1386,7 +1386,7 @@ public class ShopManager : MonoBehaviour
 				}
 				UpdateMountPreview(UpdateMountType.Head);
 			}
-			else if (defineItem.partType == 102) //face
+			else if (defineItem.partType == (byte)EDefensePart.Face)
 			{
 				if (mount)
 				{
@@ -1398,7 +1398,7 @@ public class ShopManager : MonoBehaviour
 				}
 				UpdateMountPreview(UpdateMountType.Face);
 			}
-			else if (defineItem.partType == 103) //back
+			else if (defineItem.partType == (byte)EDefensePart.Back)
 			{
 				if (mount)
 				{
@@ -1410,7 +1410,7 @@ public class ShopManager : MonoBehaviour
 				}
 				UpdateMountPreview(UpdateMountType.Back);
 			}
-			else if (defineItem.partType == 104) //foot
+			else if (defineItem.partType == (byte)EDefensePart.Foot)
 			{
 				if (mount)
 				{
@@ -1431,7 +1431,7 @@ public class ShopManager : MonoBehaviour
 			RefDefense refDefense = Singleton<DBTableManager>.Instance.refDefense[idx];
 			infoDefense.defense.text = refDefense.defense.ToString();
 		}
-		else if (defineItem.itemType == 3) //Skin
+		else if (defineItem.itemType == (byte)EItemType.CharacterSkin)
 		{
 			// Skins are not cleared on deselect. The previewed texture remains until
 			// DisablePreview.
@@ -1448,7 +1448,7 @@ public class ShopManager : MonoBehaviour
 			infoSkin.message.key = defineItem.objName;
 			infoSkin.message.value = Localization.Get(defineItem.objName);
 		}
-		else if (defineItem.itemType == 4) //Consume
+		else if (defineItem.itemType == (byte)EItemType.Consume)
 		{
 			// Weapons and consumables share the stand slot, and each selection replaces the
 			// previous model.
@@ -1462,12 +1462,12 @@ public class ShopManager : MonoBehaviour
 
 			RefConsume refConsume = Singleton<DBTableManager>.Instance.refConsume[idx];
 			// refKey
-			if (defineItem.partType == 201) // Bomb
+			if (defineItem.partType == (byte)EConsumePart.Bomb)
 			{
 				infoConsume.refKey.key = "Damage";
 				infoConsume.refKey.value = Localization.Get("Damage");
 			}
-			else if (defineItem.partType == 206) // Medical
+			else if (defineItem.partType == (byte)EConsumePart.Medical)
 			{
 				infoConsume.refKey.key = "HealHP";
 				infoConsume.refKey.value = Localization.Get("HealHP");
@@ -1504,7 +1504,7 @@ public class ShopManager : MonoBehaviour
 		int partType = defineItem.partType;
 		int slot = defineItem.slotNum - 1;
 		var userInv = Singleton<DataManager>.Instance.gameData.userInventory;
-		if (partType == 1) //primary
+		if (partType == (byte)EPrimaryMelee.Primary)
 		{
 			var Class = defineItem.weaponClass;
 			if (Class == 2)
@@ -1528,35 +1528,35 @@ public class ShopManager : MonoBehaviour
 				level = userInv.primary.special[slot].level;
 			}
 		}
-		else if (partType == 2) //secondary
+		else if (partType == (byte)EPrimaryMelee.Secondary)
 		{
 			level = userInv.secondary[slot].level;
 		}
-		else if (partType == 3) //melee
+		else if (partType == (byte)EPrimaryMelee.Melee)
 		{
 			level = userInv.melee[slot].level;
 		}
-		else if (partType == 101) //head
+		else if (partType == (byte)EDefensePart.Head)
 		{
 			level = userInv.head[slot].level;
 		}
-		else if (partType == 102) //face
+		else if (partType == (byte)EDefensePart.Face)
 		{
 			level = userInv.face[slot].level;
 		}
-		else if (partType == 103) //back
+		else if (partType == (byte)EDefensePart.Back)
 		{
 			level = userInv.back[slot].level;
 		}
-		else if (partType == 104) //foot
+		else if (partType == (byte)EDefensePart.Foot)
 		{
 			level = userInv.foot[slot].level;
 		}
-		else if (partType == 201) //bomb
+		else if (partType == (byte)EConsumePart.Bomb)
 		{
 			level = userInv.bomb[slot].level;
 		}
-		else if (partType == 206) //medical
+		else if (partType == (byte)EConsumePart.Medical)
 		{
 			level = userInv.medical[slot].level;
 		}
@@ -1808,7 +1808,7 @@ public class ShopManager : MonoBehaviour
 				// index. Melee weapons (partType 3) hide the ammo slider and its label.
 				DefineItem defineItem = Singleton<DBTableManager>.Instance.defineItem[curSelectIdx];
 				
-				if (defineItem.partType == 3)
+				if (defineItem.partType == (byte)EPrimaryMelee.Melee)
 				{
 					infoWeapon.ammo.gameObject.SetActive(false);
 					infoWeapon.labelAmmo.gameObject.SetActive(false);
