@@ -36,7 +36,7 @@ public class DropItem : MonoBehaviour {
 		StartCoroutine("DropForce");
 		// In mission type 2 the item is collected automatically after 3 seconds unless a magnet
 		// catches it first.
-		if(GameManager.Instance.defineStage.missionType == 2) {
+		if(GameManager.Instance.defineStage.missionType == (byte)MissionType.Defense) {
 			StartCoroutine("AutoGetItem");
 		}
 	}

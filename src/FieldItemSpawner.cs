@@ -55,7 +55,7 @@ public class FieldItemSpawner : MonoBehaviour
             name = "FieldItem_Bulletbox";
         }
 
-        if (Singleton<GameManager>.Instance.defineStage.missionType == 2) {
+        if (Singleton<GameManager>.Instance.defineStage.missionType == (byte)MissionType.Defense) {
             name = "FieldItem_Bulletbox";
         }
 

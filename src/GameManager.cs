@@ -367,11 +367,11 @@ public class GameManager : Singleton<GameManager>
 		state = State.Wait;
 
 		// 미션 종류에 따른 맵과 몬스터 조정
-		if (defineStage.missionType == 2)
+		if (defineStage.missionType == (byte)MissionType.Defense)
 		{
 			SpawnDefenseObject();
 		}
-		else if (defineStage.missionType == 3)
+		else if (defineStage.missionType == (byte)MissionType.Rescue)
 		{
 			SpawnNonPlayer();
 		}
@@ -702,20 +702,20 @@ public class GameManager : Singleton<GameManager>
 			defineStage = Singleton<DBTableManager>.Instance.defineStage[stageIdx];
 			
 			// 생존
-			if (defineStage.missionType == 1)
+			if (defineStage.missionType == (byte)MissionType.Attack)
 			{
 				panelMissionType.missionType1.SetActive(true);
 				panelMissionType.missionType1_Label_ZombieCount.text = defineStage.spawnLength.ToString();
 			}
 			// 디펜스
-			else if (defineStage.missionType == 2)
+			else if (defineStage.missionType == (byte)MissionType.Defense)
 			{
 				// Defence reuses the survival panel and its zombie counter.
 				panelMissionType.missionType1.SetActive(true);
 				panelMissionType.missionType1_Label_ZombieCount.text = defineStage.spawnLength.ToString();
 			}
 			// 보호
-			else if (defineStage.missionType == 3)
+			else if (defineStage.missionType == (byte)MissionType.Rescue)
 			{
 				panelMissionType.missionType3.SetActive(true);
 			}
@@ -779,7 +779,7 @@ public class GameManager : Singleton<GameManager>
 		if (PhotonNetwork.offlineMode)
 		{
 			// 생존
-			if (defineStage.missionType == 1)
+			if (defineStage.missionType == (byte)MissionType.Attack)
 			{
 				// Kills count toward spawnLength. Once the count reaches zero, the label is held
 				// at 0.
@@ -813,7 +813,7 @@ public class GameManager : Singleton<GameManager>
 			}
 
 			// 디펜스
-			else if (defineStage.missionType == 2)
+			else if (defineStage.missionType == (byte)MissionType.Defense)
 			{
 				int leftMonster = defineStage.spawnLength - playDataRecord.kill;
 				panelMissionType.missionType1_Label_ZombieCount.text = leftMonster.ToString();
@@ -853,7 +853,7 @@ public class GameManager : Singleton<GameManager>
 			}
 
 			// 보호
-			else if (defineStage.missionType == 3)
+			else if (defineStage.missionType == (byte)MissionType.Rescue)
 			{
 
 			}
