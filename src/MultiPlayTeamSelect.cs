@@ -96,7 +96,7 @@ public class MultiPlayTeamSelect : Photon.MonoBehaviour
 
 		int maxCnt = PhotonNetwork.room.maxPlayers / 2;
 
-		if (team == 0x1)
+		if (team == (byte)PunTeams.Team.red)
 		{
 			if (redTeamCnt < maxCnt)
 			{
@@ -112,7 +112,7 @@ public class MultiPlayTeamSelect : Photon.MonoBehaviour
 			else
 				PhotonNetwork.player.SetTeam(PunTeams.Team.none);
 		}
-		else if (team == 0x2)
+		else if (team == (byte)PunTeams.Team.blue)
 		{
 			if (blueTeamCnt < maxCnt)
 			{
@@ -150,14 +150,14 @@ public class MultiPlayTeamSelect : Photon.MonoBehaviour
 		if (team == "Button_Red")
 		{
 			PhotonNetwork.player.SetTeam(PunTeams.Team.red);
-			photonView.RPC("SendTeamSelect", PhotonTargets.AllViaServer, PhotonNetwork.player, (byte)0x1);
+			photonView.RPC("SendTeamSelect", PhotonTargets.AllViaServer, PhotonNetwork.player, (byte)PunTeams.Team.red);
 
 			waitReceive = true;
 		}
 		else if (team == "Button_Blue")
 		{
 			PhotonNetwork.player.SetTeam(PunTeams.Team.blue);
-			photonView.RPC("SendTeamSelect", PhotonTargets.AllViaServer, PhotonNetwork.player, (byte)0x2);
+			photonView.RPC("SendTeamSelect", PhotonTargets.AllViaServer, PhotonNetwork.player, (byte)PunTeams.Team.blue);
 
 			waitReceive = true;
 		}
