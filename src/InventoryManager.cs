@@ -1354,7 +1354,7 @@ public class InventoryManager : MonoBehaviour
 		int type = temp.partType;
 		int idx_slot = temp.slotNum - 1;
 		
-		if(type == 1)
+		if(type == (byte)EPrimaryMelee.Primary)
 		{
 			byte w_type = temp.weaponClass;
 			
@@ -1379,35 +1379,35 @@ public class InventoryManager : MonoBehaviour
 				techLevel = Singleton<DataManager>.Instance.gameData.userInventory.primary.special[idx_slot].level;
 			}
 		}
-		else if(type == 2)
+		else if(type == (byte)EPrimaryMelee.Secondary)
 		{
 			techLevel = Singleton<DataManager>.Instance.gameData.userInventory.secondary[idx_slot].level;
 		}
-		else if(type == 3)
+		else if(type == (byte)EPrimaryMelee.Melee)
 		{
 			techLevel = Singleton<DataManager>.Instance.gameData.userInventory.melee[idx_slot].level;
 		}
-		else if(type == 101)
+		else if(type == (byte)EDefensePart.Head)
 		{
 			techLevel = Singleton<DataManager>.Instance.gameData.userInventory.head[idx_slot].level;
 		}
-		else if(type == 102)
+		else if(type == (byte)EDefensePart.Face)
 		{
 			techLevel = Singleton<DataManager>.Instance.gameData.userInventory.face[idx_slot].level;
 		}
-		else if(type == 103)
+		else if(type == (byte)EDefensePart.Back)
 		{
 			techLevel = Singleton<DataManager>.Instance.gameData.userInventory.back[idx_slot].level;
 		}
-		else if(type == 104)
+		else if(type == (byte)EDefensePart.Foot)
 		{
 			techLevel = Singleton<DataManager>.Instance.gameData.userInventory.foot[idx_slot].level;
 		}
-		else if(type == 201)
+		else if(type == (byte)EConsumePart.Bomb)
 		{
 			techLevel = Singleton<DataManager>.Instance.gameData.userInventory.bomb[idx_slot].level;
 		}
-		else if(type == 206)
+		else if(type == (byte)EConsumePart.Medical)
 		{
 			techLevel = Singleton<DataManager>.Instance.gameData.userInventory.medical[idx_slot].level;
 		}
@@ -1493,7 +1493,7 @@ public class InventoryManager : MonoBehaviour
 		int type = temp.partType;
 		int idx_slot = temp.slotNum - 1;
 		
-		if(type == 1)
+		if(type == (byte)EPrimaryMelee.Primary)
 		{
 			byte w_type = temp.weaponClass;
 			
@@ -1518,35 +1518,35 @@ public class InventoryManager : MonoBehaviour
 				Singleton<DataManager>.Instance.gameData.userInventory.primary.special[idx_slot].level += (byte)levelUp;
 			}
 		}
-		else if(type == 2)
+		else if(type == (byte)EPrimaryMelee.Secondary)
 		{
 			Singleton<DataManager>.Instance.gameData.userInventory.secondary[idx_slot].level += (byte)levelUp;
 		}
-		else if(type == 3)
+		else if(type == (byte)EPrimaryMelee.Melee)
 		{
 			Singleton<DataManager>.Instance.gameData.userInventory.melee[idx_slot].level += (byte)levelUp;
 		}
-		else if(type == 101)
+		else if(type == (byte)EDefensePart.Head)
 		{
 			Singleton<DataManager>.Instance.gameData.userInventory.head[idx_slot].level += (byte)levelUp;
 		}
-		else if(type == 102)
+		else if(type == (byte)EDefensePart.Face)
 		{
 			Singleton<DataManager>.Instance.gameData.userInventory.face[idx_slot].level += (byte)levelUp;
 		}
-		else if(type == 103)
+		else if(type == (byte)EDefensePart.Back)
 		{
 			Singleton<DataManager>.Instance.gameData.userInventory.back[idx_slot].level += (byte)levelUp;
 		}
-		else if(type == 104)
+		else if(type == (byte)EDefensePart.Foot)
 		{
 			Singleton<DataManager>.Instance.gameData.userInventory.foot[idx_slot].level += (byte)levelUp;
 		}
-		else if(type == 201)
+		else if(type == (byte)EConsumePart.Bomb)
 		{
 			Singleton<DataManager>.Instance.gameData.userInventory.bomb[idx_slot].level += (byte)levelUp;
 		}
-		else if(type == 206)
+		else if(type == (byte)EConsumePart.Medical)
 		{
 			Singleton<DataManager>.Instance.gameData.userInventory.medical[idx_slot].level += (byte)levelUp;
 		}
