@@ -898,7 +898,8 @@ public class TutorialManager : MonoBehaviour
 		// one at a time.
 		if(curIdx == 0)
 		{
-			// Renames the buttons to "Disable", which other code presumably checks by name.
+			// Renames the buttons to "Disable", so the GameManager handlers that go by the button's
+			// name (UIInteraction, UISwapContol) ignore them.
 			Singleton<GameManager>.Instance.panelUserInfo.btnPause.name = "Disable";
 			Singleton<GameManager>.Instance.panelUserControl.swapGun.button.name = "Disable";
 
