@@ -564,10 +564,10 @@ public class TutorialManager : MonoBehaviour
 			case 16:
 				// Captures whatever Monsters exist when step 16 ends; step 17 expects at least
 				// eight of them.
-				Monster[] temp1 = FindObjectsOfType<Monster>();
-				for(int i=0;i<temp1.Length;i++)
+				Monster[] waveMonsters = FindObjectsOfType<Monster>();
+				for(int i=0;i<waveMonsters.Length;i++)
 				{
-					monsters.Add(temp1[i]);
+					monsters.Add(waveMonsters[i]);
 				}
 
 				Show(17);
@@ -683,8 +683,8 @@ public class TutorialManager : MonoBehaviour
 
 				Show(27);
 
-				Transform temp5 = GameObject.Find("10010301").transform;
-				FindObjectOfType<ShopManager>().OnBuyItem(temp5);
+				Transform shopNP5Row = GameObject.Find("10010301").transform;
+				FindObjectOfType<ShopManager>().OnBuyItem(shopNP5Row);
 				break;
 
 
@@ -741,8 +741,8 @@ public class TutorialManager : MonoBehaviour
 
 				Show(34);
 
-				Transform temp9 = GameObject.Find("42010001").transform;
-				FindObjectOfType<ShopManager>().OnBuyItem(temp9);
+				Transform shopGrenadeRow = GameObject.Find("42010001").transform;
+				FindObjectOfType<ShopManager>().OnBuyItem(shopGrenadeRow);
 				break;
 
 
@@ -795,8 +795,8 @@ public class TutorialManager : MonoBehaviour
 
 				Show(40);
 
-				Transform temp10 = GameObject.Find("10010301").transform;
-				FindObjectOfType<InventoryManager>().OnSelectItem(temp10);
+				Transform invenNP5Row = GameObject.Find("10010301").transform;
+				FindObjectOfType<InventoryManager>().OnSelectItem(invenNP5Row);
 				break;
 
 
@@ -825,8 +825,8 @@ public class TutorialManager : MonoBehaviour
 
 				Show(43);
 
-				Transform temp12 = GameObject.Find("42010001").transform;
-				FindObjectOfType<InventoryManager>().OnSelectItem(temp12);
+				Transform invenGrenadeRow = GameObject.Find("42010001").transform;
+				FindObjectOfType<InventoryManager>().OnSelectItem(invenGrenadeRow);
 				break;
 
 
@@ -861,8 +861,8 @@ public class TutorialManager : MonoBehaviour
 
 				Show(47);
 
-				Transform temp14 = GameObject.Find("10010301").transform;
-				FindObjectOfType<InventoryManager>().ShowUpgradePopup(temp14);
+				Transform upgradeNP5Row = GameObject.Find("10010301").transform;
+				FindObjectOfType<InventoryManager>().ShowUpgradePopup(upgradeNP5Row);
 				break;
 
 
