@@ -174,32 +174,32 @@ public class UserProfileManager : MonoBehaviour
 		// A reward entry is only added when the amount is not zero.
 		if(nextRankInfo.rewardGold != 0)
 		{
-			GameObject temp1 = Instantiate(panelRankUp.rewardPrefab);
-			temp1.transform.parent = panelRankUp.rewardListRoot;
-			temp1.transform.localPosition = Vector3.zero;
-			temp1.transform.localScale = Vector3.one;
+			GameObject goldReward = Instantiate(panelRankUp.rewardPrefab);
+			goldReward.transform.parent = panelRankUp.rewardListRoot;
+			goldReward.transform.localPosition = Vector3.zero;
+			goldReward.transform.localScale = Vector3.one;
 			
-			temp1.name = "reward_1";
+			goldReward.name = "reward_1";
 			
 			// 보상 획득 신호를 날림
-			temp1.GetComponent<RewardUI>().Initialize((int)RewardUI.RewardType.Gold, (int)nextRankInfo.rewardGold);
+			goldReward.GetComponent<RewardUI>().Initialize((int)RewardUI.RewardType.Gold, (int)nextRankInfo.rewardGold);
 			
-			rewardList.Add(temp1);
+			rewardList.Add(goldReward);
 		}
 		
 		if(nextRankInfo.rewardGem != 0)
 		{
-			GameObject temp2 = Instantiate(panelRankUp.rewardPrefab);
-			temp2.transform.parent = panelRankUp.rewardListRoot;
-			temp2.transform.localPosition = Vector3.zero;
-			temp2.transform.localScale = Vector3.one;
+			GameObject gemReward = Instantiate(panelRankUp.rewardPrefab);
+			gemReward.transform.parent = panelRankUp.rewardListRoot;
+			gemReward.transform.localPosition = Vector3.zero;
+			gemReward.transform.localScale = Vector3.one;
 			
-			temp2.name = "reward_2";
+			gemReward.name = "reward_2";
 			
 			// 보상 획득 신호를 날림
-			temp2.GetComponent<RewardUI>().Initialize((int)RewardUI.RewardType.Gem, (int)nextRankInfo.rewardGem);
+			gemReward.GetComponent<RewardUI>().Initialize((int)RewardUI.RewardType.Gem, (int)nextRankInfo.rewardGem);
 			
-			rewardList.Add(temp2);
+			rewardList.Add(gemReward);
 		}
 		
 		// Enables the grid so the new reward entries get arranged.
