@@ -120,10 +120,10 @@ public class PAMPAS : Weapon
 			{	
 				if (hit.collider.tag == "Body")
 				{
-					PunTeams.Team team0 = hit.transform.root.gameObject.GetPhotonView().owner.GetTeam();
-					PunTeams.Team team1 = PhotonNetwork.player.GetTeam();
+					PunTeams.Team targetTeam = hit.transform.root.gameObject.GetPhotonView().owner.GetTeam();
+					PunTeams.Team myTeam = PhotonNetwork.player.GetTeam();
 					
-					if (team0 != team1 || team0 == PunTeams.Team.none)
+					if (targetTeam != myTeam || targetTeam == PunTeams.Team.none)
 					{
 						PhotonView pv = hit.transform.root.gameObject.GetPhotonView();
 						
@@ -133,10 +133,10 @@ public class PAMPAS : Weapon
 				}
 				else if (hit.collider.tag == "Head")
 				{
-					PunTeams.Team team0 = hit.transform.root.gameObject.GetPhotonView().owner.GetTeam();
-					PunTeams.Team team1 = PhotonNetwork.player.GetTeam();
+					PunTeams.Team targetTeam = hit.transform.root.gameObject.GetPhotonView().owner.GetTeam();
+					PunTeams.Team myTeam = PhotonNetwork.player.GetTeam();
 					
-					if (team0 != team1 || team0 == PunTeams.Team.none)
+					if (targetTeam != myTeam || targetTeam == PunTeams.Team.none)
 					{
 						PhotonView pv = hit.transform.root.gameObject.GetPhotonView();
 						

@@ -65,10 +65,10 @@ public class Rattler : Weapon
 		{	
 			if (hit.collider.tag == "Body")
 			{
-				PunTeams.Team team0 = hit.transform.root.gameObject.GetPhotonView().owner.GetTeam();
-				PunTeams.Team team1 = PhotonNetwork.player.GetTeam();
+				PunTeams.Team targetTeam = hit.transform.root.gameObject.GetPhotonView().owner.GetTeam();
+				PunTeams.Team myTeam = PhotonNetwork.player.GetTeam();
 				
-				if (team0 != team1 || team0 == PunTeams.Team.none)
+				if (targetTeam != myTeam || targetTeam == PunTeams.Team.none)
 				{
 					PhotonView pv = hit.transform.root.gameObject.GetPhotonView();
 					
@@ -78,10 +78,10 @@ public class Rattler : Weapon
 			}
 			else if (hit.collider.tag == "Head")
 			{
-				PunTeams.Team team0 = hit.transform.root.gameObject.GetPhotonView().owner.GetTeam();
-				PunTeams.Team team1 = PhotonNetwork.player.GetTeam();
+				PunTeams.Team targetTeam = hit.transform.root.gameObject.GetPhotonView().owner.GetTeam();
+				PunTeams.Team myTeam = PhotonNetwork.player.GetTeam();
 				
-				if (team0 != team1 || team0 == PunTeams.Team.none)
+				if (targetTeam != myTeam || targetTeam == PunTeams.Team.none)
 				{
 					PhotonView pv = hit.transform.root.gameObject.GetPhotonView();
 					
