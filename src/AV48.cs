@@ -122,27 +122,27 @@ public class AV48 : Weapon
     private void EffectFX(string tag, Vector3 hitPoint, Vector3 hitNormal)
     {
         this.ShootFX();
-        Quaternion quaternion = Quaternion.FromToRotation(Vector3.forward, hitNormal);
+        Quaternion rot = Quaternion.FromToRotation(Vector3.forward, hitNormal);
         if (!(tag == "Body") && !(tag == "Head"))
         {
             if (tag == "Untagged")
             {
                 GameObject bulletEffect = RSC.Instance(this.sparkleBullet.name);
                 bulletEffect.transform.position = hitPoint;
-                bulletEffect.transform.rotation = quaternion;
+                bulletEffect.transform.rotation = rot;
             }
             else if (tag == "Shield")
             {
                 GameObject shieldEffect = RSC.Instance(this.sparkleShield.name);
                 shieldEffect.transform.position = hitPoint;
-                shieldEffect.transform.rotation = quaternion;
+                shieldEffect.transform.rotation = rot;
             }
         }
         else if (Singleton<DataManager>.Instance.gameOption.showBlood)
         {
             GameObject bloodEffect = RSC.Instance(this.sparkleBlood.name);
             bloodEffect.transform.position = hitPoint;
-            bloodEffect.transform.rotation = quaternion;
+            bloodEffect.transform.rotation = rot;
         }
     }
 

@@ -109,16 +109,16 @@ public class Bayonet : Weapon
     [PunRPC]
     private void EffectFX(string tag, Vector3 hitPoint, Vector3 hitNormal)
     {
-        Quaternion tr = Quaternion.FromToRotation(Vector3.forward, hitNormal);
+        Quaternion rot = Quaternion.FromToRotation(Vector3.forward, hitNormal);
         // Only exactly vertical normals take this branch, where the yaw comes from the wielder's
         // heading turned 180 degrees.
         if (hitNormal == Vector3.up || hitNormal == Vector3.down)
         {
-            tr.eulerAngles = new Vector3(tr.eulerAngles.x, 180.0f + controller.transform.eulerAngles.y, tr.eulerAngles.z);
+            rot.eulerAngles = new Vector3(rot.eulerAngles.x, 180.0f + controller.transform.eulerAngles.y, rot.eulerAngles.z);
         }
         else
         {
-            tr.eulerAngles = new Vector3(tr.eulerAngles.x, tr.eulerAngles.y, 0);
+            rot.eulerAngles = new Vector3(rot.eulerAngles.x, rot.eulerAngles.y, 0);
         }
 
         if (tag == "Body" || tag == "Head")
@@ -128,20 +128,20 @@ public class Bayonet : Weapon
             {
                 GameObject sparkle = RSC.Instance(sparkleBlood.name);
                 sparkle.transform.position = hitPoint;
-                sparkle.transform.rotation = tr;
+                sparkle.transform.rotation = rot;
             }
         }
         else if (tag == "Untagged")
         {
             GameObject sparkle = RSC.Instance(sparkleSmash.name);
             sparkle.transform.position = hitPoint;
-            sparkle.transform.rotation = tr;
+            sparkle.transform.rotation = rot;
         }
         else if (tag == "Shield")
         {
             GameObject sparkle = RSC.Instance(sparkleShield.name);
             sparkle.transform.position = hitPoint;
-            sparkle.transform.rotation = tr;
+            sparkle.transform.rotation = rot;
         }
     }
 }
