@@ -18,9 +18,9 @@ public class HealthBar : Photon.MonoBehaviour
         // Template 을 만듭니다.
         GameObject go = NGUITools.AddChild(HUDRootHealthBar.go, prefab);
         mhealthBar = go.GetComponentInChildren<HUDHealthBar>();
-		UIFollowTarget ff = go.AddComponent<UIFollowTarget>();
+		UIFollowTarget followTarget = go.AddComponent<UIFollowTarget>();
 		// target must be set before Awake, because it is copied only here.
-		ff.target = target;
+		followTarget.target = target;
 
     }
 

@@ -616,25 +616,25 @@ public class ShopManager : MonoBehaviour
 					obj.transform.FindChild("Label_objName").GetComponent<UILabel>().text = defineItem.objName;
 					
 					// all item buy check
-					byte Class = defineItem.weaponClass;
+					byte weaponClass = defineItem.weaponClass;
 					InvenWeapon[] weapons = null;
-					if (Class == 2)
+					if (weaponClass == 2)
 					{
 						weapons = Singleton<DataManager>.Instance.gameData.userInventory.primary.shotgun;
 					}
-					else if (Class == 3)
+					else if (weaponClass == 3)
 					{
 						weapons = Singleton<DataManager>.Instance.gameData.userInventory.primary.subMachinegun;
 					}
-					else if (Class == 4)
+					else if (weaponClass == 4)
 					{
 						weapons = Singleton<DataManager>.Instance.gameData.userInventory.primary.rifle;
 					}
-					else if (Class == 5)
+					else if (weaponClass == 5)
 					{
 						weapons = Singleton<DataManager>.Instance.gameData.userInventory.primary.machinegun;
 					}
-					else if (Class == 6)
+					else if (weaponClass == 6)
 					{
 						weapons = Singleton<DataManager>.Instance.gameData.userInventory.primary.special;
 					}
@@ -1506,24 +1506,24 @@ public class ShopManager : MonoBehaviour
 		var userInv = Singleton<DataManager>.Instance.gameData.userInventory;
 		if (partType == (byte)EPrimaryMelee.Primary)
 		{
-			var Class = defineItem.weaponClass;
-			if (Class == 2)
+			var weaponClass = defineItem.weaponClass;
+			if (weaponClass == 2)
 			{
 				level = userInv.primary.shotgun[slot].level;
 			}
-			else if (Class == 3)
+			else if (weaponClass == 3)
 			{
 				level = userInv.primary.subMachinegun[slot].level;
 			}
-			else if (Class == 4)
+			else if (weaponClass == 4)
 			{
 				level = userInv.primary.rifle[slot].level;
 			}
-			else if (Class == 5)
+			else if (weaponClass == 5)
 			{
 				level = userInv.primary.machinegun[slot].level;
 			}
-			else if (Class == 6)
+			else if (weaponClass == 6)
 			{
 				level = userInv.primary.special[slot].level;
 			}
