@@ -30,10 +30,10 @@ public class DelayEffect : MonoBehaviour
 		if(Y > maxAmount) Y = maxAmount;
 		if(Y < -maxAmount) Y = -maxAmount;
 		
-		Vector3 rot = new Vector3(def.x + X, def.y + Y, def.z);
+		Vector3 targetPos = new Vector3(def.x + X, def.y + Y, def.z);
 		
 		// Lerp by deltaTime times smooth; at 60 fps and smooth 3 it moves about 5% of the
 		// remaining gap each frame.
-		transform.localPosition = Vector3.Lerp(transform.localPosition, rot, Time.deltaTime * smooth);
+		transform.localPosition = Vector3.Lerp(transform.localPosition, targetPos, Time.deltaTime * smooth);
 	}
 }

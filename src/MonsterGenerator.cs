@@ -213,12 +213,12 @@ public class MonsterGenerator : MonoBehaviour
         // gets only the difficulty factor.
         monster.monsterData.health *= health;
 
-        byte tempVal = Singleton<DataManager>.Instance.selectStage.difficult;
-        monster.monsterData.damage *= Singleton<DBTableManager>.Instance.defineDifficult[tempVal].attack; //선택한 난이도에 따른 몬스터 스텟 배율 부여
-        monster.monsterData.health *= Singleton<DBTableManager>.Instance.defineDifficult[tempVal].health;
+        byte curdif = Singleton<DataManager>.Instance.selectStage.difficult;
+        monster.monsterData.damage *= Singleton<DBTableManager>.Instance.defineDifficult[curdif].attack; //선택한 난이도에 따른 몬스터 스텟 배율 부여
+        monster.monsterData.health *= Singleton<DBTableManager>.Instance.defineDifficult[curdif].health;
         // The gold and exp factors are applied before truncating: 10 × 1.5 = 15.
-        monster.monsterData.gold = (int)(monster.monsterData.gold * Singleton<DBTableManager>.Instance.defineDifficult[tempVal].gold);
-        monster.monsterData.exp = (int)(monster.monsterData.exp * Singleton<DBTableManager>.Instance.defineDifficult[tempVal].exp);
+        monster.monsterData.gold = (int)(monster.monsterData.gold * Singleton<DBTableManager>.Instance.defineDifficult[curdif].gold);
+        monster.monsterData.exp = (int)(monster.monsterData.exp * Singleton<DBTableManager>.Instance.defineDifficult[curdif].exp);
     }
     int GetRandomValue()
     {

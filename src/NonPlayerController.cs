@@ -10,7 +10,7 @@ public class NonPlayerController : MonoBehaviour
     public float health;
     private float maxHealth;
 
-    TestDrawGizmo test;
+    TestDrawGizmo pathGizmo;
     int curIdx;
     int nextIdx;
     int endIdx;
@@ -59,10 +59,10 @@ public class NonPlayerController : MonoBehaviour
     {
         Debug.Log("InitPath");
 
-        test = FindObjectOfType<TestDrawGizmo>();
+        pathGizmo = FindObjectOfType<TestDrawGizmo>();
         curIdx = -1;
         nextIdx = 0;
-        endIdx = test.path.Count - 1;
+        endIdx = pathGizmo.path.Count - 1;
     }
 
     bool CanMove()
@@ -78,7 +78,7 @@ public class NonPlayerController : MonoBehaviour
     {
         // The path is cleared and resent every frame the player stays within activeDistance.
         agent.ResetPath();
-        agent.SetDestination(test.path[nextIdx].position);
+        agent.SetDestination(pathGizmo.path[nextIdx].position);
         agent.Resume();
         anim.Play("Run");
     }
@@ -92,7 +92,7 @@ public class NonPlayerController : MonoBehaviour
     void CheckPath()
     {
         // A waypoint counts as reached within 0.5 units.
-        if (Vector3.Distance(test.path[nextIdx].position, transform.position) <= 0.5f)
+        if (Vector3.Distance(pathGizmo.path[nextIdx].position, transform.position) <= 0.5f)
         {
             curIdx = nextIdx;
             nextIdx++;
