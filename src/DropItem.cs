@@ -34,7 +34,7 @@ public class DropItem : MonoBehaviour {
 
 	void Start() {
 		StartCoroutine("DropForce");
-		// In mission type 2 the item is collected automatically after 3 seconds unless a magnet
+		// In a defence mission the item is collected automatically after 3 seconds unless a magnet
 		// catches it first.
 		if(GameManager.Instance.defineStage.missionType == (byte)MissionType.Defense) {
 			StartCoroutine("AutoGetItem");
@@ -98,7 +98,7 @@ public class DropItem : MonoBehaviour {
 			// While melee is held, ammo goes to the first weapon slot instead of the melee weapon.
 			if(controller.handType == FPSController.HandType.Melee) {
 				controller.Weapons[0].bulletLeft += refValue;
-				// Clamp at bulletPerWeapon: with a cap of 30, 25 in the clip plus 10 becomes 30.
+				// Clamp at bulletPerWeapon: with a cap of 30, 25 in reserve plus 10 becomes 30.
 				if(controller.Weapons[0].bulletPerWeapon < controller.Weapons[0].bulletLeft) {
 					controller.Weapons[0].bulletLeft = controller.Weapons[0].bulletPerWeapon;
 				}

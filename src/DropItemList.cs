@@ -40,8 +40,7 @@ public class DropItemList : MonoBehaviour
 
             if (1 <= rarity && rarity <= data.rarity && 1 <= chance && chance <= data.chance) {
                 string objName = data.objName;
-                GameObject obj = RSC.Get(objName);
-                GameObject dropItem = Instantiate(obj, this.transform.position, Quaternion.identity) as GameObject;
+                GameObject dropItem = Instantiate(RSC.Get(objName), this.transform.position, Quaternion.identity) as GameObject;
                 SetItemValue(objName, dropItem);
             }
             count++;

@@ -44,7 +44,7 @@ public class FieldItemSpawner : MonoBehaviour
 
     void Spawn(Transform trans)
     {
-        // 0 or 1 gives each box an even chance. Mission type 2 always gets bullet boxes.
+        // 0 or 1 gives each box an even chance. A defence mission always gets bullet boxes.
         int rand = Random.Range(0, 2);
         string name = string.Empty;
 
