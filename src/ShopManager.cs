@@ -1805,7 +1805,7 @@ public class ShopManager : MonoBehaviour
 			if (show == infoWeapon.obj)
 			{
 				// This reads curSelectIdx, so it must run after OnSelectItem has stored the new
-				// index. Melee weapons (partType 3) hide the ammo slider and its label.
+				// index. Melee weapons hide the ammo slider and its label.
 				DefineItem defineItem = Singleton<DBTableManager>.Instance.defineItem[curSelectIdx];
 				
 				if (defineItem.partType == (byte)EPrimaryMelee.Melee)
