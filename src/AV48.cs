@@ -71,12 +71,10 @@ public class AV48 : Weapon
                 if (targetTeam != myTeam || targetTeam == PunTeams.Team.none)
                 {
                     PhotonView targetView = raycastHit.transform.root.gameObject.GetPhotonView();
-                    object[] damageArgs = new object[] { damage, false, PhotonNetwork.player.ID, this.objName };
                     // Damage goes only to the target's owner, who applies it, while the shooter
                     // counts it locally.
-                    targetView.RPC("TakeDamage", targetView.owner, damageArgs);
-                    GameManager.PlayDataRecord playDataRecord = Singleton<GameManager>.Instance.playDataRecord;
-                    playDataRecord.damageGiven = (float)playDataRecord.damageGiven + damage;
+                    targetView.RPC("TakeDamage", targetView.owner, damage, false, PhotonNetwork.player.ID, this.objName);
+                    Singleton<GameManager>.Instance.playDataRecord.damageGiven += damage;
                 }
             }
             else if (raycastHit.collider.tag == "Head")
@@ -86,10 +84,8 @@ public class AV48 : Weapon
                 if (targetTeam != myTeam || targetTeam == PunTeams.Team.none)
                 {
                     PhotonView targetView = raycastHit.transform.root.gameObject.GetPhotonView();
-                    object[] damageArgs = new object[] { damage * 2f, true, PhotonNetwork.player.ID, this.objName };
-                    targetView.RPC("TakeDamage", targetView.owner, damageArgs);
-                    GameManager.PlayDataRecord playDataRecord = Singleton<GameManager>.Instance.playDataRecord;
-                    playDataRecord.damageGiven = (float)playDataRecord.damageGiven + damage * 2f;
+                    targetView.RPC("TakeDamage", targetView.owner, damage * 2f, true, PhotonNetwork.player.ID, this.objName);
+                    Singleton<GameManager>.Instance.playDataRecord.damageGiven += damage * 2f;
                 }
             }
             // This is sent to everyone, including this client, so the shooter's own flash and
