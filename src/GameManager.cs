@@ -320,14 +320,14 @@ public class GameManager : Singleton<GameManager>
 						SpawnPointRedTeam spawnRed = FindObjectOfType<SpawnPointRedTeam>();
 						// Random.Range with int bounds excludes the upper bound, so the index
 						// always falls inside trans.
-						int randredTransform = Random.Range(0, spawnRed.trans.Length);
-						SpawnPlayer(spawnRed.trans[randredTransform].position, spawnRed.trans[randredTransform].rotation);
+						int spawnIdx = Random.Range(0, spawnRed.trans.Length);
+						SpawnPlayer(spawnRed.trans[spawnIdx].position, spawnRed.trans[spawnIdx].rotation);
 					}
 					else if (team == PunTeams.Team.blue)
 					{
 						SpawnPointBlueTeam spawnBlue = FindObjectOfType<SpawnPointBlueTeam>();
-						int randblueTransform = Random.Range(0, spawnBlue.trans.Length);
-						SpawnPlayer(spawnBlue.trans[randblueTransform].position, spawnBlue.trans[randblueTransform].rotation);
+						int spawnIdx = Random.Range(0, spawnBlue.trans.Length);
+						SpawnPlayer(spawnBlue.trans[spawnIdx].position, spawnBlue.trans[spawnIdx].rotation);
 					}
 				}
 			}
@@ -875,8 +875,7 @@ public class GameManager : Singleton<GameManager>
 				// timer secToText
 				int minutes = Mathf.FloorToInt(left / 60);
 				int seconds = Mathf.FloorToInt(left - minutes * 60);
-				string strText = string.Format("{0:00}:{1:00}", minutes, seconds);
-				panelMultiPlayMissionTeamMatch.labelTimer.text = strText;
+				panelMultiPlayMissionTeamMatch.labelTimer.text = string.Format("{0:00}:{1:00}", minutes, seconds);
 
 				// 팀점수 업데이트
 				UpdateTeamScore();
@@ -1000,15 +999,15 @@ public class GameManager : Singleton<GameManager>
 		float totalHealth = 0;
 		if (Singleton<DataManager>.Instance.selectStage.difficult == 1) // easy
 		{
-			totalHealth = Singleton<DBTableManager>.Instance.refMissionType[2].easyHP;
+			totalHealth = Singleton<DBTableManager>.Instance.refMissionType[(byte)MissionType.Defense].easyHP;
 		}
 		else if (Singleton<DataManager>.Instance.selectStage.difficult == 2) // normal
 		{
-			totalHealth = Singleton<DBTableManager>.Instance.refMissionType[2].normalHP;
+			totalHealth = Singleton<DBTableManager>.Instance.refMissionType[(byte)MissionType.Defense].normalHP;
 		}
 		else if (Singleton<DataManager>.Instance.selectStage.difficult == 3) // hard
 		{
-			totalHealth = Singleton<DBTableManager>.Instance.refMissionType[2].hardHP;
+			totalHealth = Singleton<DBTableManager>.Instance.refMissionType[(byte)MissionType.Defense].hardHP;
 		}
 		// Total health is split evenly across the spawn points. For example, 900 HP over 3 points
 		// gives 300 each. With no points the loop does not run.
@@ -1035,15 +1034,15 @@ public class GameManager : Singleton<GameManager>
 		float totalHealth = 0;
 		if (Singleton<DataManager>.Instance.selectStage.difficult == 1) // easy
 		{
-			totalHealth = Singleton<DBTableManager>.Instance.refMissionType[3].easyHP;
+			totalHealth = Singleton<DBTableManager>.Instance.refMissionType[(byte)MissionType.Rescue].easyHP;
 		}
 		else if (Singleton<DataManager>.Instance.selectStage.difficult == 2) // normal
 		{
-			totalHealth = Singleton<DBTableManager>.Instance.refMissionType[3].normalHP;
+			totalHealth = Singleton<DBTableManager>.Instance.refMissionType[(byte)MissionType.Rescue].normalHP;
 		}
 		else if (Singleton<DataManager>.Instance.selectStage.difficult == 3) // hard
 		{
-			totalHealth = Singleton<DBTableManager>.Instance.refMissionType[3].hardHP;
+			totalHealth = Singleton<DBTableManager>.Instance.refMissionType[(byte)MissionType.Rescue].hardHP;
 		}
 		go.GetComponent<NonPlayerController>().health = totalHealth;
 	}

@@ -31,11 +31,11 @@ public class HitArrow : MonoBehaviour {
 
 	void UpdateAngle() {
 		if(player != null && target != null) {
-			Vector3 pos = target.position - player.position;
+			Vector3 targetDir = target.position - player.position;
 			Vector3 fwd = player.forward;
-			// Signed angle in degrees, 0 to 360, measured clockwise from the player's facing as
+			// Angle in degrees, 0 to 360, measured clockwise from the player's facing as
 			// seen from above.
-			float angle = ContAngle(fwd, pos);
+			float angle = ContAngle(fwd, targetDir);
 			// Negated because a positive z rotation on screen turns counterclockwise.
 			myTransform.eulerAngles = new Vector3(0f, 0f, angle * -1f);
 		}

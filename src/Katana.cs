@@ -55,7 +55,7 @@ public class Katana : Weapon
         Physics.Raycast(ray, out hit, distance, (int)hitLayerMask);
 
         // Damage lies between 0.99 times power and power; power 100 gives 99 to 100.
-        var damage = Random.Range((float)(weaponPower * 0.99f), weaponPower);
+        var damage = Random.Range(weaponPower * 0.99f, weaponPower);
         
         if (hit.transform != null)
         {

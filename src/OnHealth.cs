@@ -195,8 +195,7 @@ public class OnHealth : Photon.MonoBehaviour
         Singleton<GameManager>.Instance.UpdateHealthInfo();
 
         // 한 판 당 데이터 기록
-        GameManager.PlayDataRecord record = Singleton<GameManager>.Instance.playDataRecord;
-        record.damageReceived += damage;
+        Singleton<GameManager>.Instance.playDataRecord.damageReceived += damage;
     }
 
     [PunRPC]
@@ -227,8 +226,7 @@ public class OnHealth : Photon.MonoBehaviour
         Singleton<GameManager>.Instance.UpdateHealthInfo();
 
         //한 판 당 데이터 기록
-        GameManager.PlayDataRecord record = Singleton<GameManager>.Instance.playDataRecord;
-        record.damageReceived += damage;
+        Singleton<GameManager>.Instance.playDataRecord.damageReceived += damage;
     }
     #endregion
 

@@ -165,7 +165,7 @@ public class Scout : Weapon
         base.Shoot();
         controller.KickBack();
         muzzleRotate = muzzleRotate + 23;
-        muzzle.gameObject.transform.localRotation = Quaternion.AngleAxis(muzzleRotate, new Vector3(0, 0, 1));
+        muzzle.gameObject.transform.localRotation = Quaternion.AngleAxis(muzzleRotate, Vector3.forward);
         if (this.gameObject.activeSelf && muzzle) this.StartCoroutine("Muzzle");
     }
 

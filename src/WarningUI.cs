@@ -85,7 +85,7 @@ public class WarningUI : MonoBehaviour
 		UpdateSprite(monster, spriteNameMonster[3]);
 		yield return new WaitForSeconds(0.2f);
 		
-		// The whole sequence runs about 1.7 seconds: fifteen steps of 0.1 plus two of 0.2.
+		// The whole sequence runs about 1.8 seconds: fourteen steps of 0.1 plus two of 0.2.
 		Destroy (gameObject);
 	}
 	
