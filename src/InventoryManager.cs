@@ -154,35 +154,35 @@ public class InventoryManager : MonoBehaviour
 				{
 					// Setting dbTable index.
 					int idx = Singleton<DBTableManager>.Instance.shopPrimary[i];
-					DefineItem temp = Singleton<DBTableManager>.Instance.defineItem[idx];
+					DefineItem defineItem = Singleton<DBTableManager>.Instance.defineItem[idx];
 					
-					byte type = temp.weaponClass;
+					byte weaponClass = defineItem.weaponClass;
 					InvenWeapon[] weapons = null;
 					// Primary weapons are stored in separate arrays by weaponClass 2..6. With any
 					// other class, weapons stays null.
-					if(type == 2)
+					if(weaponClass == 2)
 					{
 						weapons = Singleton<DataManager>.Instance.gameData.userInventory.primary.shotgun;
 					}
-					else if(type == 3)
+					else if(weaponClass == 3)
 					{
 						weapons = Singleton<DataManager>.Instance.gameData.userInventory.primary.subMachinegun;
 					}
-					else if(type == 4)
+					else if(weaponClass == 4)
 					{
 						weapons = Singleton<DataManager>.Instance.gameData.userInventory.primary.rifle;
 					}
-					else if(type == 5)
+					else if(weaponClass == 5)
 					{
 						weapons = Singleton<DataManager>.Instance.gameData.userInventory.primary.machinegun;
 					}
-					else if(type == 6)
+					else if(weaponClass == 6)
 					{
 						weapons = Singleton<DataManager>.Instance.gameData.userInventory.primary.special;
 					}
 					
 					// 소지하지 않은 아이템이면 리스트에 출력하지 않음.
-					if(!weapons[temp.slotNum - 1].isHave)
+					if(!weapons[defineItem.slotNum - 1].isHave)
 					{
 						continue;
 					}
@@ -191,20 +191,20 @@ public class InventoryManager : MonoBehaviour
 					GameObject item = Instantiate(itemObject);
 					
 					sb.Append("icon/Weapon/Primary/icon_");
-					sb.Append(temp.objName);
+					sb.Append(defineItem.objName);
 					Texture iconTexture = Resources.Load<Texture>(sb.ToString());
 					sb.Length = 0;
 					
 					item.transform.FindChild("Texture").GetComponent<UITexture>().mainTexture = iconTexture;
-					item.transform.FindChild("Label_objName").GetComponent<UILabel>().text = temp.objName;
-					item.transform.FindChild("Label_objName").GetComponent<UILabel>().color = InitNameColor(weapons[temp.slotNum - 1].level);
+					item.transform.FindChild("Label_objName").GetComponent<UILabel>().text = defineItem.objName;
+					item.transform.FindChild("Label_objName").GetComponent<UILabel>().color = InitNameColor(weapons[defineItem.slotNum - 1].level);
 					
 					sb.Append("+");
-					sb.Append(weapons[temp.slotNum - 1].level);
+					sb.Append(weapons[defineItem.slotNum - 1].level);
 					item.transform.FindChild("Label_techLevel").GetComponent<UILabel>().text = sb.ToString();
 					sb.Length = 0;
 					
-					item.transform.FindChild("Label_techLevel").GetComponent<UILabel>().color = InitNameColor(weapons[temp.slotNum - 1].level);
+					item.transform.FindChild("Label_techLevel").GetComponent<UILabel>().color = InitNameColor(weapons[defineItem.slotNum - 1].level);
 					
 					// Items that are already mounted get the highlighted background so the
 					// equipped item can be seen in the list.
@@ -240,10 +240,10 @@ public class InventoryManager : MonoBehaviour
 				{
 					// Setting dbTable index.
 					int idx = Singleton<DBTableManager>.Instance.shopSecondary[i];
-					DefineItem temp = Singleton<DBTableManager>.Instance.defineItem[idx];
+					DefineItem defineItem = Singleton<DBTableManager>.Instance.defineItem[idx];
 					
 					// 소지하지 않은 아이템이면 리스트에 출력하지 않음.
-					if(!Singleton<DataManager>.Instance.gameData.userInventory.secondary[temp.slotNum - 1].isHave)
+					if(!Singleton<DataManager>.Instance.gameData.userInventory.secondary[defineItem.slotNum - 1].isHave)
 					{
 						continue;
 					}
@@ -252,20 +252,20 @@ public class InventoryManager : MonoBehaviour
 					GameObject item = Instantiate(itemObject);
 					
 					sb.Append("icon/Weapon/Secondary/icon_");
-					sb.Append(temp.objName);
+					sb.Append(defineItem.objName);
 					Texture iconTexture = Resources.Load<Texture>(sb.ToString());
 					sb.Length = 0;
 					
 					item.transform.FindChild("Texture").GetComponent<UITexture>().mainTexture = iconTexture;
-					item.transform.FindChild("Label_objName").GetComponent<UILabel>().text = temp.objName;
-					item.transform.FindChild("Label_objName").GetComponent<UILabel>().color = InitNameColor(Singleton<DataManager>.Instance.gameData.userInventory.secondary[temp.slotNum - 1].level);
+					item.transform.FindChild("Label_objName").GetComponent<UILabel>().text = defineItem.objName;
+					item.transform.FindChild("Label_objName").GetComponent<UILabel>().color = InitNameColor(Singleton<DataManager>.Instance.gameData.userInventory.secondary[defineItem.slotNum - 1].level);
 					
 					sb.Append("+");
-					sb.Append(Singleton<DataManager>.Instance.gameData.userInventory.secondary[temp.slotNum - 1].level);
+					sb.Append(Singleton<DataManager>.Instance.gameData.userInventory.secondary[defineItem.slotNum - 1].level);
 					item.transform.FindChild("Label_techLevel").GetComponent<UILabel>().text = sb.ToString();
 					sb.Length = 0;
 					
-					item.transform.FindChild("Label_techLevel").GetComponent<UILabel>().color = InitNameColor(Singleton<DataManager>.Instance.gameData.userInventory.secondary[temp.slotNum - 1].level);
+					item.transform.FindChild("Label_techLevel").GetComponent<UILabel>().color = InitNameColor(Singleton<DataManager>.Instance.gameData.userInventory.secondary[defineItem.slotNum - 1].level);
 					
 					if(Singleton<DataManager>.Instance.gameData.userMountInfo.secondary == idx)
 					{
@@ -297,10 +297,10 @@ public class InventoryManager : MonoBehaviour
 				{
 					// Setting dbTable index.
 					int idx = Singleton<DBTableManager>.Instance.shopMelee[i];
-					DefineItem temp = Singleton<DBTableManager>.Instance.defineItem[idx];
+					DefineItem defineItem = Singleton<DBTableManager>.Instance.defineItem[idx];
 					
 					// 소지하지 않은 아이템이면 리스트에 출력하지 않음.
-					if(!Singleton<DataManager>.Instance.gameData.userInventory.melee[temp.slotNum - 1].isHave)
+					if(!Singleton<DataManager>.Instance.gameData.userInventory.melee[defineItem.slotNum - 1].isHave)
 					{
 						continue;
 					}
@@ -309,20 +309,20 @@ public class InventoryManager : MonoBehaviour
 					GameObject item = Instantiate(itemObject);
 					
 					sb.Append("icon/Weapon/Melee/icon_");
-					sb.Append(temp.objName);
+					sb.Append(defineItem.objName);
 					Texture iconTexture = Resources.Load<Texture>(sb.ToString());
 					sb.Length = 0;
 					
 					item.transform.FindChild("Texture").GetComponent<UITexture>().mainTexture = iconTexture;
-					item.transform.FindChild("Label_objName").GetComponent<UILabel>().text = temp.objName;
-					item.transform.FindChild("Label_objName").GetComponent<UILabel>().color = InitNameColor(Singleton<DataManager>.Instance.gameData.userInventory.melee[temp.slotNum - 1].level);
+					item.transform.FindChild("Label_objName").GetComponent<UILabel>().text = defineItem.objName;
+					item.transform.FindChild("Label_objName").GetComponent<UILabel>().color = InitNameColor(Singleton<DataManager>.Instance.gameData.userInventory.melee[defineItem.slotNum - 1].level);
 
 					sb.Append("+");
-					sb.Append(Singleton<DataManager>.Instance.gameData.userInventory.melee[temp.slotNum - 1].level);
+					sb.Append(Singleton<DataManager>.Instance.gameData.userInventory.melee[defineItem.slotNum - 1].level);
 					item.transform.FindChild("Label_techLevel").GetComponent<UILabel>().text = sb.ToString();
 					sb.Length = 0;
 
-					item.transform.FindChild("Label_techLevel").GetComponent<UILabel>().color = InitNameColor(Singleton<DataManager>.Instance.gameData.userInventory.melee[temp.slotNum - 1].level);
+					item.transform.FindChild("Label_techLevel").GetComponent<UILabel>().color = InitNameColor(Singleton<DataManager>.Instance.gameData.userInventory.melee[defineItem.slotNum - 1].level);
 					
 					if(Singleton<DataManager>.Instance.gameData.userMountInfo.melee == idx)
 					{
@@ -356,12 +356,12 @@ public class InventoryManager : MonoBehaviour
 				{
 					// Setting dbTable index.
 					int idx = Singleton<DBTableManager>.Instance.shopHead[i];
-					DefineItem temp = Singleton<DBTableManager>.Instance.defineItem[idx];
+					DefineItem defineItem = Singleton<DBTableManager>.Instance.defineItem[idx];
 					
 					// 소지하지 않은 아이템이거나 없는 아이템은 리스트에 출력하지 않음.
 					if(!Singleton<DBTableManager>.Instance.refEventItem.ContainsKey(idx))
 					{
-						if(!Singleton<DataManager>.Instance.gameData.userInventory.head[temp.slotNum - 1].isHave)
+						if(!Singleton<DataManager>.Instance.gameData.userInventory.head[defineItem.slotNum - 1].isHave)
 						{
 							continue;
 						}
@@ -371,21 +371,21 @@ public class InventoryManager : MonoBehaviour
 					GameObject item = Instantiate(itemObject);
 					
 					sb.Append("icon/Defense/Head/icon_");
-					sb.Append(temp.objName);
+					sb.Append(defineItem.objName);
 					Texture iconTexture = Resources.Load<Texture>(sb.ToString());
 					sb.Length = 0;
 					
 					item.transform.FindChild("Texture").GetComponent<UITexture>().mainTexture = iconTexture;
-					item.transform.FindChild("Label_objName").GetComponent<UILabel>().text = temp.objName;
-					item.transform.FindChild("Label_objName").GetComponent<UILabel>().color = InitNameColor(Singleton<DataManager>.Instance.gameData.userInventory.head[temp.slotNum - 1].level);
+					item.transform.FindChild("Label_objName").GetComponent<UILabel>().text = defineItem.objName;
+					item.transform.FindChild("Label_objName").GetComponent<UILabel>().color = InitNameColor(Singleton<DataManager>.Instance.gameData.userInventory.head[defineItem.slotNum - 1].level);
 					
 
 					sb.Append("+");
-					sb.Append(Singleton<DataManager>.Instance.gameData.userInventory.head[temp.slotNum - 1].level);
+					sb.Append(Singleton<DataManager>.Instance.gameData.userInventory.head[defineItem.slotNum - 1].level);
 					item.transform.FindChild("Label_techLevel").GetComponent<UILabel>().text = sb.ToString();
 					sb.Length = 0;
 					
-					item.transform.FindChild("Label_techLevel").GetComponent<UILabel>().color = InitNameColor(Singleton<DataManager>.Instance.gameData.userInventory.head[temp.slotNum - 1].level);
+					item.transform.FindChild("Label_techLevel").GetComponent<UILabel>().color = InitNameColor(Singleton<DataManager>.Instance.gameData.userInventory.head[defineItem.slotNum - 1].level);
 					
 					if(Singleton<DataManager>.Instance.gameData.userMountInfo.head == idx)
 					{
@@ -425,10 +425,10 @@ public class InventoryManager : MonoBehaviour
 				{
 					// Setting dbTable index.
 					int idx = Singleton<DBTableManager>.Instance.shopFace[i];
-					DefineItem temp = Singleton<DBTableManager>.Instance.defineItem[idx];
+					DefineItem defineItem = Singleton<DBTableManager>.Instance.defineItem[idx];
 					
 					// 소지하지 않은 아이템이면 리스트에 출력하지 않음.
-					if(!Singleton<DataManager>.Instance.gameData.userInventory.face[temp.slotNum - 1].isHave)
+					if(!Singleton<DataManager>.Instance.gameData.userInventory.face[defineItem.slotNum - 1].isHave)
 					{
 						continue;
 					}
@@ -437,20 +437,20 @@ public class InventoryManager : MonoBehaviour
 					GameObject item = Instantiate(itemObject);
 					
 					sb.Append("icon/Defense/Face/icon_");
-					sb.Append(temp.objName);
+					sb.Append(defineItem.objName);
 					Texture iconTexture = Resources.Load<Texture>(sb.ToString());
 					sb.Length = 0;
 					
 					item.transform.FindChild("Texture").GetComponent<UITexture>().mainTexture = iconTexture;
-					item.transform.FindChild("Label_objName").GetComponent<UILabel>().text = temp.objName;
-					item.transform.FindChild("Label_objName").GetComponent<UILabel>().color = InitNameColor(Singleton<DataManager>.Instance.gameData.userInventory.face[temp.slotNum - 1].level);
+					item.transform.FindChild("Label_objName").GetComponent<UILabel>().text = defineItem.objName;
+					item.transform.FindChild("Label_objName").GetComponent<UILabel>().color = InitNameColor(Singleton<DataManager>.Instance.gameData.userInventory.face[defineItem.slotNum - 1].level);
 
 					sb.Append("+");
-					sb.Append(Singleton<DataManager>.Instance.gameData.userInventory.face[temp.slotNum - 1].level);
+					sb.Append(Singleton<DataManager>.Instance.gameData.userInventory.face[defineItem.slotNum - 1].level);
 					item.transform.FindChild("Label_techLevel").GetComponent<UILabel>().text = sb.ToString();
 					sb.Length = 0;
 					
-					item.transform.FindChild("Label_techLevel").GetComponent<UILabel>().color = InitNameColor(Singleton<DataManager>.Instance.gameData.userInventory.face[temp.slotNum - 1].level);
+					item.transform.FindChild("Label_techLevel").GetComponent<UILabel>().color = InitNameColor(Singleton<DataManager>.Instance.gameData.userInventory.face[defineItem.slotNum - 1].level);
 					
 					if(Singleton<DataManager>.Instance.gameData.userMountInfo.face == idx)
 					{
@@ -482,10 +482,10 @@ public class InventoryManager : MonoBehaviour
 				{
 					// Setting dbTable index.
 					int idx = Singleton<DBTableManager>.Instance.shopBack[i];
-					DefineItem temp = Singleton<DBTableManager>.Instance.defineItem[idx];
+					DefineItem defineItem = Singleton<DBTableManager>.Instance.defineItem[idx];
 					
 					// 소지하지 않은 아이템이면 리스트에 출력하지 않음.
-					if(!Singleton<DataManager>.Instance.gameData.userInventory.back[temp.slotNum - 1].isHave)
+					if(!Singleton<DataManager>.Instance.gameData.userInventory.back[defineItem.slotNum - 1].isHave)
 					{
 						continue;
 					}
@@ -494,20 +494,20 @@ public class InventoryManager : MonoBehaviour
 					GameObject item = Instantiate(itemObject);
 					
 					sb.Append("icon/Defense/Back/icon_");
-					sb.Append(temp.objName);
+					sb.Append(defineItem.objName);
 					Texture iconTexture = Resources.Load<Texture>(sb.ToString());
 					sb.Length = 0;
 					
 					item.transform.FindChild("Texture").GetComponent<UITexture>().mainTexture = iconTexture;
-					item.transform.FindChild("Label_objName").GetComponent<UILabel>().text = temp.objName;
-					item.transform.FindChild("Label_objName").GetComponent<UILabel>().color = InitNameColor(Singleton<DataManager>.Instance.gameData.userInventory.back[temp.slotNum - 1].level);
+					item.transform.FindChild("Label_objName").GetComponent<UILabel>().text = defineItem.objName;
+					item.transform.FindChild("Label_objName").GetComponent<UILabel>().color = InitNameColor(Singleton<DataManager>.Instance.gameData.userInventory.back[defineItem.slotNum - 1].level);
 					
 					sb.Append("+");
-					sb.Append(Singleton<DataManager>.Instance.gameData.userInventory.back[temp.slotNum - 1].level);
+					sb.Append(Singleton<DataManager>.Instance.gameData.userInventory.back[defineItem.slotNum - 1].level);
 					item.transform.FindChild("Label_techLevel").GetComponent<UILabel>().text = sb.ToString();
 					sb.Length = 0;
 					
-					item.transform.FindChild("Label_techLevel").GetComponent<UILabel>().color = InitNameColor(Singleton<DataManager>.Instance.gameData.userInventory.back[temp.slotNum - 1].level);
+					item.transform.FindChild("Label_techLevel").GetComponent<UILabel>().color = InitNameColor(Singleton<DataManager>.Instance.gameData.userInventory.back[defineItem.slotNum - 1].level);
 					
 					if(Singleton<DataManager>.Instance.gameData.userMountInfo.back == idx)
 					{
@@ -539,10 +539,10 @@ public class InventoryManager : MonoBehaviour
 				{
 					// Setting dbTable index.
 					int idx = Singleton<DBTableManager>.Instance.shopFoot[i];
-					DefineItem temp = Singleton<DBTableManager>.Instance.defineItem[idx];
+					DefineItem defineItem = Singleton<DBTableManager>.Instance.defineItem[idx];
 					
 					// 소지하지 않은 아이템이면 리스트에 출력하지 않음.
-					if(!Singleton<DataManager>.Instance.gameData.userInventory.foot[temp.slotNum - 1].isHave)
+					if(!Singleton<DataManager>.Instance.gameData.userInventory.foot[defineItem.slotNum - 1].isHave)
 					{
 						continue;
 					}
@@ -551,20 +551,20 @@ public class InventoryManager : MonoBehaviour
 					GameObject item = Instantiate(itemObject);
 					
 					sb.Append("icon/Defense/Foot/icon_");
-					sb.Append(temp.objName);
+					sb.Append(defineItem.objName);
 					Texture iconTexture = Resources.Load<Texture>(sb.ToString());
 					sb.Length = 0;
 					
 					item.transform.FindChild("Texture").GetComponent<UITexture>().mainTexture = iconTexture;
-					item.transform.FindChild("Label_objName").GetComponent<UILabel>().text = temp.objName;
-					item.transform.FindChild("Label_objName").GetComponent<UILabel>().color = InitNameColor(Singleton<DataManager>.Instance.gameData.userInventory.foot[temp.slotNum - 1].level);
+					item.transform.FindChild("Label_objName").GetComponent<UILabel>().text = defineItem.objName;
+					item.transform.FindChild("Label_objName").GetComponent<UILabel>().color = InitNameColor(Singleton<DataManager>.Instance.gameData.userInventory.foot[defineItem.slotNum - 1].level);
 					
 					sb.Append("+");
-					sb.Append(Singleton<DataManager>.Instance.gameData.userInventory.foot[temp.slotNum - 1].level);
+					sb.Append(Singleton<DataManager>.Instance.gameData.userInventory.foot[defineItem.slotNum - 1].level);
 					item.transform.FindChild("Label_techLevel").GetComponent<UILabel>().text = sb.ToString();
 					sb.Length = 0;
 					
-					item.transform.FindChild("Label_techLevel").GetComponent<UILabel>().color = InitNameColor(Singleton<DataManager>.Instance.gameData.userInventory.foot[temp.slotNum - 1].level);
+					item.transform.FindChild("Label_techLevel").GetComponent<UILabel>().color = InitNameColor(Singleton<DataManager>.Instance.gameData.userInventory.foot[defineItem.slotNum - 1].level);
 					
 					if(Singleton<DataManager>.Instance.gameData.userMountInfo.foot == idx)
 					{
@@ -599,10 +599,10 @@ public class InventoryManager : MonoBehaviour
 				{
 					// Setting dbTable index.
 					int idx = Singleton<DBTableManager>.Instance.shopSkin[i];
-					DefineItem temp = Singleton<DBTableManager>.Instance.defineItem[idx];
+					DefineItem defineItem = Singleton<DBTableManager>.Instance.defineItem[idx];
 					
 					// 소지하지 않은 아이템이면 리스트에 출력하지 않음.
-					if(!Singleton<DataManager>.Instance.gameData.userInventory.skin[temp.slotNum - 1].isHave)
+					if(!Singleton<DataManager>.Instance.gameData.userInventory.skin[defineItem.slotNum - 1].isHave)
 					{
 						continue;
 					}
@@ -611,12 +611,12 @@ public class InventoryManager : MonoBehaviour
 					GameObject item = Instantiate(itemObject);
 					
 					sb.Append("icon/Skin/icon_");
-					sb.Append(temp.objName);
+					sb.Append(defineItem.objName);
 					Texture iconTexture = Resources.Load<Texture>(sb.ToString());
 					sb.Length = 0;
 					
 					item.transform.FindChild("Texture").GetComponent<UITexture>().mainTexture = iconTexture;
-					item.transform.FindChild("Label_objName").GetComponent<UILabel>().text = temp.objName;
+					item.transform.FindChild("Label_objName").GetComponent<UILabel>().text = defineItem.objName;
 					
 					if(Singleton<DataManager>.Instance.gameData.userMountInfo.skin == idx)
 					{
@@ -649,10 +649,10 @@ public class InventoryManager : MonoBehaviour
 				{
 					// Setting dbTable index.
 					int idx = Singleton<DBTableManager>.Instance.shopBomb[i];
-					DefineItem temp = Singleton<DBTableManager>.Instance.defineItem[idx];
+					DefineItem defineItem = Singleton<DBTableManager>.Instance.defineItem[idx];
 					
 					// 소지하지 않은 아이템이면 리스트에 출력하지 않음.
-					if(!Singleton<DataManager>.Instance.gameData.userInventory.bomb[temp.slotNum - 1].isHave)
+					if(!Singleton<DataManager>.Instance.gameData.userInventory.bomb[defineItem.slotNum - 1].isHave)
 					{
 						continue;
 					}
@@ -661,23 +661,23 @@ public class InventoryManager : MonoBehaviour
 					GameObject item = Instantiate(itemObject);
 					
 					sb.Append("icon/Consume/Bomb/icon_");
-					sb.Append(temp.objName);
+					sb.Append(defineItem.objName);
 					Texture iconTexture = Resources.Load<Texture>(sb.ToString());
 					sb.Length = 0;
 					
 					item.transform.FindChild("Texture").GetComponent<UITexture>().mainTexture = iconTexture;
-					item.transform.FindChild("Label_objName").GetComponent<UILabel>().text = temp.objName;
-					item.transform.FindChild("Label_objName").GetComponent<UILabel>().color = InitNameColor(Singleton<DataManager>.Instance.gameData.userInventory.bomb[temp.slotNum - 1].level);
+					item.transform.FindChild("Label_objName").GetComponent<UILabel>().text = defineItem.objName;
+					item.transform.FindChild("Label_objName").GetComponent<UILabel>().color = InitNameColor(Singleton<DataManager>.Instance.gameData.userInventory.bomb[defineItem.slotNum - 1].level);
 					
 					sb.Append("+");
-					sb.Append(Singleton<DataManager>.Instance.gameData.userInventory.bomb[temp.slotNum - 1].level);
+					sb.Append(Singleton<DataManager>.Instance.gameData.userInventory.bomb[defineItem.slotNum - 1].level);
 					item.transform.FindChild("Label_techLevel").GetComponent<UILabel>().text = sb.ToString();
 					sb.Length = 0;
 
-					item.transform.FindChild("Label_techLevel").GetComponent<UILabel>().color = InitNameColor(Singleton<DataManager>.Instance.gameData.userInventory.bomb[temp.slotNum - 1].level);
+					item.transform.FindChild("Label_techLevel").GetComponent<UILabel>().color = InitNameColor(Singleton<DataManager>.Instance.gameData.userInventory.bomb[defineItem.slotNum - 1].level);
 					
 					sb.Append("x ");
-					sb.Append(Singleton<DataManager>.Instance.gameData.userInventory.bomb[temp.slotNum - 1].amount);
+					sb.Append(Singleton<DataManager>.Instance.gameData.userInventory.bomb[defineItem.slotNum - 1].amount);
 					item.transform.FindChild("Label_amount").GetComponent<UILabel>().text = sb.ToString();
 					sb.Length = 0;
 
@@ -714,10 +714,10 @@ public class InventoryManager : MonoBehaviour
 				{
 					// Setting dbTable index.
 					int idx = Singleton<DBTableManager>.Instance.shopMedical[i];
-					DefineItem temp = Singleton<DBTableManager>.Instance.defineItem[idx];
+					DefineItem defineItem = Singleton<DBTableManager>.Instance.defineItem[idx];
 					
 					// 소지하지 않은 아이템이면 리스트에 출력하지 않음.
-					if(!Singleton<DataManager>.Instance.gameData.userInventory.medical[temp.slotNum - 1].isHave)
+					if(!Singleton<DataManager>.Instance.gameData.userInventory.medical[defineItem.slotNum - 1].isHave)
 					{
 						continue;
 					}
@@ -726,23 +726,23 @@ public class InventoryManager : MonoBehaviour
 					GameObject item = Instantiate(itemObject);
 					
 					sb.Append("icon/Consume/Medical/icon_");
-					sb.Append(temp.objName);
+					sb.Append(defineItem.objName);
 					Texture iconTexture = Resources.Load<Texture>(sb.ToString());
 					sb.Length = 0;
 					
 					item.transform.FindChild("Texture").GetComponent<UITexture>().mainTexture = iconTexture;
-					item.transform.FindChild("Label_objName").GetComponent<UILabel>().text = temp.objName;
-					item.transform.FindChild("Label_objName").GetComponent<UILabel>().color = InitNameColor(Singleton<DataManager>.Instance.gameData.userInventory.medical[temp.slotNum - 1].level);
+					item.transform.FindChild("Label_objName").GetComponent<UILabel>().text = defineItem.objName;
+					item.transform.FindChild("Label_objName").GetComponent<UILabel>().color = InitNameColor(Singleton<DataManager>.Instance.gameData.userInventory.medical[defineItem.slotNum - 1].level);
 				 
 					sb.Append("+");
-					sb.Append(Singleton<DataManager>.Instance.gameData.userInventory.medical[temp.slotNum - 1].level);
+					sb.Append(Singleton<DataManager>.Instance.gameData.userInventory.medical[defineItem.slotNum - 1].level);
 					item.transform.FindChild("Label_techLevel").GetComponent<UILabel>().text = sb.ToString();
 					sb.Length = 0;
 
-					item.transform.FindChild("Label_techLevel").GetComponent<UILabel>().color = InitNameColor(Singleton<DataManager>.Instance.gameData.userInventory.medical[temp.slotNum - 1].level);
+					item.transform.FindChild("Label_techLevel").GetComponent<UILabel>().color = InitNameColor(Singleton<DataManager>.Instance.gameData.userInventory.medical[defineItem.slotNum - 1].level);
 					
 					sb.Append("x ");
-					sb.Append(Singleton<DataManager>.Instance.gameData.userInventory.medical[temp.slotNum - 1].amount);
+					sb.Append(Singleton<DataManager>.Instance.gameData.userInventory.medical[defineItem.slotNum - 1].amount);
 					item.transform.FindChild("Label_amount").GetComponent<UILabel>().text = sb.ToString();
 					sb.Length = 0;
 					
@@ -776,9 +776,9 @@ public class InventoryManager : MonoBehaviour
 		// 리셋위치.
 		itemGrid.GetComponent<UIGrid>().enabled = true;
 		
-		SpringPanel effect = itemGrid.parent.GetComponent<SpringPanel>();
-		effect.target = Vector3.zero;
-		effect.enabled = true;
+		SpringPanel panel = itemGrid.parent.GetComponent<SpringPanel>();
+		panel.target = Vector3.zero;
+		panel.enabled = true;
 
 		yield return new WaitForSeconds(0.1f);
 
@@ -814,8 +814,7 @@ public class InventoryManager : MonoBehaviour
 	/// </summary>
 	public void ShowUpgradePopup(Transform button)
 	{
-		int obtainID = int.Parse(button.name);
-		upgradeIdx = obtainID;
+		upgradeIdx = int.Parse(button.name);
 		upgradeIdxTransform = button;		
 		// Every time the popup opens it resets to the normal scroll. SelectScroll returns early
 		// while an upgrade is running, so the type is then kept.
@@ -846,7 +845,7 @@ public class InventoryManager : MonoBehaviour
 			upgradeItemType = 2;
 			UpdateDefenseInfo();
 
-			// Face (102) and back (103) models are raised so they sit in view of the preview.
+			// Face and back models are raised so they sit in view of the preview.
 			// Other parts stay at the origin.
 			if(upgradeItem.partType == (byte)EDefensePart.Face)
 			{
@@ -1010,8 +1009,8 @@ public class InventoryManager : MonoBehaviour
 	/// </summary>
 	private void UpdateWeaponInfo()
 	{
-		DefineItem temp = Singleton<DBTableManager>.Instance.defineItem[upgradeIdx];
-		RefWeapon refweapons = Singleton<DBTableManager>.Instance.refWeapon[upgradeIdx];
+		DefineItem defineItem = Singleton<DBTableManager>.Instance.defineItem[upgradeIdx];
+		RefWeapon refWeapon = Singleton<DBTableManager>.Instance.refWeapon[upgradeIdx];
 		
 		// Upgdate Weapon properties. 
 		int lv = GetItemLevel();
@@ -1021,7 +1020,7 @@ public class InventoryManager : MonoBehaviour
 			sb.Append(lv.ToString());
 			sb.Append("  ");
 		}
-		sb.Append(temp.objName);
+		sb.Append(defineItem.objName);
 		
 		popupWeaponInfo.objName.text = sb.ToString();
 		sb.Length = 0;
@@ -1030,30 +1029,30 @@ public class InventoryManager : MonoBehaviour
 		// Weapon damage.
 		if(lv == 0)
 		{
-			popupWeaponInfo.damage.text = refweapons.damage.ToString();
+			popupWeaponInfo.damage.text = refWeapon.damage.ToString();
 		}
 		else
 		{
-			popupWeaponInfo.damage.text = refweapons.lv[lv-1].ToString();
+			popupWeaponInfo.damage.text = refWeapon.lv[lv-1].ToString();
 		}
 		
 		// Weapon range.
-		float range = refweapons.distance / RANGE;
+		float range = refWeapon.distance / RANGE;
 		popupWeaponInfo.range.value = range;
 		
 		// Weapon attack speed.
-		float speed = refweapons.attackPerSec / ATTACKPERSEC;
+		float speed = refWeapon.attackPerSec / ATTACKPERSEC;
 		popupWeaponInfo.attackPerSec.value = speed;
 		
 		// Weapon ammo.
-		float ammu = refweapons.bulletPerClip / AMMO;
+		float ammu = refWeapon.bulletPerClip / AMMO;
 		popupWeaponInfo.ammo.value = ammu;
 		
 		// Upgrade value.
 		if(lv < 10)
 		{
 			popupWeaponInfo.nextInfo.SetActive(true);
-			popupWeaponInfo.nextDamage.text = refweapons.lv[lv].ToString();
+			popupWeaponInfo.nextDamage.text = refWeapon.lv[lv].ToString();
 		}
 		else
 		{
@@ -1067,8 +1066,8 @@ public class InventoryManager : MonoBehaviour
 	
 	private void UpdateDefenseInfo()
 	{
-		DefineItem temp = Singleton<DBTableManager>.Instance.defineItem[upgradeIdx];
-		RefDefense refdefenses = Singleton<DBTableManager>.Instance.refDefense[upgradeIdx];
+		DefineItem defineItem = Singleton<DBTableManager>.Instance.defineItem[upgradeIdx];
+		RefDefense refDefense = Singleton<DBTableManager>.Instance.refDefense[upgradeIdx];
 		
 		// Upgdate Defense properties. 
 		int lv = GetItemLevel();
@@ -1078,7 +1077,7 @@ public class InventoryManager : MonoBehaviour
 			sb.Append(lv.ToString());
 			sb.Append("  ");
 		}
-		sb.Append(temp.objName);
+		sb.Append(defineItem.objName);
 		
 		popupDefenseInfo.objName.text = sb.ToString();
 		sb.Length = 0;
@@ -1087,22 +1086,22 @@ public class InventoryManager : MonoBehaviour
 		// Defense value.
 		if(lv == 0)
 		{
-			popupDefenseInfo.defense.text = refdefenses.defense.ToString();
+			popupDefenseInfo.defense.text = refDefense.defense.ToString();
 		}
 		else
 		{
-			popupDefenseInfo.defense.text = refdefenses.lv[lv-1].ToString();
+			popupDefenseInfo.defense.text = refDefense.lv[lv-1].ToString();
 		}
 		
 		// Addtional upgrade property.
-		int len = refdefenses.addOption.Length;
+		int len = refDefense.addOption.Length;
 		// The popup always has four extra-stat labels. Options beyond four are not shown, and
 		// unused labels are blanked so that text from the previously shown item does not remain.
 		for(int i = 0; i < 4; i++)
 		{
 			if(i < len)
 			{
-				DefineAddStats addStats = Singleton<DBTableManager>.Instance.defineAddStats[refdefenses.addOption[i]];
+				DefineAddStats addStats = Singleton<DBTableManager>.Instance.defineAddStats[refDefense.addOption[i]];
 				
 				sb.Append("+");
 				sb.Append(addStats.amount);
@@ -1127,7 +1126,7 @@ public class InventoryManager : MonoBehaviour
 		if(lv < 10)
 		{
 			popupDefenseInfo.nextInfo.SetActive(true);
-			popupDefenseInfo.nextDefense.text = refdefenses.lv[lv].ToString();
+			popupDefenseInfo.nextDefense.text = refDefense.lv[lv].ToString();
 		}
 		else
 		{
@@ -1141,8 +1140,8 @@ public class InventoryManager : MonoBehaviour
 	
 	private void UpdateConsumeInfo()
 	{
-		DefineItem temp = Singleton<DBTableManager>.Instance.defineItem[upgradeIdx];
-		RefConsume refconsumes = Singleton<DBTableManager>.Instance.refConsume[upgradeIdx];
+		DefineItem defineItem = Singleton<DBTableManager>.Instance.defineItem[upgradeIdx];
+		RefConsume refConsume = Singleton<DBTableManager>.Instance.refConsume[upgradeIdx];
 		
 		// Upgdate Consume properties. 
 		int lv = GetItemLevel();
@@ -1152,20 +1151,20 @@ public class InventoryManager : MonoBehaviour
 			sb.Append(lv.ToString());
 			sb.Append("  ");
 		}
-		sb.Append(temp.objName);
+		sb.Append(defineItem.objName);
 		
 		popupConsumeInfo.objName.text = sb.ToString();
 		sb.Length = 0;
 		popupConsumeInfo.objName.color = InitNameColor(lv);
 		
-		// Bombs (201) show damage and medical kits (206) show healing. Any other partType keeps
+		// Bombs show damage and medical kits show healing. Any other partType keeps
 		// the key from the previously shown item.
-		if(temp.partType == (byte)EConsumePart.Bomb)
+		if(defineItem.partType == (byte)EConsumePart.Bomb)
 		{
 			popupConsumeInfo.refKey.key = "Damage";
 			popupConsumeInfo.refKey.value = Localization.Get("Damage");
 		}
-		else if(temp.partType == (byte)EConsumePart.Medical)
+		else if(defineItem.partType == (byte)EConsumePart.Medical)
 		{
 			popupConsumeInfo.refKey.key = "HealHP";
 			popupConsumeInfo.refKey.value = Localization.Get("HealHP");
@@ -1174,21 +1173,21 @@ public class InventoryManager : MonoBehaviour
 		// Consume value.
 		if(lv == 0)
 		{
-			popupConsumeInfo.refValue.text = refconsumes.refValue.ToString();
+			popupConsumeInfo.refValue.text = refConsume.refValue.ToString();
 		}
 		else
 		{
-			popupConsumeInfo.refValue.text = refconsumes.lv[lv-1].ToString();
+			popupConsumeInfo.refValue.text = refConsume.lv[lv-1].ToString();
 		}
 		
-		popupConsumeInfo.desc.key = temp.objName;
-		popupConsumeInfo.desc.value = Localization.Get(temp.objName);
+		popupConsumeInfo.desc.key = defineItem.objName;
+		popupConsumeInfo.desc.value = Localization.Get(defineItem.objName);
 		
 		// Upgrade value.
 		if(lv < 10)
 		{
 			popupConsumeInfo.nextInfo.SetActive(true);
-			popupConsumeInfo.nextRefValue.text = refconsumes.lv[lv].ToString();
+			popupConsumeInfo.nextRefValue.text = refConsume.lv[lv].ToString();
 		}
 		else
 		{
@@ -1275,7 +1274,7 @@ public class InventoryManager : MonoBehaviour
 		{
 			UpdateWeaponInfo();
 			
-			RefWeapon refweapons = Singleton<DBTableManager>.Instance.refWeapon[upgradeIdx];
+			RefWeapon refWeapon = Singleton<DBTableManager>.Instance.refWeapon[upgradeIdx];
 			// The side info panel is rewritten only when it shows the upgraded item.
 			int techLevel = GetItemLevel(upgradeIdx);
 			
@@ -1283,13 +1282,13 @@ public class InventoryManager : MonoBehaviour
 			{
 				if(techLevel <= 0)
 				{
-					infoWeapon.damage.text = refweapons.damage.ToString();
+					infoWeapon.damage.text = refWeapon.damage.ToString();
 				}
 				else
 				{
 					// lv[] holds the stat for levels 1..10 at indices 0..9. Level 0 uses the base
 					// field instead, so level 3 reads lv[2].
-					infoWeapon.damage.text = refweapons.lv[techLevel-1].ToString();
+					infoWeapon.damage.text = refWeapon.lv[techLevel-1].ToString();
 				}
 			}
 		}
@@ -1297,18 +1296,18 @@ public class InventoryManager : MonoBehaviour
 		{
 			UpdateDefenseInfo();
 			
-			RefDefense refdefenses = Singleton<DBTableManager>.Instance.refDefense[upgradeIdx];
+			RefDefense refDefense = Singleton<DBTableManager>.Instance.refDefense[upgradeIdx];
 			int techLevel = GetItemLevel(upgradeIdx);
 			
 			if(upgradeIdx == curSelectIdx)
 			{
 				if(techLevel <= 0)
 				{
-					infoDefense.defense.text = refdefenses.defense.ToString();
+					infoDefense.defense.text = refDefense.defense.ToString();
 				}
 				else
 				{
-					infoDefense.defense.text = refdefenses.lv[techLevel-1].ToString();
+					infoDefense.defense.text = refDefense.lv[techLevel-1].ToString();
 				}
 			}
 		}
@@ -1316,18 +1315,18 @@ public class InventoryManager : MonoBehaviour
 		{
 			UpdateConsumeInfo();
 			
-			RefConsume refconsumes = Singleton<DBTableManager>.Instance.refConsume[upgradeIdx];
+			RefConsume refConsume = Singleton<DBTableManager>.Instance.refConsume[upgradeIdx];
 			int techLevel = GetItemLevel(upgradeIdx);
 			
 			if(upgradeIdx == curSelectIdx)
 			{
 				if(techLevel <= 0)
 				{
-					infoConsume.refValue.text = refconsumes.refValue.ToString();
+					infoConsume.refValue.text = refConsume.refValue.ToString();
 				}
 				else
 				{
-					infoConsume.refValue.text = refconsumes.lv[techLevel-1].ToString();
+					infoConsume.refValue.text = refConsume.lv[techLevel-1].ToString();
 				}
 			}
 		}
@@ -1349,65 +1348,65 @@ public class InventoryManager : MonoBehaviour
 	private byte GetItemLevel(int idx)
 	{
 		byte techLevel = 0;
-		DefineItem temp = Singleton<DBTableManager>.Instance.defineItem[idx];
+		DefineItem defineItem = Singleton<DBTableManager>.Instance.defineItem[idx];
 		
-		int type = temp.partType;
-		int idx_slot = temp.slotNum - 1;
+		int partType = defineItem.partType;
+		int idx_slot = defineItem.slotNum - 1;
 		
-		if(type == (byte)EPrimaryMelee.Primary)
+		if(partType == (byte)EPrimaryMelee.Primary)
 		{
-			byte w_type = temp.weaponClass;
+			byte weaponClass = defineItem.weaponClass;
 			
-			if(w_type == 2)
+			if(weaponClass == 2)
 			{
 				techLevel = Singleton<DataManager>.Instance.gameData.userInventory.primary.shotgun[idx_slot].level;
 			}
-			else if(w_type == 3)
+			else if(weaponClass == 3)
 			{
 				techLevel = Singleton<DataManager>.Instance.gameData.userInventory.primary.subMachinegun[idx_slot].level;
 			}
-			else if(w_type == 4)
+			else if(weaponClass == 4)
 			{
 				techLevel = Singleton<DataManager>.Instance.gameData.userInventory.primary.rifle[idx_slot].level;
 			}
-			else if(w_type == 5)
+			else if(weaponClass == 5)
 			{
 				techLevel = Singleton<DataManager>.Instance.gameData.userInventory.primary.machinegun[idx_slot].level;
 			}
-			else if(w_type == 6)
+			else if(weaponClass == 6)
 			{
 				techLevel = Singleton<DataManager>.Instance.gameData.userInventory.primary.special[idx_slot].level;
 			}
 		}
-		else if(type == (byte)EPrimaryMelee.Secondary)
+		else if(partType == (byte)EPrimaryMelee.Secondary)
 		{
 			techLevel = Singleton<DataManager>.Instance.gameData.userInventory.secondary[idx_slot].level;
 		}
-		else if(type == (byte)EPrimaryMelee.Melee)
+		else if(partType == (byte)EPrimaryMelee.Melee)
 		{
 			techLevel = Singleton<DataManager>.Instance.gameData.userInventory.melee[idx_slot].level;
 		}
-		else if(type == (byte)EDefensePart.Head)
+		else if(partType == (byte)EDefensePart.Head)
 		{
 			techLevel = Singleton<DataManager>.Instance.gameData.userInventory.head[idx_slot].level;
 		}
-		else if(type == (byte)EDefensePart.Face)
+		else if(partType == (byte)EDefensePart.Face)
 		{
 			techLevel = Singleton<DataManager>.Instance.gameData.userInventory.face[idx_slot].level;
 		}
-		else if(type == (byte)EDefensePart.Back)
+		else if(partType == (byte)EDefensePart.Back)
 		{
 			techLevel = Singleton<DataManager>.Instance.gameData.userInventory.back[idx_slot].level;
 		}
-		else if(type == (byte)EDefensePart.Foot)
+		else if(partType == (byte)EDefensePart.Foot)
 		{
 			techLevel = Singleton<DataManager>.Instance.gameData.userInventory.foot[idx_slot].level;
 		}
-		else if(type == (byte)EConsumePart.Bomb)
+		else if(partType == (byte)EConsumePart.Bomb)
 		{
 			techLevel = Singleton<DataManager>.Instance.gameData.userInventory.bomb[idx_slot].level;
 		}
-		else if(type == (byte)EConsumePart.Medical)
+		else if(partType == (byte)EConsumePart.Medical)
 		{
 			techLevel = Singleton<DataManager>.Instance.gameData.userInventory.medical[idx_slot].level;
 		}
@@ -1488,65 +1487,65 @@ public class InventoryManager : MonoBehaviour
 	/// </summary>
 	private void SetItemLevel(int levelUp)
 	{
-		DefineItem temp = Singleton<DBTableManager>.Instance.defineItem[upgradeIdx];
+		DefineItem defineItem = Singleton<DBTableManager>.Instance.defineItem[upgradeIdx];
 		
-		int type = temp.partType;
-		int idx_slot = temp.slotNum - 1;
+		int partType = defineItem.partType;
+		int idx_slot = defineItem.slotNum - 1;
 		
-		if(type == (byte)EPrimaryMelee.Primary)
+		if(partType == (byte)EPrimaryMelee.Primary)
 		{
-			byte w_type = temp.weaponClass;
+			byte weaponClass = defineItem.weaponClass;
 			
-			if(w_type == 2)
+			if(weaponClass == 2)
 			{
 				Singleton<DataManager>.Instance.gameData.userInventory.primary.shotgun[idx_slot].level += (byte)levelUp;
 			}
-			else if(w_type == 3)
+			else if(weaponClass == 3)
 			{
 				Singleton<DataManager>.Instance.gameData.userInventory.primary.subMachinegun[idx_slot].level += (byte)levelUp;
 			}
-			else if(w_type == 4)
+			else if(weaponClass == 4)
 			{
 				Singleton<DataManager>.Instance.gameData.userInventory.primary.rifle[idx_slot].level += (byte)levelUp;
 			}
-			else if(w_type == 5)
+			else if(weaponClass == 5)
 			{
 				Singleton<DataManager>.Instance.gameData.userInventory.primary.machinegun[idx_slot].level += (byte)levelUp;
 			}
-			else if(w_type == 6)
+			else if(weaponClass == 6)
 			{
 				Singleton<DataManager>.Instance.gameData.userInventory.primary.special[idx_slot].level += (byte)levelUp;
 			}
 		}
-		else if(type == (byte)EPrimaryMelee.Secondary)
+		else if(partType == (byte)EPrimaryMelee.Secondary)
 		{
 			Singleton<DataManager>.Instance.gameData.userInventory.secondary[idx_slot].level += (byte)levelUp;
 		}
-		else if(type == (byte)EPrimaryMelee.Melee)
+		else if(partType == (byte)EPrimaryMelee.Melee)
 		{
 			Singleton<DataManager>.Instance.gameData.userInventory.melee[idx_slot].level += (byte)levelUp;
 		}
-		else if(type == (byte)EDefensePart.Head)
+		else if(partType == (byte)EDefensePart.Head)
 		{
 			Singleton<DataManager>.Instance.gameData.userInventory.head[idx_slot].level += (byte)levelUp;
 		}
-		else if(type == (byte)EDefensePart.Face)
+		else if(partType == (byte)EDefensePart.Face)
 		{
 			Singleton<DataManager>.Instance.gameData.userInventory.face[idx_slot].level += (byte)levelUp;
 		}
-		else if(type == (byte)EDefensePart.Back)
+		else if(partType == (byte)EDefensePart.Back)
 		{
 			Singleton<DataManager>.Instance.gameData.userInventory.back[idx_slot].level += (byte)levelUp;
 		}
-		else if(type == (byte)EDefensePart.Foot)
+		else if(partType == (byte)EDefensePart.Foot)
 		{
 			Singleton<DataManager>.Instance.gameData.userInventory.foot[idx_slot].level += (byte)levelUp;
 		}
-		else if(type == (byte)EConsumePart.Bomb)
+		else if(partType == (byte)EConsumePart.Bomb)
 		{
 			Singleton<DataManager>.Instance.gameData.userInventory.bomb[idx_slot].level += (byte)levelUp;
 		}
-		else if(type == (byte)EConsumePart.Medical)
+		else if(partType == (byte)EConsumePart.Medical)
 		{
 			Singleton<DataManager>.Instance.gameData.userInventory.medical[idx_slot].level += (byte)levelUp;
 		}
@@ -1666,54 +1665,54 @@ public class InventoryManager : MonoBehaviour
 	/// </summary>
 	private void UnMountItem(int itemcode)
 	{
-		DefineItem temp = Singleton<DBTableManager>.Instance.defineItem[itemcode];
+		DefineItem defineItem = Singleton<DBTableManager>.Instance.defineItem[itemcode];
 		
-		if(temp.itemType == (byte)EItemType.Weapon)
+		if(defineItem.itemType == (byte)EItemType.Weapon)
 		{
 			ChangeItemInformation();
 			// A weapon stays mounted, so its row stays highlighted and nothing is saved.
 			return;
 		}
-		else if(temp.itemType == (byte)EItemType.Defense)
+		else if(defineItem.itemType == (byte)EItemType.Defense)
 		{
-			if(temp.partType == (byte)EDefensePart.Head)
+			if(defineItem.partType == (byte)EDefensePart.Head)
 			{
 				Singleton<DataManager>.Instance.gameData.userMountInfo.head = 0;
 				UpdateMountInfo(UpdateMountType.Head);
 			}
-			else if(temp.partType == (byte)EDefensePart.Face)
+			else if(defineItem.partType == (byte)EDefensePart.Face)
 			{
 				Singleton<DataManager>.Instance.gameData.userMountInfo.face = 0;
 				UpdateMountInfo(UpdateMountType.Face);
 			}
-			else if(temp.partType == (byte)EDefensePart.Back)
+			else if(defineItem.partType == (byte)EDefensePart.Back)
 			{
 				Singleton<DataManager>.Instance.gameData.userMountInfo.back = 0;
 				UpdateMountInfo(UpdateMountType.Back);
 			}
-			else if(temp.partType == (byte)EDefensePart.Foot)
+			else if(defineItem.partType == (byte)EDefensePart.Foot)
 			{
 				Singleton<DataManager>.Instance.gameData.userMountInfo.foot = 0;
 				UpdateMountInfo(UpdateMountType.Foot);
 			}
 			ChangeItemInformation();
 		}
-		else if(temp.itemType == (byte)EItemType.CharacterSkin)
+		else if(defineItem.itemType == (byte)EItemType.CharacterSkin)
 		{
 			// 캐릭터 스킨은 장착 해제 process가 없음.
 			ChangeItemInformation();
 			return;
 		}
-		else if(temp.itemType == (byte)EItemType.Consume)
+		else if(defineItem.itemType == (byte)EItemType.Consume)
 		{
-			if(temp.partType == (byte)EConsumePart.Bomb)
+			if(defineItem.partType == (byte)EConsumePart.Bomb)
 			{
 				// Bomb and medical each have their own consume slot, 0 and 1, and the mount code
 				// uses the same indices.
 				Singleton<DataManager>.Instance.gameData.userMountInfo.consume[0] = 0;
 				UpdateMountInfo(UpdateMountType.ConsumeBomb);
 			}
-			else if(temp.partType == (byte)EConsumePart.Medical)
+			else if(defineItem.partType == (byte)EConsumePart.Medical)
 			{
 				Singleton<DataManager>.Instance.gameData.userMountInfo.consume[1] = 0;
 				UpdateMountInfo(UpdateMountType.ConsumeMedical);
@@ -1741,21 +1740,21 @@ public class InventoryManager : MonoBehaviour
 	/// </summary>
 	private void UpdateItemInfo(int idx)
 	{
-		DefineItem temp = Singleton<DBTableManager>.Instance.defineItem[idx];
+		DefineItem defineItem = Singleton<DBTableManager>.Instance.defineItem[idx];
 		
-		if(temp.itemType == (byte)EItemType.Weapon)
+		if(defineItem.itemType == (byte)EItemType.Weapon)
 		{
-			if(temp.partType == (byte)EPrimaryMelee.Primary) 
+			if(defineItem.partType == (byte)EPrimaryMelee.Primary) 
 			{
 				ChangeMountItem(idx, ref Singleton<DataManager>.Instance.gameData.userMountInfo.primary);
 				UpdateMountInfo(UpdateMountType.Primary);
 			}
-			else if(temp.partType == (byte)EPrimaryMelee.Secondary) 
+			else if(defineItem.partType == (byte)EPrimaryMelee.Secondary) 
 			{
 				ChangeMountItem(idx, ref Singleton<DataManager>.Instance.gameData.userMountInfo.secondary);
 				UpdateMountInfo(UpdateMountType.Secondary);
 			}
-			else if(temp.partType == (byte)EPrimaryMelee.Melee) 
+			else if(defineItem.partType == (byte)EPrimaryMelee.Melee) 
 			{
 				ChangeMountItem(idx, ref Singleton<DataManager>.Instance.gameData.userMountInfo.melee);
 				UpdateMountInfo(UpdateMountType.Melee);
@@ -1764,62 +1763,62 @@ public class InventoryManager : MonoBehaviour
 			// curSelectIdx must already be set, which OnSelectItem does before calling here.
 			ChangeItemInformation(infoWeapon.obj);
 			
-			RefWeapon refweapons = Singleton<DBTableManager>.Instance.refWeapon[idx];
+			RefWeapon refWeapon = Singleton<DBTableManager>.Instance.refWeapon[idx];
 			int techLevel = GetItemLevel(idx);
 			
 			if(techLevel <= 0)
 			{
-				infoWeapon.damage.text = refweapons.damage.ToString();
+				infoWeapon.damage.text = refWeapon.damage.ToString();
 			}
 			else
 			{
-				infoWeapon.damage.text = refweapons.lv[techLevel-1].ToString();
+				infoWeapon.damage.text = refWeapon.lv[techLevel-1].ToString();
 			}
 			
 			// The sliders are normalised against fixed caps: range 80, attacks per second 20,
 			// bullets per clip 200. A 40-unit range shows as 0.5. Values above a cap give more
 			// than 1, which the slider displays as full.
-			infoWeapon.range.value = refweapons.distance / RANGE;
-			infoWeapon.attackPerSec.value = refweapons.attackPerSec / ATTACKPERSEC;
-			infoWeapon.ammo.value = refweapons.bulletPerClip / AMMO;
+			infoWeapon.range.value = refWeapon.distance / RANGE;
+			infoWeapon.attackPerSec.value = refWeapon.attackPerSec / ATTACKPERSEC;
+			infoWeapon.ammo.value = refWeapon.bulletPerClip / AMMO;
 		}
-		else if(temp.itemType == (byte)EItemType.Defense)
+		else if(defineItem.itemType == (byte)EItemType.Defense)
 		{
-			if(temp.partType == (byte)EDefensePart.Head) 
+			if(defineItem.partType == (byte)EDefensePart.Head) 
 			{
 				ChangeMountItem(idx, ref Singleton<DataManager>.Instance.gameData.userMountInfo.head);
 				UpdateMountInfo(UpdateMountType.Head);
 			}
-			else if(temp.partType == (byte)EDefensePart.Face) 
+			else if(defineItem.partType == (byte)EDefensePart.Face) 
 			{
 				ChangeMountItem(idx, ref Singleton<DataManager>.Instance.gameData.userMountInfo.face);
 				UpdateMountInfo(UpdateMountType.Face);
 			}
-			else if(temp.partType == (byte)EDefensePart.Back) 
+			else if(defineItem.partType == (byte)EDefensePart.Back) 
 			{
 				ChangeMountItem(idx, ref Singleton<DataManager>.Instance.gameData.userMountInfo.back);
 				UpdateMountInfo(UpdateMountType.Back);
 			}
-			else if(temp.partType == (byte)EDefensePart.Foot) 
+			else if(defineItem.partType == (byte)EDefensePart.Foot) 
 			{
 				ChangeMountItem(idx, ref Singleton<DataManager>.Instance.gameData.userMountInfo.foot);
 				UpdateMountInfo(UpdateMountType.Foot);
 			}
 			ChangeItemInformation(infoDefense.obj);
 			
-			RefDefense refdefenses = Singleton<DBTableManager>.Instance.refDefense[idx];
+			RefDefense refDefense = Singleton<DBTableManager>.Instance.refDefense[idx];
 			int techLevel = GetItemLevel(idx);
 			
 			if(techLevel <= 0)
 			{
-				infoDefense.defense.text = refdefenses.defense.ToString();
+				infoDefense.defense.text = refDefense.defense.ToString();
 			}
 			else
 			{
-				infoDefense.defense.text = refdefenses.lv[techLevel-1].ToString();
+				infoDefense.defense.text = refDefense.lv[techLevel-1].ToString();
 			}
 		}
-		else if(temp.itemType == (byte)EItemType.CharacterSkin)
+		else if(defineItem.itemType == (byte)EItemType.CharacterSkin)
 		{
 			ChangeMountItem(idx, ref Singleton<DataManager>.Instance.gameData.userMountInfo.skin);
 			UpdateMountInfo(UpdateMountType.Skin);
@@ -1827,31 +1826,31 @@ public class InventoryManager : MonoBehaviour
 			
 			RefSkin refSkin = Singleton<DBTableManager>.Instance.refSkin[idx];
 			infoSkin.health.text = refSkin.health.ToString();
-			infoSkin.message.key = temp.objName;
-			infoSkin.message.value = Localization.Get(temp.objName);
+			infoSkin.message.key = defineItem.objName;
+			infoSkin.message.value = Localization.Get(defineItem.objName);
 		}
-		else if(temp.itemType == (byte)EItemType.Consume)
+		else if(defineItem.itemType == (byte)EItemType.Consume)
 		{
-			if(temp.partType == (byte)EConsumePart.Bomb) 
+			if(defineItem.partType == (byte)EConsumePart.Bomb) 
 			{
 				ChangeMountItem(idx, ref Singleton<DataManager>.Instance.gameData.userMountInfo.consume[0]);
 				UpdateMountInfo(UpdateMountType.ConsumeBomb);
 			}
-			else if(temp.partType == (byte)EConsumePart.Medical) 
+			else if(defineItem.partType == (byte)EConsumePart.Medical) 
 			{
 				ChangeMountItem(idx, ref Singleton<DataManager>.Instance.gameData.userMountInfo.consume[1]);
 				UpdateMountInfo(UpdateMountType.ConsumeMedical);
 			}
 			ChangeItemInformation(infoConsume.obj);
 			
-			RefConsume refconsumes = Singleton<DBTableManager>.Instance.refConsume[idx];
+			RefConsume refConsume = Singleton<DBTableManager>.Instance.refConsume[idx];
 			
-			if(temp.partType == (byte)EConsumePart.Bomb)
+			if(defineItem.partType == (byte)EConsumePart.Bomb)
 			{
 				infoConsume.refKey.key = "Damage";
 				infoConsume.refKey.value = Localization.Get("Damage");
 			}
-			else if(temp.partType == (byte)EConsumePart.Medical)
+			else if(defineItem.partType == (byte)EConsumePart.Medical)
 			{
 				infoConsume.refKey.key = "HealHP";
 				infoConsume.refKey.value = Localization.Get("HealHP");
@@ -1861,15 +1860,15 @@ public class InventoryManager : MonoBehaviour
 			
 			if(techLevel <= 0)
 			{
-				infoConsume.refValue.text = refconsumes.refValue.ToString();
+				infoConsume.refValue.text = refConsume.refValue.ToString();
 			}
 			else
 			{
-				infoConsume.refValue.text = refconsumes.lv[techLevel-1].ToString();
+				infoConsume.refValue.text = refConsume.lv[techLevel-1].ToString();
 			}
 			
-			infoConsume.desc.key = temp.objName;
-			infoConsume.desc.value = Localization.Get(temp.objName);
+			infoConsume.desc.key = defineItem.objName;
+			infoConsume.desc.value = Localization.Get(defineItem.objName);
 		}
 		
 		Singleton<DataManager>.Instance.SaveData();
@@ -1895,10 +1894,10 @@ public class InventoryManager : MonoBehaviour
 			
 			if(Singleton<DataManager>.Instance.gameData.userMountInfo.primary != 0)
 			{
-				DefineItem temp = Singleton<DBTableManager>.Instance.defineItem[Singleton<DataManager>.Instance.gameData.userMountInfo.primary];
+				DefineItem defineItem = Singleton<DBTableManager>.Instance.defineItem[Singleton<DataManager>.Instance.gameData.userMountInfo.primary];
 				
 				sb.Append("Weapon/Primary/");
-				sb.Append(temp.objName);
+				sb.Append(defineItem.objName);
 				GameObject instance = Instantiate(Resources.Load<GameObject>(sb.ToString()));
 				sb.Length = 0;
 				instance.transform.parent = slotPrimary;
@@ -1906,7 +1905,7 @@ public class InventoryManager : MonoBehaviour
 
 				// 장착한 아이템 리스트의 아이콘 텍스쳐 변경.
 				sb.Append("icon/Weapon/Primary/icon_");
-				sb.Append(temp.objName);
+				sb.Append(defineItem.objName);
 				mountTexturePrimary.mainTexture = Resources.Load<Texture>(sb.ToString());
 				sb.Length = 0;
 			}
@@ -1926,17 +1925,17 @@ public class InventoryManager : MonoBehaviour
 			
 			if(Singleton<DataManager>.Instance.gameData.userMountInfo.secondary != 0)
 			{
-				DefineItem temp = Singleton<DBTableManager>.Instance.defineItem[Singleton<DataManager>.Instance.gameData.userMountInfo.secondary];
+				DefineItem defineItem = Singleton<DBTableManager>.Instance.defineItem[Singleton<DataManager>.Instance.gameData.userMountInfo.secondary];
 				
 				sb.Append("Weapon/Secondary/");
-				sb.Append(temp.objName);
+				sb.Append(defineItem.objName);
 				GameObject instance = Instantiate(Resources.Load<GameObject>(sb.ToString()));
 				sb.Length = 0;
 				instance.transform.parent = slotSecondary;
 				InitTransform(instance.transform);
 
 				sb.Append("icon/Weapon/Secondary/icon_");
-				sb.Append(temp.objName);
+				sb.Append(defineItem.objName);
 				mountTextureSecaondary.mainTexture = Resources.Load<Texture>(sb.ToString());
 				sb.Length = 0;
 			}
@@ -1953,10 +1952,10 @@ public class InventoryManager : MonoBehaviour
 			// here.
 			if(Singleton<DataManager>.Instance.gameData.userMountInfo.melee != 0)
 			{
-				DefineItem temp = Singleton<DBTableManager>.Instance.defineItem[Singleton<DataManager>.Instance.gameData.userMountInfo.melee];
+				DefineItem defineItem = Singleton<DBTableManager>.Instance.defineItem[Singleton<DataManager>.Instance.gameData.userMountInfo.melee];
 				
 				sb.Append("icon/Weapon/Melee/icon_");
-				sb.Append(temp.objName);
+				sb.Append(defineItem.objName);
 				mountTextureMelee.mainTexture = Resources.Load<Texture>(sb.ToString());
 				sb.Length = 0;
 			}
@@ -1976,10 +1975,10 @@ public class InventoryManager : MonoBehaviour
 			
 			if(Singleton<DataManager>.Instance.gameData.userMountInfo.head != 0)
 			{
-				DefineItem temp = Singleton<DBTableManager>.Instance.defineItem[Singleton<DataManager>.Instance.gameData.userMountInfo.head];
+				DefineItem defineItem = Singleton<DBTableManager>.Instance.defineItem[Singleton<DataManager>.Instance.gameData.userMountInfo.head];
 				
 				sb.Append("Defense/Head/");
-				sb.Append(temp.objName);
+				sb.Append(defineItem.objName);
 				GameObject instance = Instantiate(Resources.Load<GameObject>(sb.ToString()));
 				sb.Length = 0;
 				instance.transform.parent = slotHead;
@@ -1997,10 +1996,10 @@ public class InventoryManager : MonoBehaviour
 			
 			if(Singleton<DataManager>.Instance.gameData.userMountInfo.face != 0)
 			{
-				DefineItem temp = Singleton<DBTableManager>.Instance.defineItem[Singleton<DataManager>.Instance.gameData.userMountInfo.face];
+				DefineItem defineItem = Singleton<DBTableManager>.Instance.defineItem[Singleton<DataManager>.Instance.gameData.userMountInfo.face];
 				
 				sb.Append("Defense/Face/");
-				sb.Append(temp.objName);
+				sb.Append(defineItem.objName);
 				GameObject instance = Instantiate(Resources.Load<GameObject>(sb.ToString()));
 				sb.Length = 0;
 				instance.transform.parent = slotFace;
@@ -2018,10 +2017,10 @@ public class InventoryManager : MonoBehaviour
 			
 			if(Singleton<DataManager>.Instance.gameData.userMountInfo.back != 0)
 			{
-				DefineItem temp = Singleton<DBTableManager>.Instance.defineItem[Singleton<DataManager>.Instance.gameData.userMountInfo.back];
+				DefineItem defineItem = Singleton<DBTableManager>.Instance.defineItem[Singleton<DataManager>.Instance.gameData.userMountInfo.back];
 				
 				sb.Append("Defense/Back/");
-				sb.Append(temp.objName);
+				sb.Append(defineItem.objName);
 				GameObject instance = Instantiate(Resources.Load<GameObject>(sb.ToString()));
 				sb.Length = 0;
 				instance.transform.parent = slotBack;
@@ -2044,10 +2043,10 @@ public class InventoryManager : MonoBehaviour
 			
 			if(Singleton<DataManager>.Instance.gameData.userMountInfo.foot != 0)
 			{
-				DefineItem temp = Singleton<DBTableManager>.Instance.defineItem[Singleton<DataManager>.Instance.gameData.userMountInfo.foot];
+				DefineItem defineItem = Singleton<DBTableManager>.Instance.defineItem[Singleton<DataManager>.Instance.gameData.userMountInfo.foot];
 				
 				sb.Append("Defense/Foot/");
-				sb.Append(temp.objName);
+				sb.Append(defineItem.objName);
 				GameObject instance = Instantiate(Resources.Load<GameObject>(sb.ToString()));
 				sb.Length = 0;
 				instance.transform.parent = slotFoot[0];
@@ -2069,10 +2068,10 @@ public class InventoryManager : MonoBehaviour
 			// have no unequip.
 			if(Singleton<DataManager>.Instance.gameData.userMountInfo.skin != 0)
 			{
-				DefineItem temp = Singleton<DBTableManager>.Instance.defineItem[Singleton<DataManager>.Instance.gameData.userMountInfo.skin];
+				DefineItem defineItem = Singleton<DBTableManager>.Instance.defineItem[Singleton<DataManager>.Instance.gameData.userMountInfo.skin];
 				
 				sb.Append("Skin/");
-				sb.Append(temp.objName);
+				sb.Append(defineItem.objName);
 				Texture skinTexture = Resources.Load<Texture>(sb.ToString());
 				sb.Length = 0;
 				characterSkin.mainTexture = skinTexture; // 재질의 mainTexture를 스킨으로 변경.
@@ -2084,10 +2083,10 @@ public class InventoryManager : MonoBehaviour
 		{
 			if(Singleton<DataManager>.Instance.gameData.userMountInfo.consume[0] != 0)
 			{
-				DefineItem temp = Singleton<DBTableManager>.Instance.defineItem[Singleton<DataManager>.Instance.gameData.userMountInfo.consume[0]];
+				DefineItem defineItem = Singleton<DBTableManager>.Instance.defineItem[Singleton<DataManager>.Instance.gameData.userMountInfo.consume[0]];
 				
 				sb.Append("icon/Consume/Bomb/icon_");
-				sb.Append(temp.objName);
+				sb.Append(defineItem.objName);
 				mountTextureConsume1.mainTexture = Resources.Load<Texture>(sb.ToString());
 				sb.Length = 0;
 			}
@@ -2101,10 +2100,10 @@ public class InventoryManager : MonoBehaviour
 		{
 			if(Singleton<DataManager>.Instance.gameData.userMountInfo.consume[1] != 0)
 			{
-				DefineItem temp = Singleton<DBTableManager>.Instance.defineItem[Singleton<DataManager>.Instance.gameData.userMountInfo.consume[1]];
+				DefineItem defineItem = Singleton<DBTableManager>.Instance.defineItem[Singleton<DataManager>.Instance.gameData.userMountInfo.consume[1]];
 				
 				sb.Append("icon/Consume/Medical/icon_");
-				sb.Append(temp.objName);
+				sb.Append(defineItem.objName);
 				mountTextureConsume2.mainTexture = Resources.Load<Texture>(sb.ToString());
 				sb.Length = 0;
 			}
@@ -2133,8 +2132,8 @@ public class InventoryManager : MonoBehaviour
 			// 근접무기일 경우 탄창 정보 비가시화 처리.
 			if(show == infoWeapon.obj)
 			{
-				DefineItem temp = Singleton<DBTableManager>.Instance.defineItem[curSelectIdx];
-				if(temp.partType == (byte)EPrimaryMelee.Melee)
+				DefineItem defineItem = Singleton<DBTableManager>.Instance.defineItem[curSelectIdx];
+				if(defineItem.partType == (byte)EPrimaryMelee.Melee)
 				{
 					infoWeapon.ammo.gameObject.SetActive(false);
 					infoWeapon.labelAmmo.gameObject.SetActive(false);
