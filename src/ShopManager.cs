@@ -477,8 +477,8 @@ public class ShopManager : MonoBehaviour
 				{
 					Singleton<DataManager>.Instance.gameData.userInventory.bomb[define.slotNum - 1].isHave = true;
 				}
-				// The count is only incremented while it is 255 or less. A purchase made above
-				// that still charges the currency in Buy but adds nothing.
+				// amount is a byte, so this test always passes and a purchase at 255 wraps the
+				// count to 0.
 				if (Singleton<DataManager>.Instance.gameData.userInventory.bomb[define.slotNum - 1].amount <= 255)
 				{
 					Singleton<DataManager>.Instance.gameData.userInventory.bomb[define.slotNum - 1].amount++;
@@ -1324,7 +1324,7 @@ public class ShopManager : MonoBehaviour
 		button.FindChild("Background").GetComponent<UISprite>().spriteName = "Popup_btn3_overay";
 		curSelectItem = button;
 		
-		int idx = int.Parse(curSelectItem.name.ToString());
+		int idx = int.Parse(curSelectItem.name);
 		// Clicking the already selected item toggles it off. The index resets to 0, the preview is
 		// unmounted with mount=false, and the row highlight is restored.
 		if (curSelectIdx != idx)
