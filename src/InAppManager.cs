@@ -148,13 +148,13 @@ public class InAppManager : MonoBehaviour {
 			
 			for(int i = 0; i < DBTableManager.Instance.inAppGem.Count; ++i) {
 				
-				DefineInAppList tempDefineProductList = DBTableManager.Instance.defineInAppList[DBTableManager.Instance.inAppGem[i]];
+				DefineInAppList tempDefineInAppList = DBTableManager.Instance.defineInAppList[DBTableManager.Instance.inAppGem[i]];
 				
 				GameObject p = GameObject.Instantiate(productListGem.prefab);
-				p.GetComponent<ProductListPrefab>().Initialize(tempDefineProductList.productIdentifiers, tempDefineProductList.objName, tempDefineProductList.amount, tempDefineProductList.bonus, tempDefineProductList.currencyCode, tempDefineProductList.price, tempDefineProductList.objName);
+				p.GetComponent<ProductListPrefab>().Initialize(tempDefineInAppList.productIdentifiers, tempDefineInAppList.objName, tempDefineInAppList.amount, tempDefineInAppList.bonus, tempDefineInAppList.currencyCode, tempDefineInAppList.price, tempDefineInAppList.objName);
 				p.name = DBTableManager.Instance.inAppGem[i].ToString();
 				p.transform.parent = root;
-				p.transform.localPosition = new Vector3(256 * (tempDefineProductList.slotNum - 1), 0, 0);
+				p.transform.localPosition = new Vector3(256 * (tempDefineInAppList.slotNum - 1), 0, 0);
 				p.transform.localScale = Vector3.one;
 				products.Add(p);
 				

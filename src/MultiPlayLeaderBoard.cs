@@ -71,16 +71,16 @@ public class MultiPlayLeaderBoard : Photon.MonoBehaviour
 			if (player.GetTeam() == PunTeams.Team.none)
 				continue;	
 			
-			GameObject prefab = Instantiate(this.prefab);
-			userDataPrefab.Add(prefab);
+			GameObject userData = Instantiate(this.prefab);
+			userDataPrefab.Add(userData);
 			// 팀번호
 			if (player.GetTeam() == PunTeams.Team.red)
-				prefab.transform.SetParent(rootRedTeam);
+				userData.transform.SetParent(rootRedTeam);
 			else if (player.GetTeam() == PunTeams.Team.blue)
-				prefab.transform.SetParent(rootBlueTeam);
+				userData.transform.SetParent(rootBlueTeam);
 			
-			prefab.transform.localPosition = Vector3.zero;
-			prefab.transform.localScale    = Vector3.one;
+			userData.transform.localPosition = Vector3.zero;
+			userData.transform.localScale    = Vector3.one;
 			
 			// 랭크 키
 			byte rank = (byte)player.customProperties["rank"];
@@ -93,11 +93,11 @@ public class MultiPlayLeaderBoard : Photon.MonoBehaviour
 			string death      = player.customProperties["death"].ToString();
 			
 			if (result == false) 	{
-				prefab.GetComponent<LeaderUserData>().Initialize(sb.ToString(), name, kill, death);
+				userData.GetComponent<LeaderUserData>().Initialize(sb.ToString(), name, kill, death);
 			}
 			else 					{	
 				Vector2 reward = PlayerRewardCalc(totalScoreRed, totalScoreBlue, player);
-				prefab.GetComponent<LeaderUserData>().Initialize(sb.ToString(), name, kill, death, reward[0].ToString(), reward[1].ToString());
+				userData.GetComponent<LeaderUserData>().Initialize(sb.ToString(), name, kill, death, reward[0].ToString(), reward[1].ToString());
 			}
 			
 			sb.Length = 0;

@@ -119,31 +119,31 @@ public class MultiPlayLobbyManager : MonoBehaviour {
 		PhotonNetwork.player.name = Singleton<DataManager>.Instance.gameData.userGameData.userName;
 		PhotonNetwork.player.SetTeam(PunTeams.Team.none);
 
-		Hashtable hashtable;
-		hashtable = new Hashtable() { { "rank", Singleton<DataManager>.Instance.gameData.userGameData.rank } };
-		PhotonNetwork.player.SetCustomProperties(hashtable);
-		hashtable = new Hashtable() { { "kill", 0 } };
-		PhotonNetwork.player.SetCustomProperties(hashtable);
-		hashtable = new Hashtable() { { "death", 0 } };
-		PhotonNetwork.player.SetCustomProperties(hashtable);
+		Hashtable properties;
+		properties = new Hashtable() { { "rank", Singleton<DataManager>.Instance.gameData.userGameData.rank } };
+		PhotonNetwork.player.SetCustomProperties(properties);
+		properties = new Hashtable() { { "kill", 0 } };
+		PhotonNetwork.player.SetCustomProperties(properties);
+		properties = new Hashtable() { { "death", 0 } };
+		PhotonNetwork.player.SetCustomProperties(properties);
 	}
 
 	void OnLeftLobby() {
 		if (join) {
-			int nextScene = int.Parse(PhotonNetwork.room.customProperties["map"].ToString());
-			if (nextScene == 20001) {
+			int map = int.Parse(PhotonNetwork.room.customProperties["map"].ToString());
+			if (map == 20001) {
 				Singleton<BGMManager>.Instance.CrossInOut(null, Singleton<BGMManager>.Instance.BGM_Multi[0]);
 				Singleton<DataManager>.Instance.nextScene = "WareHouse";
 			}
-			else if (nextScene == 20002) {
+			else if (map == 20002) {
 				Singleton<BGMManager>.Instance.CrossInOut(null, Singleton<BGMManager>.Instance.BGM_Multi[1]);
 				Singleton<DataManager>.Instance.nextScene = "SupplyDepot";
 			}
-			else if (nextScene == 20003) {
+			else if (map == 20003) {
 				Singleton<BGMManager>.Instance.CrossInOut(null, Singleton<BGMManager>.Instance.BGM_Multi[2]);
 				Singleton<DataManager>.Instance.nextScene = "Victorini";
 			}
-			else if (nextScene == 20004) {
+			else if (map == 20004) {
 				Singleton<BGMManager>.Instance.CrossInOut(null, Singleton<BGMManager>.Instance.BGM_Multi[3]);
 				Singleton<DataManager>.Instance.nextScene = "Overpass";
 			}
@@ -173,20 +173,20 @@ public class MultiPlayLobbyManager : MonoBehaviour {
 	}
 
 	void OnCreatedRoom() {
-		int nextScene = int.Parse(roomProperties["map"].ToString());
-		if (nextScene == 20001) {
+		int map = int.Parse(roomProperties["map"].ToString());
+		if (map == 20001) {
 			Singleton<BGMManager>.Instance.CrossInOut(null, Singleton<BGMManager>.Instance.BGM_Multi[0]);
 			Singleton<DataManager>.Instance.nextScene = "WareHouse";
 		}
-		else if (nextScene == 20002) {
+		else if (map == 20002) {
 			Singleton<BGMManager>.Instance.CrossInOut(null, Singleton<BGMManager>.Instance.BGM_Multi[1]);
 			Singleton<DataManager>.Instance.nextScene = "SupplyDepot";
 		}
-		else if (nextScene == 20003) {
+		else if (map == 20003) {
 			Singleton<BGMManager>.Instance.CrossInOut(null, Singleton<BGMManager>.Instance.BGM_Multi[2]);
 			Singleton<DataManager>.Instance.nextScene = "Victorini";
 		}
-		else if (nextScene == 20004) {
+		else if (map == 20004) {
 			Singleton<BGMManager>.Instance.CrossInOut(null, Singleton<BGMManager>.Instance.BGM_Multi[3]);
 			Singleton<DataManager>.Instance.nextScene = "Overpass";
 		}

@@ -11,7 +11,7 @@ public class MultiPlayPlayer : Photon.MonoBehaviour {
 
 	Vector3 correctPlayerPos = Vector3.zero;
 	Quaternion correctPlayerRot = Quaternion.identity;
-	Quaternion correctWeaponRoot = Quaternion.identity;
+	Quaternion correctWeaponRot = Quaternion.identity;
 	AnimState animState = AnimState.None;
 
 	void Awake() {
@@ -375,7 +375,7 @@ public class MultiPlayPlayer : Photon.MonoBehaviour {
 		} else {
 			correctPlayerPos = (Vector3)stream.ReceiveNext();
 			correctPlayerRot = (Quaternion)stream.ReceiveNext();
-			correctWeaponRoot = (Quaternion)stream.ReceiveNext();
+			correctWeaponRot = (Quaternion)stream.ReceiveNext();
 			updateHandType = (FPSController.HandType)(byte)stream.ReceiveNext();
 			animState = (AnimState)(byte)stream.ReceiveNext();
 		}
@@ -385,7 +385,7 @@ public class MultiPlayPlayer : Photon.MonoBehaviour {
 		if(!photonView.isMine) {
 			transform.position = Vector3.Lerp(transform.position, correctPlayerPos, Time.deltaTime * 5);
 			transform.rotation = Quaternion.Lerp(transform.rotation, correctPlayerRot, Time.deltaTime * 5);
-			controller.WeaponRoot.rotation = Quaternion.Lerp(controller.WeaponRoot.rotation, correctWeaponRoot, Time.deltaTime * 5);
+			controller.WeaponRoot.rotation = Quaternion.Lerp(controller.WeaponRoot.rotation, correctWeaponRot, Time.deltaTime * 5);
 			if(updateHandType != controller.handType) {
 				controller.SetHandType(updateHandType);
 			}

@@ -100,9 +100,9 @@ public class MultiPlayTeamSelect : Photon.MonoBehaviour
 		{
 			if (redTeamCnt < maxCnt)
 			{
-				SpawnPointRedTeam redTrans = FindObjectOfType<SpawnPointRedTeam>();
-				int r = Random.Range(0, redTrans.trans.Length);
-				Singleton<GameManager>.Instance.SpawnPlayer(redTrans.trans[r].position, redTrans.trans[r].rotation);
+				SpawnPointRedTeam spawnRed = FindObjectOfType<SpawnPointRedTeam>();
+				int spawnIdx = Random.Range(0, spawnRed.trans.Length);
+				Singleton<GameManager>.Instance.SpawnPlayer(spawnRed.trans[spawnIdx].position, spawnRed.trans[spawnIdx].rotation);
 				Singleton<GameManager>.Instance.panelMultiPlayLeaderBoard.leaderBoard.Hide();
 
 				panelMultiPlayTeamSelect.panel.SetActive(false);
@@ -116,9 +116,9 @@ public class MultiPlayTeamSelect : Photon.MonoBehaviour
 		{
 			if (blueTeamCnt < maxCnt)
 			{
-				SpawnPointBlueTeam blueTrans = FindObjectOfType<SpawnPointBlueTeam>();
-				int b = Random.Range(0, blueTrans.trans.Length);
-				Singleton<GameManager>.Instance.SpawnPlayer(blueTrans.trans[b].position , blueTrans.trans[b].rotation);
+				SpawnPointBlueTeam spawnBlue = FindObjectOfType<SpawnPointBlueTeam>();
+				int spawnIdx = Random.Range(0, spawnBlue.trans.Length);
+				Singleton<GameManager>.Instance.SpawnPlayer(spawnBlue.trans[spawnIdx].position , spawnBlue.trans[spawnIdx].rotation);
 				Singleton<GameManager>.Instance.panelMultiPlayLeaderBoard.leaderBoard.Hide();
 
 				panelMultiPlayTeamSelect.panel.SetActive(false);
@@ -137,24 +137,24 @@ public class MultiPlayTeamSelect : Photon.MonoBehaviour
 	bool waitReceive = false;
 
 	/// <summary>
-	/// team is the clicked button's name. Any other name is ignored.
+	/// buttonName is the clicked button's name. Any other name is ignored.
 	/// </summary>
-	public void TeamSelect(string team)
+	public void TeamSelect(string buttonName)
 	{
 		if (waitReceive)
 		{
-			Debug.Log("TeamSelect : " + team + " // waitReceive!");
+			Debug.Log("TeamSelect : " + buttonName + " // waitReceive!");
 			return;
 		}
 
-		if (team == "Button_Red")
+		if (buttonName == "Button_Red")
 		{
 			PhotonNetwork.player.SetTeam(PunTeams.Team.red);
 			photonView.RPC("SendTeamSelect", PhotonTargets.AllViaServer, PhotonNetwork.player, (byte)PunTeams.Team.red);
 
 			waitReceive = true;
 		}
-		else if (team == "Button_Blue")
+		else if (buttonName == "Button_Blue")
 		{
 			PhotonNetwork.player.SetTeam(PunTeams.Team.blue);
 			photonView.RPC("SendTeamSelect", PhotonTargets.AllViaServer, PhotonNetwork.player, (byte)PunTeams.Team.blue);

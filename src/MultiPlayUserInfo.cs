@@ -24,9 +24,9 @@ public class MultiPlayUserInfo : Photon.MonoBehaviour {
 			return;
 		}
 
-		GameObject mPlayerNamePrefab = NGUITools.AddChild(HUDRootPlayerName.go, prefab);
-		mPlayerName = mPlayerNamePrefab.GetComponentInChildren<HUDPlayerName>();
-		mPlayerNamePrefab.AddComponent<UIFollowTarget>().target = target;
+		GameObject playerNameGO = NGUITools.AddChild(HUDRootPlayerName.go, prefab);
+		mPlayerName = playerNameGO.GetComponentInChildren<HUDPlayerName>();
+		playerNameGO.AddComponent<UIFollowTarget>().target = target;
 
 		byte rank = (byte)photonView.owner.customProperties["rank"];
 		string name = photonView.owner.name;

@@ -45,15 +45,15 @@ public class SystemMessageKill : SystemMessage
 
         this.to.text = to.name;
 
-        this.from.color = GetTeamColorName(from.GetTeam());
-        this.to.color = GetTeamColorName(to.GetTeam());
+        this.from.color = GetTeamNameColor(from.GetTeam());
+        this.to.color = GetTeamNameColor(to.GetTeam());
     }
 
     /// <summary>
     /// Maps none, red and blue to 0, 1 and 2, and any other team to 0, so teamNameColor needs at
     /// least three entries.
     /// </summary>
-    private Color GetTeamColorName(PunTeams.Team team)
+    private Color GetTeamNameColor(PunTeams.Team team)
     {
         int index = 0;
 
