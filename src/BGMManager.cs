@@ -60,10 +60,10 @@ public class BGMManager : Singleton<BGMManager> {
 		yield break;
 	}
 
-	IEnumerator SoundCross(AudioClip a, AudioClip b) {
-		// With a null a, the clip already playing is the one faded out.
-		if(a != null) {
-			audio.clip = a;
+	IEnumerator SoundCross(AudioClip from, AudioClip to) {
+		// With a null from, the clip already playing is the one faded out.
+		if(from != null) {
+			audio.clip = from;
 			audio.Play();
 		}
 		float i = 0.0f;
@@ -73,8 +73,8 @@ public class BGMManager : Singleton<BGMManager> {
 			audio.volume = Mathf.Lerp(Singleton<DataManager>.Instance.gameOption.volumeBGM, 0.0f, i);
 			yield return new WaitForSeconds(step * Time.deltaTime);
 		}
-		// b only starts after a reaches zero, so the two never sound together.
-		audio.clip = b;
+		// to only starts after from reaches zero, so the two never sound together.
+		audio.clip = to;
 		audio.Play();
 		i = 0.0f;
 		while (i <= 1.0f) {

@@ -271,60 +271,60 @@ public class DBTableManager : Singleton<DBTableManager>
         int buyPrice = System.Convert.ToInt32(str[2]);
 
         byte lvLength = System.Convert.ToByte(str[3]);
-        int lv1_0 = System.Convert.ToInt32(str[4]);
-        int lv1_1 = System.Convert.ToInt32(str[5]);
-        int lv1_2 = System.Convert.ToInt32(str[6]);
-        int lv1_3 = System.Convert.ToInt32(str[7]);
-        int lv1_4 = System.Convert.ToInt32(str[8]);
-        int lv1_5 = System.Convert.ToInt32(str[9]);
-        int lv1_6 = System.Convert.ToInt32(str[10]);
-        int lv1_7 = System.Convert.ToInt32(str[11]);
-        int lv1_8 = System.Convert.ToInt32(str[12]);
-        int lv1_9 = System.Convert.ToInt32(str[13]);
+        int lv0 = System.Convert.ToInt32(str[4]);
+        int lv1 = System.Convert.ToInt32(str[5]);
+        int lv2 = System.Convert.ToInt32(str[6]);
+        int lv3 = System.Convert.ToInt32(str[7]);
+        int lv4 = System.Convert.ToInt32(str[8]);
+        int lv5 = System.Convert.ToInt32(str[9]);
+        int lv6 = System.Convert.ToInt32(str[10]);
+        int lv7 = System.Convert.ToInt32(str[11]);
+        int lv8 = System.Convert.ToInt32(str[12]);
+        int lv9 = System.Convert.ToInt32(str[13]);
 
-        int lv2_0 = System.Convert.ToInt32(str[14]);
-        int lv2_1 = System.Convert.ToInt32(str[15]);
-        int lv2_2 = System.Convert.ToInt32(str[16]);
-        int lv2_3 = System.Convert.ToInt32(str[17]);
-        int lv2_4 = System.Convert.ToInt32(str[18]);
-        int lv2_5 = System.Convert.ToInt32(str[19]);
-        int lv2_6 = System.Convert.ToInt32(str[20]);
-        int lv2_7 = System.Convert.ToInt32(str[21]);
-        int lv2_8 = System.Convert.ToInt32(str[22]);
-        int lv2_9 = System.Convert.ToInt32(str[23]);
+        int price0 = System.Convert.ToInt32(str[14]);
+        int price1 = System.Convert.ToInt32(str[15]);
+        int price2 = System.Convert.ToInt32(str[16]);
+        int price3 = System.Convert.ToInt32(str[17]);
+        int price4 = System.Convert.ToInt32(str[18]);
+        int price5 = System.Convert.ToInt32(str[19]);
+        int price6 = System.Convert.ToInt32(str[20]);
+        int price7 = System.Convert.ToInt32(str[21]);
+        int price8 = System.Convert.ToInt32(str[22]);
+        int price9 = System.Convert.ToInt32(str[23]);
 
         // Columns 4 to 13 become lv and columns 14 to 23 become price; lvLength must be at least
         // 10 for both.
-        ObscuredInt[] lv1Array = new ObscuredInt[lvLength];
-        lv1Array[0] = lv1_0;
-        lv1Array[1] = lv1_1;
-        lv1Array[2] = lv1_2;
-        lv1Array[3] = lv1_3;
-        lv1Array[4] = lv1_4;
-        lv1Array[5] = lv1_5;
-        lv1Array[6] = lv1_6;
-        lv1Array[7] = lv1_7;
-        lv1Array[8] = lv1_8;
-        lv1Array[9] = lv1_9;
+        ObscuredInt[] lvValue = new ObscuredInt[lvLength];
+        lvValue[0] = lv0;
+        lvValue[1] = lv1;
+        lvValue[2] = lv2;
+        lvValue[3] = lv3;
+        lvValue[4] = lv4;
+        lvValue[5] = lv5;
+        lvValue[6] = lv6;
+        lvValue[7] = lv7;
+        lvValue[8] = lv8;
+        lvValue[9] = lv9;
 
-        ObscuredInt[] lv2Array = new ObscuredInt[lvLength];
-        lv2Array[0] = lv2_0;
-        lv2Array[1] = lv2_1;
-        lv2Array[2] = lv2_2;
-        lv2Array[3] = lv2_3;
-        lv2Array[4] = lv2_4;
-        lv2Array[5] = lv2_5;
-        lv2Array[6] = lv2_6;
-        lv2Array[7] = lv2_7;
-        lv2Array[8] = lv2_8;
-        lv2Array[9] = lv2_9;
+        ObscuredInt[] priceValue = new ObscuredInt[lvLength];
+        priceValue[0] = price0;
+        priceValue[1] = price1;
+        priceValue[2] = price2;
+        priceValue[3] = price3;
+        priceValue[4] = price4;
+        priceValue[5] = price5;
+        priceValue[6] = price6;
+        priceValue[7] = price7;
+        priceValue[8] = price8;
+        priceValue[9] = price9;
 
         refConsume.Add(refIndex, new RefConsume
         {
             refValue = refValue,
             buyPrice = buyPrice,
-            lv = lv1Array,
-            price = lv2Array
+            lv = lvValue,
+            price = priceValue
         });
     }
 
@@ -521,9 +521,9 @@ public class DBTableManager : Singleton<DBTableManager>
         string id = System.Convert.ToString(str[3]);
         int amount = System.Convert.ToInt32(str[4]);
         int bonus = System.Convert.ToInt32(str[5]);
-        string cCode = System.Convert.ToString(str[6]);
+        string currencyCode = System.Convert.ToString(str[6]);
         string price = System.Convert.ToString(str[7]);
-        string pAM = System.Convert.ToString(str[8]);
+        string priceAmountMicros = System.Convert.ToString(str[8]);
         string objName = System.Convert.ToString(str[9].Trim());
 
         defineInAppList.Add(refIndex, new DefineInAppList
@@ -533,9 +533,9 @@ public class DBTableManager : Singleton<DBTableManager>
             productIdentifiers = id,
             amount = amount,
             bonus = bonus,
-            currencyCode = cCode,
+            currencyCode = currencyCode,
             price = price,
-            priceAmountMicros = pAM,
+            priceAmountMicros = priceAmountMicros,
             objName = objName
         });
 
@@ -676,54 +676,54 @@ public class DBTableManager : Singleton<DBTableManager>
     /// Sorts an item index into a shop list by item type and part; combinations not listed here are
     /// stored in defineItem but appear in no shop list.
     /// </summary>
-    void ToShopList(int idx, byte itemT, byte partT)
+    void ToShopList(int idx, byte itemType, byte partType)
     {
         // List order follows row order in Define_Item, so reordering the CSV reorders the shop.
-        if (itemT == (byte)EItemType.Weapon)
+        if (itemType == (byte)EItemType.Weapon)
         {
-            if (partT == (byte)EPrimaryMelee.Primary)
+            if (partType == (byte)EPrimaryMelee.Primary)
             {
                 shopPrimary.Add(idx);
             }
-            else if (partT == (byte)EPrimaryMelee.Secondary)
+            else if (partType == (byte)EPrimaryMelee.Secondary)
             {
                 shopSecondary.Add(idx);
             }
-            else if (partT == (byte)EPrimaryMelee.Melee)
+            else if (partType == (byte)EPrimaryMelee.Melee)
             {
                 shopMelee.Add(idx);
             }
         }
-        else if (itemT == (byte)EItemType.Defense)
+        else if (itemType == (byte)EItemType.Defense)
         {
-            if (partT == (byte)EDefensePart.Head)
+            if (partType == (byte)EDefensePart.Head)
             {
                 shopHead.Add(idx);
             }
-            else if (partT == (byte)EDefensePart.Face)
+            else if (partType == (byte)EDefensePart.Face)
             {
                 shopFace.Add(idx);
             }
-            else if (partT == (byte)EDefensePart.Back)
+            else if (partType == (byte)EDefensePart.Back)
             {
                 shopBack.Add(idx);
             }
-            else if (partT == (byte)EDefensePart.Foot)
+            else if (partType == (byte)EDefensePart.Foot)
             {
                 shopFoot.Add(idx);
             }
         }
-        else if (itemT == (byte)EItemType.CharacterSkin)
+        else if (itemType == (byte)EItemType.CharacterSkin)
         {
             shopSkin.Add(idx);
         }
-        else if (itemT == (byte)EItemType.Consume)
+        else if (itemType == (byte)EItemType.Consume)
         {
-            if (partT == (byte)EConsumePart.Bomb)
+            if (partType == (byte)EConsumePart.Bomb)
             {
                 shopBomb.Add(idx);
             }
-            else if (partT == (byte)EConsumePart.Medical)
+            else if (partType == (byte)EConsumePart.Medical)
             {
                 shopMedical.Add(idx);
             }
@@ -733,13 +733,13 @@ public class DBTableManager : Singleton<DBTableManager>
     /// <summary>
     /// Only scroll and gold products are listed; other item types stay in defineProductList alone.
     /// </summary>
-    void ToProductList(int idx, byte itemT)
+    void ToProductList(int idx, byte itemType)
     {
-        if (itemT == (byte)EItemType.Scroll)
+        if (itemType == (byte)EItemType.Scroll)
         {
             productScroll.Add(idx);
         }
-        else if (itemT == (byte)EItemType.Gold)
+        else if (itemType == (byte)EItemType.Gold)
         {
             productGold.Add(idx);
         }

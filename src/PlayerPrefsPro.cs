@@ -17,8 +17,7 @@ public class PlayerPrefsPro
     }
     public static string ClassToString(object value)
     {
-        string json = JsonWriter.Serialize(value);
-        return json;
+        return JsonWriter.Serialize(value);
     }
     public static T StringToClass<T>(string data)
     {
@@ -31,14 +30,14 @@ public class PlayerPrefsPro
         string cryptKey = Encoding.UTF8.GetString(hashedKeyBytes);
 
         string json = JsonWriter.Serialize(value);
-        byte[] value1 = Encoding.UTF8.GetBytes(json);
+        byte[] jsonBytes = Encoding.UTF8.GetBytes(json);
 
         TripleDES des = new TripleDESCryptoServiceProvider();
         des.Key = secret;
         des.Mode = CipherMode.ECB;
         ICryptoTransform desEncrypt = des.CreateEncryptor();
 
-        byte[] encodedData = desEncrypt.TransformFinalBlock(value1, 0, value1.Length);
+        byte[] encodedData = desEncrypt.TransformFinalBlock(jsonBytes, 0, jsonBytes.Length);
         string encodedNewData = System.Convert.ToBase64String(encodedData);
 
         PlayerPrefs.SetString(cryptKey, encodedNewData);

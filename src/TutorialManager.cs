@@ -456,8 +456,7 @@ public class TutorialManager : MonoBehaviour
 				break;
 
 			case 6:
-				// Step 6 is only reached through a trigger or external call, since Update does not
-				// poll it.
+				// Step 6 ends when its 1.5 s message closes and HelperMessage calls Done.
 				Destroy(monsters[0].gameObject);
 				colliderWall[0].SetActive(false);
 
@@ -752,7 +751,7 @@ public class TutorialManager : MonoBehaviour
 
 				Show(35);
 
-				// An empty string is passed deliberately; its meaning depends on ShopManager.Buy.
+				// The grenade is a consumable, so Buy ignores the button name and an empty one serves.
 				FindObjectOfType<ShopManager>().Buy(string.Empty);
 				break;
 

@@ -85,21 +85,21 @@ public class WorldManager : MonoBehaviour {
         }
     }
 
-    void OnDrawStageButton(int n) {
+    void OnDrawStageButton(int stageNum) {
         GameObject go = Instantiate(stageButton);
         go.transform.parent = root;
         go.transform.localScale = Vector3.one;
-        go.name = n.ToString();
-        go.transform.FindChild("Label").GetComponent<UILabel>().text = n.ToString();
+        go.name = stageNum.ToString();
+        go.transform.FindChild("Label").GetComponent<UILabel>().text = stageNum.ToString();
 
         // Locked stages stay disabled with no handler, so SelectStage is never called for them.
-        if(n <= DataManager.Instance.gameData.userStageInfo.openStageEpisode1) {
-            EventDelegate up = new EventDelegate(this, "SelectStage");
+        if(stageNum <= DataManager.Instance.gameData.userStageInfo.openStageEpisode1) {
+            EventDelegate ev = new EventDelegate(this, "SelectStage");
             // The delegate reads the button's name when clicked, so the name set above is the
             // stage number passed in.
-            up.parameters[0].obj = go.transform;
-            up.parameters[0].field = "name";
-            go.GetComponent<UIButton>().onClick.Add(up);
+            ev.parameters[0].obj = go.transform;
+            ev.parameters[0].field = "name";
+            go.GetComponent<UIButton>().onClick.Add(ev);
         } else {
             go.GetComponent<UIButton>().isEnabled = false;
         }
