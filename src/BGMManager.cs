@@ -61,7 +61,7 @@ public class BGMManager : Singleton<BGMManager> {
 	}
 
 	IEnumerator SoundCross(AudioClip from, AudioClip to) {
-		// With a null from, the clip already playing is the one faded out.
+		// When from is null, the clip already playing is the one faded out.
 		if(from != null) {
 			audio.clip = from;
 			audio.Play();
@@ -73,7 +73,8 @@ public class BGMManager : Singleton<BGMManager> {
 			audio.volume = Mathf.Lerp(Singleton<DataManager>.Instance.gameOption.volumeBGM, 0.0f, i);
 			yield return new WaitForSeconds(step * Time.deltaTime);
 		}
-		// to only starts after from reaches zero, so the two never sound together.
+		// The to clip starts only after the from clip has faded to zero, so the two never sound
+		// together.
 		audio.clip = to;
 		audio.Play();
 		i = 0.0f;

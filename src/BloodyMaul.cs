@@ -61,13 +61,13 @@ public class BloodyMaul : Weapon
         {
             if (hit.collider.tag == "Body")
             {
-                PunTeams.Team myTm = PhotonNetwork.player.GetTeam();
+                PunTeams.Team myTeam = PhotonNetwork.player.GetTeam();
 
                 // The hit collider's root object must carry a PhotonView.
-                PunTeams.Team otherTm = hit.transform.root.gameObject.GetPhotonView().owner.GetTeam();
+                PunTeams.Team targetTeam = hit.transform.root.gameObject.GetPhotonView().owner.GetTeam();
 
                 // A hit counts when the target is on another team or has no team.
-                if (otherTm != myTm || otherTm == PunTeams.Team.none)
+                if (targetTeam != myTeam || targetTeam == PunTeams.Team.none)
                 {
                     var target = hit.transform.root.gameObject.GetPhotonView();
                     // Argument order must match the TakeDamage RPC, and only the target's owner
@@ -78,11 +78,11 @@ public class BloodyMaul : Weapon
             }
             else if (hit.collider.tag == "Head")
             {
-                PunTeams.Team myTm = PhotonNetwork.player.GetTeam();
+                PunTeams.Team myTeam = PhotonNetwork.player.GetTeam();
 
-                PunTeams.Team otherTm = hit.transform.root.gameObject.GetPhotonView().owner.GetTeam();
+                PunTeams.Team targetTeam = hit.transform.root.gameObject.GetPhotonView().owner.GetTeam();
 
-                if (otherTm != myTm || otherTm == PunTeams.Team.none)
+                if (targetTeam != myTeam || targetTeam == PunTeams.Team.none)
                 {
                     var target = hit.transform.root.gameObject.GetPhotonView();
                     // Head hits deal and record double, so 99.5 becomes 199.
